@@ -1,0 +1,134 @@
+using System;
+using System.Drawing;
+
+namespace Renbevia.Drawing
+{
+    /// <summary>
+    /// An axis-aligned rectangle given by two opposite corners in any order. Left, Right, Top and
+    /// Bottom normalise the corners.
+    /// </summary>
+    public class RectangleShape : Shape
+    {
+        #region Members
+
+        PointF _point0 = new PointF(0f, 0f);
+
+        public PointF Point0
+        {
+            get { return _point0; }
+            set
+            {
+                if (value != _point0)
+                {
+                    _point0 = value;
+                    RenderingData?.UpdateRenderingData(this);
+                    CalculateFootprint();
+                }
+            }
+        }
+
+        PointF _point1 = new PointF(0f, 0f);
+
+        public PointF Point1
+        {
+            get { return _point1; }
+            set
+            {
+                if (value != _point1)
+                {
+                    _point1 = value;
+                    RenderingData?.UpdateRenderingData(this);
+                    CalculateFootprint();
+                }
+            }
+        }
+
+        private Color? _strokeColor;
+
+        public Color? StrokeColor
+	    {
+	        get { return _strokeColor;  }
+	        set
+	        {
+	            if (_strokeColor != value)
+	            {
+	                _strokeColor = value;
+	                RenderingData?.UpdateRenderingData(this);
+	            }
+	        }
+	    }
+
+        private float _strokeWidth = 1f;
+
+        public float StrokeWidth
+	    {
+	        get => _strokeWidth;
+	        set
+	        {
+	            if (value != _strokeWidth)
+	            {
+	                _strokeWidth = value;
+	                RenderingData?.UpdateRenderingData(this);
+                }
+	        }
+	    }
+
+        private Color? _fillColor;
+
+        public Color? FillColor
+	    {
+	        get { return  _fillColor;  }
+	        set
+	        {
+	            if (_fillColor != value)
+	            {
+	                _fillColor = value;
+	                RenderingData?.UpdateRenderingData(this);
+                }
+	        }
+	    }
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Point1 is assigned after Point0, so the first Footprint briefly spans from Point0 to the
+        /// default point (0,0).
+        /// </summary>
+        public RectangleShape(float x1, float y1, float x2, float y2, 
+                              Color? strokeColor = null, float strokeWidth = 1f, float alpha = 1f, Color? fillColor = null)
+        {
+            Point0 = new PointF(x1, y1);
+            Point1 = new PointF(x2, y2);
+            StrokeColor = strokeColor;
+            StrokeWidth = strokeWidth;
+            FillColor = fillColor;
+            Alpha = alpha;
+        }
+
+        #endregion
+
+        private void CalculateFootprint()
+        {
+            Footprint = new RectangleF(TopLeft, Size);
+        }
+
+        public override Shape Clone()
+        {
+            return new RectangleShape(Point0.X, Point0.Y, Point1.X, Point1.Y, 
+                                      StrokeColor, StrokeWidth, Alpha, FillColor);
+        }
+
+        public float Left => Math.Min(Point0.X, Point1.X);
+        public float Right => Math.Max(Point0.X, Point1.X);
+        /// <summary>
+        /// Top is the smaller Y value, so the Y axis is taken to grow downward.
+        /// </summary>
+        public float Top => Math.Min(Point0.Y, Point1.Y);
+        public float Bottom => Math.Max(Point0.Y, Point1.Y);
+
+        public PointF BottomRight => new PointF(Right, Bottom);
+        public PointF TopLeft => new PointF(Left, Top);
+        public SizeF Size => new SizeF(Right - Left, Bottom - Top);
+    }
+}

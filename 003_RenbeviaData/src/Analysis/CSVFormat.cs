@@ -1,0 +1,10 @@
+namespace Renbevia.Data.Analysis;
+
+/// <summary>
+/// OneColumn is member zero and therefore the default CSV format.
+/// </summary>
+public enum CSVFormat
+{
+    OneColumn,
+    MultiColumn
+}

@@ -1,0 +1,8 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace Renbevia.Data.Migrations
+{
+    public partial class CircuitSchemaMigration : Migration
+    {
+    }
+}

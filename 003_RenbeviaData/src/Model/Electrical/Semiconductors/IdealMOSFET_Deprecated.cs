@@ -1,0 +1,182 @@
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Drawing;
+using System.Windows.Controls.WpfPropertyGrid;
+using Renbevia.Data.Thermal;
+
+namespace Renbevia.Data.Model.Electrical.Semiconductors;
+
+/// <inheritdoc />
+public class IdealMOSFET_Deprecated : ThermalDevice
+{
+    #region Electrical Specific Properties
+
+    /// <inheritdoc />
+    public override string LibraryItemName
+    {
+        // The library name is fixed; the setter ignores any assigned value, so deserialized or
+        // user edits cannot change it.
+        get => "MOSFET";
+        set
+        {
+        }
+    }
+
+    /// <inheritdoc />
+    public override ModelType ModelType => ModelType.ControlledSwitchType;
+
+    /// <inheritdoc />
+    public override List<Scope> Scopes { get; set; }
+
+    /// <summary>
+    /// Drain electrical pin.
+    /// </summary>
+    public DevicePin Drain => Pins[0];
+
+    /// <summary>
+    /// Source electrical pin.
+    /// </summary>
+    public DevicePin Source => Pins[1];
+
+    /// <summary>
+    /// Gate control pin.
+    /// </summary>
+    public DevicePin Gate => Pins[2];
+
+    #endregion
+
+    /// <inheritdoc />
+    public override string Prefix { get; set; } = "T";
+
+    /// <summary>
+    /// On-Resistance value, in Ohm
+    /// </summary>
+    [Category("Resistance")]
+    [DisplayName("Ron [Ohm]")]
+    [Description("On-Resistance value, in Ohm")]
+    [PropertyOrder(0)]
+    [NotMapped]
+    public DoubleParameter Ron { get; set; } = 0;
+
+    /// <inheritdoc />
+    public override IList<DevicePin> Pins { get; protected set; }
+        = [];
+
+    /// <inheritdoc />
+    public override IList<IDeviceShape> Shapes { get; protected set; } = [];
+
+    /// <inheritdoc />
+    protected override PointI JunctionTemperaturePinLocation => (4, 4);
+
+    /// <inheritdoc />
+    protected override Direction JunctionTemperaturePinDirection => Direction.North;
+
+    /// <inheritdoc />
+    protected override PointI LossesPinLocation => (4, 5);
+
+    /// <inheritdoc />
+    protected override Direction LossesPinDirection => Direction.East;
+
+    /// <summary>
+    /// Initializes IdealMOSFET_Deprecated
+    /// </summary>
+    public IdealMOSFET_Deprecated()
+    {
+        // Marks this model as retired; it stays loadable so existing circuits that use it still
+        // open.
+        Deprecated = true;
+
+        // Shape points below are divided by these sizes, so they must be set first; changing them
+        // rescales every point.
+        UnrotatedHeight = 6;
+        UnrotatedWidth = 4;
+
+        // Points are fractions of the unrotated box, e.g. 0.75 / 4 = 0.1875 across and 1.5 / 6 =
+        // 0.25 down.
+        PointF a = new()
+            { X = .75f / UnrotatedWidth, Y = 1.5f / UnrotatedHeight };
+        PointF b = new()
+            { X = .75f / UnrotatedWidth, Y = 4.5f / UnrotatedHeight };
+        PointF c = new() { X = 1f / UnrotatedWidth, Y = 1.5f / UnrotatedHeight };
+        PointF d = new()
+            { X = 1f / UnrotatedWidth, Y = 2.25f / UnrotatedHeight };
+        PointF e = new()
+            { X = 1f / UnrotatedWidth, Y = 2.625f / UnrotatedHeight };
+        PointF f = new()
+            { X = 1f / UnrotatedWidth, Y = 3.375f / UnrotatedHeight };
+        PointF g = new()
+            { X = 1f / UnrotatedWidth, Y = 3.75f / UnrotatedHeight };
+        PointF h = new()
+            { X = 1f / UnrotatedWidth, Y = 4.5f / UnrotatedHeight };
+        PointF i = new()
+            { X = .75f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
+        PointF j = new()
+            { X = 1f / UnrotatedWidth, Y = 1.875f / UnrotatedHeight };
+        PointF k = new()
+            { X = 2f / UnrotatedWidth, Y = 1.875f / UnrotatedHeight };
+        PointF l = new() { X = 1f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
+        PointF m = new() { X = 2f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
+        PointF n = new()
+            { X = 2f / UnrotatedWidth, Y = 4.125f / UnrotatedHeight };
+        PointF o = new()
+            { X = 1f / UnrotatedWidth, Y = 4.125f / UnrotatedHeight };
+        // Gate lead starts at the left edge, level with the gate pin at half the height (3 / 6).
+        PointF p = new() { X = 0, Y = 3f / UnrotatedHeight };
+        // Drain and source leads reach the top and bottom edges at x = 2 / 4, matching the pin x
+        // of width / 2.
+        PointF q = new() { X = 2f / UnrotatedWidth, Y = 0 };
+        PointF r = new() { X = 2f / UnrotatedWidth, Y = 6f / UnrotatedHeight };
+        PointF aa
+            = new() { X = 1.1f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
+        PointF bb = new()
+            { X = 1.4f / UnrotatedWidth, Y = 2.8f / UnrotatedHeight };
+        PointF cc = new()
+            { X = 1.4f / UnrotatedWidth, Y = 3.2f / UnrotatedHeight };
+
+        // Shapes
+        Shapes =
+        [
+            new DeviceSegmentShape(p, i, this),
+            new DeviceSegmentShape(a, b, this),
+            new DeviceSegmentShape(c, d, this),
+            new DeviceSegmentShape(e, f, this),
+            new DeviceSegmentShape(g, h, this),
+            new DeviceSegmentShape(j, k, this),
+            new DeviceSegmentShape(k, q, this),
+            new DeviceSegmentShape(l, m, this),
+            new DeviceSegmentShape(m, n, this),
+            new DeviceSegmentShape(o, n, this),
+            new DeviceSegmentShape(r, n, this),
+            new DeviceTextShape(new() { X = .8f, Y = 0.5f }, 3,
+                () => Name, this, 0.65f)
+        ];
+
+        // Pins
+        Pins =
+        [
+            new DevicePin(UnrotatedWidth / 2, 0, SignalType.Electrical,
+                "P", Direction.North, this),
+            new DevicePin(UnrotatedWidth / 2, UnrotatedHeight,
+                SignalType.Electrical, "N", Direction.South, this),
+            new DevicePin(0, UnrotatedHeight / 2, SignalType.ControlIn,
+                "In", Direction.West, this)
+        ];
+
+        // Triangle
+        DeviceTriangleShape triangle = new(aa, bb, cc, this);
+        // The triangle is added after the list is built so it can be kept and filled once colors
+        // are set.
+        Shapes.Add(triangle);
+        // Stroke colors must be applied before copying them into the fill, or the fill would take
+        // the old stroke color.
+        SetColors(SignalType.Electrical);
+        triangle.FillColor = triangle.StrokeColor;
+
+        // Pin order defines Drain = Pins[0], Source = Pins[1], Gate = Pins[2]; reordering the pin
+        // list breaks those properties.
+        List<Scope> scopes = Scope.BranchDeviceScopes();
+        // Adds a scope for the gate control input on top of the standard branch scopes.
+        scopes.Add(new("In", ScopeType.ControlInValue, false, 0));
+        Scopes = scopes;
+    }
+}

@@ -1,0 +1,146 @@
+using System.ComponentModel;
+using System.Drawing;
+using Renbevia.Data.Extensions;
+using Renbevia.Data.Drawing;
+
+namespace Renbevia.Data.Model.Electrical.Sources;
+
+public partial class CurrentControlledCurrentSource : Device
+{
+    public override string Prefix { get; set; } = "CCCS";
+
+    public override string LibraryItemName
+    {
+        get { return "Current Controlled Current Source"; }
+        set { }
+    }
+
+    public override ModelType ModelType => ModelType.CurrentControlledCurrentSourceType;
+
+    public override IList<DevicePin> Pins { get; protected set; } = new List<DevicePin>();
+
+    public override IList<IDeviceShape> Shapes { get; protected set; } = new List<IDeviceShape>();
+
+    public override List<Scope> Scopes { get; set; } = new();
+
+    protected override List<ParameterBase> GetParameters()
+    {
+        return new List<ParameterBase>()
+        {
+            Gain
+        };
+    }
+
+
+    /// <summary>
+    /// The source generator exposes this field as the Gain property that GetParameters returns. It
+    /// defaults to 1.0.
+    /// </summary>
+    [ObservableParameter]
+    [property: Category("General")]
+    [property: DisplayName("Gain")]
+    [property: Description("Gain")]
+    private DoubleParameter gain = 1.0;
+
+    public CurrentControlledCurrentSource()
+    {
+        UnrotatedHeight = 8;
+        UnrotatedWidth = 4;
+
+        var p1 = new PointF(0.5f, 0.125f);
+        var p2 = new PointF(1f, 0.5f);
+        var p3 = new PointF(0.5f, 0.875f);
+        var p4 = new PointF(0f, 0.5f);
+        var p5 = new PointF(0.5f, 0f);
+        var p6 = new PointF(0.5f, 1f);
+
+        var p8 = new PointF(0f, 0.25f);
+        // One third of the width, 4 / 3, so the control leads end just short of the diamond.
+        var p9 = new PointF(0.33333334f, 0.25f);
+        var p10 = new PointF(0f, 0.75f);
+        var p11 = new PointF(0.33333334f, 0.75f);
+
+        // The tip of the output arrow inside the diamond. Its shaft runs down to controlArrowEnd.
+        var triangle = new PointF(0.5f, 0.37f);
+        var triangleLeft = new PointF(0.45f, 0.42f);
+        var triangleRight = new PointF(0.55f, 0.42f);
+        var controlArrowEnd = new PointF(0.5f, 0.63f);
+
+        // The tip of the small arrow on the upper control lead, showing the direction of the
+        // controlling current.
+        var triangle2 = new PointF(0.16666667f, 0.25f);
+        var triangle2Top = new PointF(0.10416667f, 0.21875f);
+        var triangle2Bottom = new PointF(0.10416667f, 0.28125f);
+
+        var p12 = new PointF(){ X = 0.5f, Y = 0.25f};
+        var p13 = new PointF(){ X = 0.5f, Y = 0.75f};
+        var p14 = new PointF(){ X = 0.2f, Y = 0.1875f};
+        var p15 = new PointF(){ X = 0.2f, Y = 0.8125f};
+
+        Shapes = new List<IDeviceShape>()
+        {
+            new DeviceSegmentShape(p1, p2, this),
+            new DeviceSegmentShape(p2, p3, this),
+            new DeviceSegmentShape(p3, p4, this),
+            new DeviceSegmentShape(p4, p1, this),
+            new DeviceSegmentShape(p1, p5, this),
+            new DeviceSegmentShape(p3, p6, this),
+            new DeviceSegmentShape(p8, p9, this),
+            new DeviceSegmentShape(p10, p11, this),
+            new DeviceSegmentShape(triangle, controlArrowEnd, this),
+
+            new DeviceTextShape(p12, 3f, "+", this, 0.65f),
+            new DeviceTextShape(p13, 3f, "-", this, 0.65f),
+            new DeviceTextShape(p14, 3f, "C+", this, 0.65f),
+            new DeviceTextShape(p15, 3f, "C-", this, 0.65f),
+         };
+        
+
+        // Order matters: P, CP, N and CN read indexes 0 to 3. The controlling pins K and L sit at
+        // a quarter and three quarters of the height, 2 and 6 on an 8-high body.
+        Pins = new List<DevicePin>()
+        {
+            new (UnrotatedWidth / 2, 0, SignalType.Electrical, "M", Direction.North, this),
+            new (0, UnrotatedHeight / 4, SignalType.Electrical, "K", Direction.West, this),
+            new (UnrotatedWidth / 2, UnrotatedHeight, SignalType.Electrical, "N", Direction.South, this),
+            new (0, 3 * UnrotatedHeight / 4, SignalType.Electrical, "L", Direction.West, this),
+        };
+
+        Name.DisplayAttributes(true, 4, 3, 3, 2);
+        Gain.DisplayAttributes(Order: 2, Column: 2, Row:2, Height: 1);
+
+        SetColors(SignalType.Electrical);
+
+        // The filled arrowheads are added after SetColors, so they keep their own explicit fill
+        // and stroke colors.
+        Shapes.Add(new DeviceTriangleShape(triangle, triangleLeft, triangleRight, this)
+        {
+            FillColor = DefaultColors.ElectricalDevice,
+            StrokeColor = DefaultColors.ElectricalDevice
+        });
+        Shapes.Add(new DeviceTriangleShape(triangle2, triangle2Top, triangle2Bottom, this)
+        {
+            FillColor = DefaultColors.ElectricalDevice,
+            StrokeColor = DefaultColors.ElectricalDevice
+        });
+
+        // The source voltage and current scopes use pinIndex 1, and the controlling current scope
+        // takes no pin index.
+        var scopes = new List<Scope>()
+        {
+            new ("Controlling Current", ScopeType.BranchCurrent),
+            new ("Source Voltage", ScopeType.BranchVoltage, pinIndex: 1),
+            new ("Source Current", ScopeType.BranchCurrent, pinIndex: 1)
+        };
+        Scopes = scopes;
+    }
+
+    /// <summary>
+    /// CP is typed DevicePin while the others are Pin, even though all four come from the same
+    /// list.
+    /// </summary>
+    public DevicePin CP => Pins[1];
+    public Pin CN => Pins[3];
+    public Pin P => Pins[0];
+    public Pin N => Pins[2];
+}

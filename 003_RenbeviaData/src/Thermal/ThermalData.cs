@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
+
+using Renbevia.Data.Drawing;
+using Renbevia.Data.Namer;
+
+namespace Renbevia.Data.Thermal
+{
+    public class ThermalData : EntityBase, INamed
+    {
+        private string name;
+
+        public string Name { get => name; set => SetProperty(ref name, value); }
+        
+        [NotMapped]
+        public readonly Guid ID = Guid.NewGuid();
+
+
+        /// <summary>
+        /// Deep-copies every curve so edits to the copy do not reach the source; the copy also gets
+        /// a new ID.
+        /// </summary>
+        public ThermalData(ThermalData description) : this()
+        {
+            this.Name = description.name + " - Copy";
+            foreach (IV_T conductionLossItem in description.ConductionLosses)
+            {
+                ConductionLosses.Add(new IV_T(conductionLossItem));
+            }
+            foreach (EI_VT turnOffLossItem in description.TurnOffLosses)
+            {
+                TurnOffLosses.Add(new EI_VT(turnOffLossItem));
+            }
+            foreach (EI_VT turnOnLossItem in description.TurnOnLosses)
+            {
+                TurnOnLosses.Add(new EI_VT(turnOnLossItem));
+            }
+        }
+
+        [NotMapped]
+        public string Prefix { get; set; } = "Thermal Data ";
+        public ThermalData()
+        {
+            this.Name = "Untitled";
+            this.ConductionLosses = new System.Collections.ObjectModel.ObservableCollection<IV_T>();
+            this.TurnOffLosses = new System.Collections.ObjectModel.ObservableCollection<EI_VT>();
+            this.TurnOnLosses = new System.Collections.ObjectModel.ObservableCollection<EI_VT>();
+
+            // Every instance, including copies, is added to the pool and never taken out, so the
+            // pool holds a reference to each one for the life of the process.
+            ThermalDataPool.Instance.Register(this);
+        }
+
+        private System.Collections.ObjectModel.ObservableCollection<IV_T> conductionLosses;
+        public System.Collections.ObjectModel.ObservableCollection<IV_T> ConductionLosses { get => conductionLosses; set => SetProperty(ref conductionLosses, value); }
+        
+        private System.Collections.ObjectModel.ObservableCollection<EI_VT> switchingOnLosses;
+        public System.Collections.ObjectModel.ObservableCollection<EI_VT> TurnOnLosses { get => switchingOnLosses; set => SetProperty(ref switchingOnLosses, value); }
+        
+        private System.Collections.ObjectModel.ObservableCollection<EI_VT> switchingOffLosses;
+        public System.Collections.ObjectModel.ObservableCollection<EI_VT> TurnOffLosses { get => switchingOffLosses; set => SetProperty(ref switchingOffLosses, value); }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    /// <summary>
+    /// Process-wide registry used to resolve a ThermalData from its runtime ID.
+    /// </summary>
+    class ThermalDataPool
+    {
+        static readonly Lazy<ThermalDataPool> _instance =
+            new Lazy<ThermalDataPool>(() => new ThermalDataPool());
+
+        internal static ThermalDataPool Instance { get => _instance.Value; }
+        HashSet<ThermalData> Pool { get; } = new HashSet<ThermalData>();
+
+        public void Register(ThermalData data) 
+        { 
+            Pool.Add(data);
+        }
+
+        public ThermalData FindThermalDataByID(Guid guid) 
+        {
+            // Returns null when no registered instance has the ID; the search is linear in the
+            // pool size.
+            return Pool.FirstOrDefault(td => td.ID == guid);
+        }
+
+        public ThermalDataPool() { }
+    }
+}

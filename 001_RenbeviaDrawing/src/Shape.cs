@@ -40,6 +40,28 @@ namespace Renbevia.Drawing
                 }
             }
         }
+        /// <summary>
+        /// Colour that disabled shapes return instead of their own stroke colour.
+        /// </summary>
+        public static Color DisabledStrokeColor { get; } = Color.Gray;
+
+        private bool _disabled;
+
+        public bool Disabled
+        {
+            get => _disabled;
+            set
+            {
+                if (_disabled != value)
+                {
+                    _disabled = value;
+                    MarkRenderDirty();
+                }
+            }
+        }
+
+        protected void MarkRenderDirty() => RenderingData?.UpdateRenderingData(this);
+
         protected Shape() { }
     }
 }

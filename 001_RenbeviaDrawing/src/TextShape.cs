@@ -20,6 +20,24 @@ namespace Renbevia.Drawing
             Bold = 700
         }
 
+        public enum HorizontalTextAlignment
+        {
+            Left,
+            Center,
+            Right
+        }
+
+        /// <summary>
+        /// Center is another name for Middle.
+        /// </summary>
+        public enum VerticalTextAlignment
+        {
+            Top,
+            Middle,
+            Bottom,
+            Center = Middle
+        }
+
         #endregion
 
         #region Members
@@ -114,6 +132,36 @@ namespace Renbevia.Drawing
             }
         }
 
+        private HorizontalTextAlignment _horizontalAlignment;
+
+        public HorizontalTextAlignment HorizontalAlignment
+        {
+            get => _horizontalAlignment;
+            set
+            {
+                if (_horizontalAlignment != value)
+                {
+                    _horizontalAlignment = value;
+                    RenderingData?.UpdateRenderingData(this);
+                }
+            }
+        }
+
+        private VerticalTextAlignment _verticalAlignment;
+
+        public VerticalTextAlignment VerticalAlignment
+        {
+            get => _verticalAlignment;
+            set
+            {
+                if (_verticalAlignment != value)
+                {
+                    _verticalAlignment = value;
+                    RenderingData?.UpdateRenderingData(this);
+                }
+            }
+        }
+
         private Color _color;
 
         public Color Color
@@ -164,10 +212,13 @@ namespace Renbevia.Drawing
 
         public override Shape Clone()
         {
-            if (GetTextHandler != null)
-                return new TextShape(GetTextHandler, Layout, FontFamilyName, FontSize, Color, Alpha, Weight);
-            else
-                return new TextShape(Text, Layout, FontFamilyName, FontSize, Color, Alpha, Weight);
+            var clone = GetTextHandler != null
+                ? new TextShape(GetTextHandler, Layout, FontFamilyName, FontSize, Color, Alpha, Weight)
+                : new TextShape(Text, Layout, FontFamilyName, FontSize, Color, Alpha, Weight);
+            clone.HorizontalAlignment = HorizontalAlignment;
+            clone.VerticalAlignment = VerticalAlignment;
+            clone.VerticalText = VerticalText;
+            return clone;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Renbevia.SvgCanvas
             // These map to the SVG arc flags, each 0 or 1. The radii and the rotation are passed
             // on without being scaled by the transform.
             int largeArc = a.ArcSize == ArcSegmentShape.Size.Large ? 1 : 0;
-            int sweep = a.SweepDirection == ArcSegmentShape.Direction.Clockwise ? 1 : 0;
+            int sweep = a.SweepDirection == ArcSegmentShape.Direction.ClockWise ? 1 : 0;
 
             // Invariant culture keeps a decimal point in the path data, since a comma would break
             // the SVG number list.

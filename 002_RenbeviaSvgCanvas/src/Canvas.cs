@@ -415,13 +415,13 @@ namespace Renbevia.SvgCanvas
                         // (10,0) and Ratio 0.2, hx = 2, so the shaft stops at the head base (8,0).
                         float hx = a.Ratio * L;
                         float hbx = ex - hx * ux, hby = ey - hx * uy;
-                        float c = MathF.Cos(a.Angle), s = MathF.Sin(a.Angle);
-                        float wx = c * ux + s * uy, wy = -s * ux + c * uy;
+                        float c = MathF.Cos(a.Angle), sn = MathF.Sin(a.Angle);
+                        float wx = c * ux + sn * uy, wy = -sn * ux + c * uy;
                         float v2x = ex - hx * wx, v2y = ey - hx * wy;
                         // v1 and v2 are the head length stepped back from the tip along the shaft
                         // direction turned by +Angle and -Angle. Angle is in radians. The two
                         // points are the barbs of the head.
-                        float v1x = ex - hx * (c * ux - s * uy), v1y = ey - hx * (s * ux + c * uy);
+                        float v1x = ex - hx * (c * ux - sn * uy), v1y = ey - hx * (sn * ux + c * uy);
                         var line = new XElement(xaml + "Line",
                             new XAttribute("X1", sx), new XAttribute("Y1", sy),
                             new XAttribute("X2", hbx), new XAttribute("Y2", hby),
@@ -441,9 +441,9 @@ namespace Renbevia.SvgCanvas
                         float sx = seg.Start.X - minX, sy = seg.Start.Y - minY;
                         float ex = seg.End.X - minX, ey = seg.End.Y - minY;
                         int largeArc = seg.ArcSize == ArcSegmentShape.Size.Large ? 1 : 0;
-                        // In the path data, sweep flag 1 means counterclockwise and 0 means
-                        // clockwise. The large-arc flag is 1 only for Size.Large.
-                        int sweep = seg.SweepDirection == ArcSegmentShape.Direction.CounterClockwise ? 1 : 0;
+                        // In the path data, sweep flag 1 means clockwise and 0 means
+                        // counterclockwise. The large-arc flag is 1 only for Size.Large.
+                        int sweep = seg.SweepDirection == ArcSegmentShape.Direction.ClockWise ? 1 : 0;
                         string d = string.Create(CultureInfo.InvariantCulture,
                             $"M {sx} {sy} A {seg.RadiusX} {seg.RadiusY} {seg.RotationAngle} {largeArc} {sweep} {ex} {ey}");
                         var path = new XElement(xaml + "Path",

@@ -38,6 +38,10 @@ namespace Renbevia.SvgCanvas
 
                 // Clone the svg element so we don't mutate the shape
                 var svgElement = new XElement(root);
+                // Markup written without a namespace is moved into the SVG namespace, so it is
+                // not embedded with xmlns="".
+                foreach (var e in svgElement.DescendantsAndSelf().Where(e => e.Name.Namespace == XNamespace.None))
+                    e.Name = SvgNamespace + e.Name.LocalName;
 
                 // Bounds come from the viewBox, then the width and height attributes, then the
                 // shape's own size, and finally 1x1, so this call never reports failure.

@@ -45,6 +45,17 @@ namespace Renbevia.SvgCanvas
             // is empty rather than missing.
             var textContent = t.GetTextHandler?.Invoke() ?? t.Text ?? "";
 
+            // Each line of a multi-line text gets its own tspan, one line height below the one
+            // before; the first line moves up so the block keeps its vertical alignment.
+            var lines = textContent.Split('\n');
+            float lineHeight = 1.2f * displayFontSize;
+            y -= (lines.Length - 1) * lineHeight * t.VerticalAlignment switch
+            {
+                TextShape.VerticalTextAlignment.Top => 0f,
+                TextShape.VerticalTextAlignment.Bottom => 1f,
+                _ => 0.5f
+            };
+
             var text = new XElement(SvgNamespace + "text",
                 new XAttribute("x", x.ToString(CultureInfo.InvariantCulture)),
                 new XAttribute("y", y.ToString(CultureInfo.InvariantCulture)),
@@ -52,8 +63,15 @@ namespace Renbevia.SvgCanvas
                 new XAttribute("font-size", displayFontSize),
                 new XAttribute("text-anchor", GetTextAnchor(t.HorizontalAlignment)),
                 new XAttribute("dominant-baseline", GetDominantBaseline(t.VerticalAlignment)),
-                new XAttribute("fill", ColorToSvg(t.Color, t.Alpha)),
-                textContent);
+                new XAttribute("fill", ColorToSvg(t.Color, t.Alpha)));
+            if (lines.Length == 1)
+                text.Add(textContent);
+            else
+                for (int i = 0; i < lines.Length; i++)
+                    text.Add(new XElement(SvgNamespace + "tspan",
+                        new XAttribute("x", x.ToString(CultureInfo.InvariantCulture)),
+                        new XAttribute("dy", (i == 0 ? 0 : lineHeight).ToString(CultureInfo.InvariantCulture)),
+                        lines[i]));
 
             // alignment-baseline is set only for top and bottom alignment. Middle relies on
             // dominant-baseline plus the manual shift above.

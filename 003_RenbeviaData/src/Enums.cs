@@ -159,6 +159,43 @@ namespace Renbevia.Data
         ACSweepPerturbationType,
         ControlControlledPWMGeneratorSourceType,
         ControlledSwitchWithThresholdType,
+        ABCDQ0BidirectionalPowerType,
+        ACVoltageSource2Type,
+        BLDCType,
+        ControlDiscretePIDType,
+        ControlDiscreteTransferFunction,
+        ControlEdgeDetectorType,
+        ControlIntResetDigitalIntegratorType,
+        ControlPLLType,
+        ControlProduct2Type,
+        ControlRelayType,
+        ControlTHDType,
+        ControlThreePhasePLLType,
+        ControlZeroOrderHoldType,
+        CoupledCapacitorType,
+        CurrentControlledCurrentSourceType,
+        CurrentControlledVoltageSourceType,
+        DCMachineType,
+        DiodeWithReverseRecoveryType,
+        FMUExportType,
+        FluxProbeType,
+        InverseParkTransformPowerType,
+        MosfetWithDiodeType,
+        NonLinearCurrentSourceGenericType,
+        NonLinearVoltageSourceGenericType,
+        NonLinearVoltageSourceProductType,
+        NonlinearReluctanceType,
+        ParkTransformPowerType,
+        PiecewiseLinearDiodeType,
+        PiecewiseLinearInternalMosfetType,
+        PiecewiseLinearMosfetType,
+        PowerProbe3PhaseType,
+        PowerProbeType,
+        SpiceVDMOSType,
+        ThermalImpedanceType,
+        VoltageControlledSwitchType,
+        VoltageControlledVoltageSourceType,
+        WFSMType,
     }
 
     /// <summary>
@@ -205,7 +242,8 @@ namespace Renbevia.Data
         ControlInMagnitudedB,
         ControlInAngleDegree,
         ControlOutMagnitudedB,
-        ControlOutAngleDegree
+        ControlOutAngleDegree,
+        RotationalMechanicalTorque
     }
 
     public enum SegmentExtremity
@@ -232,7 +270,8 @@ namespace Renbevia.Data
         ControlIn,
         ControlOut,
         RotationalMechanical,
-        Thermal
+        Thermal,
+        Magnetic
     }
 
     /// <summary>
@@ -275,6 +314,7 @@ namespace Renbevia.Data
         DCAnalysisType,
         TransientAnalysisType,
         ACSweepAnalysisType,
+        FMICoSimulationType,
     }
 
     /// <summary>
@@ -292,6 +332,7 @@ namespace Renbevia.Data
         Compiling,
         InstallingCompiler,
         DetectingSteadyState,
+        InstallingPython,
     }
 
     public enum SweepType

@@ -214,5 +214,28 @@ namespace Renbevia.Data
         /// Controlled switch threshold values: Turn on threshold value is lower than turn off threshold value
         /// </summary>
         IncorrectControlledSwitchThresholdValues,
+        PsimImportXmlFileNotParsed,
+        PsimImportIgnoredThermalData,
+        PsimImportJsonFileNotFound,
+        PsimImportJsonFileNotParsed,
+        PsimImportDeviceNotImported,
+        PsimImportConnectorNotCreated,
+        PsimImportParameterFileIssue,
+        DFTCalculationError,
+        DFTIncorrectSettings,
+        DFTMinMaxTimeError,
+        DFTMinTimeTooHigh,
+        ImportCSVError,
+        ImportCSVWrongFormat,
+        DemoModeCsvImportNotAvailable,
+        DemoModePythonScriptsNotAvailable,
+        SignalCalculatorError,
+        FMICSharpError,
+        FMISolverError,
+        FMUGenerationError,
+        ImpossibleToAllocateMemoryError,
+        PythonBundleExtractionFailed,
+        PythonBundleNotFound,
+        PythonExecutableNotFound,
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
-using static Renbevia.Data.Circuit.Analysis.TransientAnalysis;
 
 namespace Renbevia.Data.Analysis
 {

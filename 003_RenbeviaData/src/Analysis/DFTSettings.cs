@@ -1,5 +1,4 @@
 using System.Numerics;
-using static Renbevia.Data.Circuit.Analysis.TransientAnalysis;
 
 namespace Renbevia.Data.Analysis
 {

@@ -1,4 +1,3 @@
-using Renbevia.Utils;
 using System;
 using System.Collections.Generic;
 

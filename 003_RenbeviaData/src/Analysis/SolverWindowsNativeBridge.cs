@@ -4,16 +4,6 @@ using System.ComponentModel.Design;
 using System.Runtime;
 using System.Runtime.InteropServices;
 
-using Renbevia.Data.Repositories.Project;
-using Renbevia.Data.Repositories.Project.Components;
-using Renbevia.Data.Repositories.Project.Components.Devices;
-using Renbevia.Data.Repositories.Project.Setup;
-using Renbevia.Data.Repositories.Project.Setup.Analyses;
-using Renbevia.Data.Repositories.Project.Setup.Analyses.Dc;
-using Renbevia.Data.Repositories.Project.Setup.Analyses.Transient;
-using Renbevia.Data.Repositories.Project.Setup.Analyses.Ac;
-using Renbevia.Data.Repositories.Project.Wires;
-using Renbevia.Data.Repositories.Project.PostProcessing.CustomEquations;
 
 using System.Security;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using static Renbevia.Data.API.Proto;
 
 namespace Renbevia.Data.Analysis
 {

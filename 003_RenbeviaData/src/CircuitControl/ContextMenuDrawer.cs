@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Renbevia.Data.Drawing;
-using Renbevia.Data.Circuit;
 using Renbevia.Drawing;
 using System.Linq;
 

@@ -80,7 +80,7 @@ public static unsafe class FMINativeExports
             // This blocks on the asynchronous activation because a native entry point cannot
             // await.
             LoginStatus result = License.ActivateUserAsync(key!, null, true).Result;
-            if (result != LoginStatus.Ok)
+            if (result != LoginStatus.LicenseOK)
             {
                 SetLastError($"License activation failed ({result})");
                 return 0;

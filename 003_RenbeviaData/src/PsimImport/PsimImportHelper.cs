@@ -1,4 +1,3 @@
-using Renbevia.Than.Commands;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,9 +7,7 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using static Renbevia.Data.PsimImport.PsimImporter;
-using static Renbevia.Data.Plecs.PlecsImportHelper;
 using Renbevia.Data.Analysis;
-using Renbevia.Data.Plecs;
 using Renbevia.Data.Repository;
 using Renbevia.Data.PsimImport;
 using Renbevia.Helper;

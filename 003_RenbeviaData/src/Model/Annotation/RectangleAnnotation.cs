@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Drawing;
 using System.Windows.Controls.WpfPropertyGrid;
+using WpfPropertyGrid = System.Windows.Controls.WpfPropertyGrid;
 
 namespace Renbevia.Data.Model.Annotation;
 

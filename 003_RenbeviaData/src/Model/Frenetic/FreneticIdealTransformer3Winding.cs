@@ -1,6 +1,4 @@
-using Renbevia.Data.TypeConverters;
 using Renbevia.Drawing;
-using Renbevia.Drawing.CircuitElementShape;
 using System.Collections.Generic;
 using System.Drawing;
 using System.ComponentModel;

@@ -1,6 +1,4 @@
 using Renbevia.Drawing;
-using Renbevia.Drawing.CircuitElementShape;
-using Renbevia.Drawing.Shapes;
 using System.Collections.Generic;
 using System.Drawing;
 using System.ComponentModel;

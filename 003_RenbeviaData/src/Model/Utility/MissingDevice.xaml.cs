@@ -7,9 +7,7 @@ using Microsoft.EntityFrameworkCore;
 using System.Diagnostics.CodeAnalysis;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Collections.Generic;
-using Renbevia.Analysis.Parameters;
 using System.Windows.Controls.WpfPropertyGrid;
-using static Renbevia.Data.API.Proto;
 
 namespace Renbevia.Data.Model.Utility
 {

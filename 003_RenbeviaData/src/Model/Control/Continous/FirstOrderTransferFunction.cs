@@ -5,7 +5,6 @@ using System.Drawing;
 using System.ComponentModel;
 using Renbevia.Drawing;
 using Renbevia.Helper;
-using Renbevia.Data.Utilities;
 
 namespace Renbevia.Data.Model.Control.Continous
 {

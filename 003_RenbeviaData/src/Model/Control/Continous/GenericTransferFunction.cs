@@ -7,7 +7,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Windows.Controls;
 using Renbevia.Drawing;
 using Renbevia.Helper;
-using Renbevia.Data.Utilities;
 
 namespace Renbevia.Data.Model.Control.Continous
 {

@@ -8,7 +8,6 @@ using Renbevia.Data.Model;
 using System.Windows.Controls;
 using Renbevia.Drawing;
 using Renbevia.Helper;
-using Renbevia.Data.Utilities;
 
 namespace Renbevia.Data.Model.Control.Continous
 {

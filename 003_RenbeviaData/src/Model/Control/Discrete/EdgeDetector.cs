@@ -1,7 +1,6 @@
 using Renbevia.Drawing;
 using System.ComponentModel;
 using System.Windows.Controls.WpfPropertyGrid;
-using WpfPropertyGrid;
 
 namespace Renbevia.Data.Model.Control.Discrete
 {

@@ -2,7 +2,6 @@ using Renbevia.Drawing;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Controls.WpfPropertyGrid;
-using WpfPropertyGrid;
 
 namespace Renbevia.Data.Model.Control.Discrete
 {

@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Controls.WpfPropertyGrid;
 using Renbevia.Drawing;
-using Renbevia.Data.Parameters.Control;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations.Schema;
-using Renbevia.Data.Parameters;
-using Renbevia.Data.Model.Iface;
 
 namespace Renbevia.Data.Model.Control.FMI
 {

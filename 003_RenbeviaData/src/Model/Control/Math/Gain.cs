@@ -1,4 +1,3 @@
-using Renbevia.Data.Model.Extensions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

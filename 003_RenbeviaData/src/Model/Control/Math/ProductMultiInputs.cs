@@ -1,4 +1,3 @@
-using Renbevia.Data.Parsers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

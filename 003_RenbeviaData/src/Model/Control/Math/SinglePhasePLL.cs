@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Controls.WpfPropertyGrid;
-using Renbevia.Data.Parsers;
 using Renbevia.Drawing;
 using System;
 

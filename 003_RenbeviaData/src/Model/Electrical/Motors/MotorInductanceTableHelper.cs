@@ -1,4 +1,3 @@
-using Renbevia.Data.Model.Electrical.Motors.Ldq;
 
 using System;
 using System.Globalization;

@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
-using Renbevia.Data.Extensions;
-using Renbevia.Drawing.Shapes;
 using System.Drawing;
 using System;
 using System.Windows.Controls.WpfPropertyGrid;

@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
-using Renbevia.Data.ValueProvider;
 using System.ComponentModel;
 using System.Drawing;
 using System.Text.Json.Serialization;

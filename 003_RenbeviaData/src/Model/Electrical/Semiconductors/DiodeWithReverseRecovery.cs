@@ -1,5 +1,3 @@
-using Renbevia.Data.Registry;
-using Renbevia.Data.TransientAnalysis;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;

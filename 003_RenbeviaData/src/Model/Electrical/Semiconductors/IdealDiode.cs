@@ -1,4 +1,3 @@
-using Renbevia.Data.Model.Mechanical;
 using Renbevia.Data.Thermal;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using Renbevia.Data.Model.Electrical.Semiconductors;
-using Renbevia.Data.Model.Mechanical;
 using Renbevia.Data.Thermal;
 using System.Collections.Generic;
 using System.ComponentModel;

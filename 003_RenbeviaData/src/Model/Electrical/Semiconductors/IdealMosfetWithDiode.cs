@@ -1,6 +1,4 @@
-using Renbevia.Data.Registry;
 using Renbevia.Data.Thermal;
-using Renbevia.Data.TransientAnalysis;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;

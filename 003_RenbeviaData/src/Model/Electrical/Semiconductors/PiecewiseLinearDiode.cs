@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations.Schema;
-using Renbevia.Data.Schematic;
 using Renbevia.Drawing;
 using System.Drawing;
 using System.Windows.Controls.WpfPropertyGrid;

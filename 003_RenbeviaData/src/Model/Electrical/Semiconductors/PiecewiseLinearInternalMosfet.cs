@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations.Schema;
-using Renbevia.Data.Schematic;
 using System.Drawing;
 using System.Windows.Controls.WpfPropertyGrid;
 using Renbevia.Drawing;
-using PropertyOrder = System.Windows.Controls.WpfPropertyGrid.PropertyOrderAttribute;
 
 namespace Renbevia.Data.Model.Electrical.Semiconductors;
 /// <summary>

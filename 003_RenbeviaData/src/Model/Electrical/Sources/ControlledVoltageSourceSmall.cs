@@ -1,4 +1,3 @@
-using Renbevia.Data.Extensions;
 
 namespace Renbevia.Data.Model.Electrical.Sources;
 

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Drawing;
-using Renbevia.Data.Extensions;
 using Renbevia.Data.Drawing;
 
 namespace Renbevia.Data.Model.Electrical.Sources;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Drawing;
-using Renbevia.Data.Extensions;
 
 namespace Renbevia.Data.Model.Electrical.Sources;
 

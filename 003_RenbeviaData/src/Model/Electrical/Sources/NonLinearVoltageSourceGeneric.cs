@@ -7,11 +7,7 @@ using System.Text.Json.Nodes;
 using System.Windows.Controls.WpfPropertyGrid;
 using Google.Protobuf.Collections;
 using Google.Protobuf.WellKnownTypes;
-using Renbevia.Data.CustomSinusEventArgs;
 using Renbevia.Drawing;
-using Renbevia.Drawing.Shapes.Polygons;
-using Renbevia.Drawing.Shapes.Polygons.Quadrilaterals;
-using Renbevia.Drawing.Shapes.Polyline;
 using System.Drawing;
 
 namespace Renbevia.Data.Model.Electrical.Sources

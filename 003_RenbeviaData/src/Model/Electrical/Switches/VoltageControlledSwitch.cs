@@ -1,9 +1,7 @@
-using Renbevia.Data.Model.Misc;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Controls.WpfPropertyGrid;
-using WPFHelpers;
 
 namespace Renbevia.Data.Model.Electrical.Switches;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Renbevia.Data.Drawing;
-using Renbevia.Data.Netlist.ProgramLibrary;
 using System.Windows.Controls.WpfPropertyGrid;
 
 namespace Renbevia.Data.Model.Electrical.Transformers

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Renbevia.Data.Drawing;
-using Renbevia.Data.Netlist.ProgramLibrary;
 
 namespace Renbevia.Data.Model.Electrical.Transformers
 {

@@ -1,9 +1,4 @@
-using Renbevia.Data.Blocks;
-using Renbevia.Data.CodeGenerator;
 using Renbevia.Data.Drawing;
-using Renbevia.Data.InverterControl;
-using Renbevia.Data.Settings;
-using Renbevia.IO;
 using Renbevia.Drawing;
 using System.Collections.Generic;
 using System.ComponentModel;

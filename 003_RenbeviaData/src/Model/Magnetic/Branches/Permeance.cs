@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using Renbevia.Data.Drawing;
-using Renbevia.Data.Netlist.ProgramLibrary;
-using Renbevia.Data.SnapAssistant;
 
 namespace Renbevia.Data.Model.Magnetic.Branches
 {

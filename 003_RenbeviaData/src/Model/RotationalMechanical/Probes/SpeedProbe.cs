@@ -1,5 +1,4 @@
 using Renbevia.Data.Drawing;
-using Renbevia.Data.Parameters;
 using Renbevia.Drawing;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using Renbevia.Data.Drawing;
-using Renbevia.Data.Parameters;
 using Renbevia.Drawing;
 using static Renbevia.Data.Drawing.DefaultColors;
 

@@ -1,3 +1,4 @@
+using org.mariuszgromada.math.mxparser;
 using Renbevia.Data.Repository;
 using System.Text.Json.Serialization;
 
@@ -15,7 +16,7 @@ namespace Renbevia.Data
         /// Parsing is delegated to ParameterHelper.TryGetModelValue, so which text entries count as
         /// true or false is decided there and not in this class.
         /// </summary>
-        public override bool TryParseValue(out bool value)
+        public override bool TryParseValue(out bool value, Expression parser = null)
         {
             return ParameterHelper.TryGetModelValue(UserValue, out value);
         }

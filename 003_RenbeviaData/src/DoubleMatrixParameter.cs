@@ -1,5 +1,6 @@
 using org.mariuszgromada.math.mxparser;
 using System;
+using System.ComponentModel;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using System.Text;
@@ -14,6 +15,16 @@ namespace Renbevia.Data
     {
         private string[,] stringMatrixValue;
         private double[,] doubleMatrixValue;
+
+        // How the matrix editor shows this parameter; not saved.
+        [NotMapped] public bool AllowCurveCapture { get; set; } = true;
+        [NotMapped] public bool ShowChartInMatrixEditor { get; set; } = true;
+        [NotMapped] public int MatrixEditorMinWidth { get; set; }
+        [NotMapped] public int MatrixEditorColumnWidth { get; set; }
+        [NotMapped] public int? FixedColumnCount { get; set; }
+        [NotMapped] public int? FixedRowCount { get; set; }
+        [NotMapped] public string[] ColumnLabels { get; set; }
+        [NotMapped] public string[] RowLabels { get; set; }
 
         [NotMapped]
         public int NumberOfLines
@@ -225,8 +236,8 @@ namespace Renbevia.Data
         {
             // A failed parse leaves the cache null, so parsing is retried on every call until the
             // text becomes valid.
-            if (stringMatrixValue == null)
-                ParameterHelper.TryGetModelValue(UserValue, out stringMatrixValue);
+            if (stringMatrixValue == null && !ParameterHelper.TryGetModelValue(UserValue, out stringMatrixValue))
+                stringMatrixValue = null;
             return stringMatrixValue;
         }
 
@@ -236,10 +247,17 @@ namespace Renbevia.Data
             if (doubleMatrixValue == null)
             {
                 var matrix = GetStringMatrixValue();
-                if (matrix != null)
-                    ParameterHelper.TryGetModelValue(matrix, out doubleMatrixValue, parser);
+                if (matrix != null && !ParameterHelper.TryGetModelValue(matrix, out doubleMatrixValue, parser))
+                    doubleMatrixValue = null;
             }
             return doubleMatrixValue;
+        }
+
+        protected override void OnPropertyChanged(PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(UserValue))
+                ResetMatrix();
+            base.OnPropertyChanged(e);
         }
 
         private void ResetMatrix()

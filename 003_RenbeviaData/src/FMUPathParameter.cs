@@ -1,3 +1,4 @@
+using org.mariuszgromada.math.mxparser;
 using Renbevia.Data.Repository;
 using System.Text.Json.Serialization;
 
@@ -25,7 +26,7 @@ namespace Renbevia.Data
         public static implicit operator FMUPathParameter(string value)
             => new FMUPathParameter(value);
 
-        public override bool TryParseValue(out string value)
+        public override bool TryParseValue(out string value, Expression parser = null)
         {
             // Any text, including an empty string, is accepted as the value unchanged, so this
             // never reports a failure.

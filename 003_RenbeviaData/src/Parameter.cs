@@ -4,10 +4,8 @@ using System;
 
 namespace Renbevia.Data
 {
-    public abstract class Parameter<T> : EntityBase
+    public abstract class Parameter<T> : ParameterBase
     {
-        private string userValue;
-
         public Parameter () { }
 
         /// <summary>
@@ -25,11 +23,6 @@ namespace Renbevia.Data
         }
 
         public abstract bool TryParseValue (out T value, Expression parser = null);
-        public string UserValue { 
-            get => userValue;
-            set => SetProperty(ref userValue, value);
-        }
-
         public void Set(string value)
         {
             UserValue = value;
@@ -82,12 +75,12 @@ namespace Renbevia.Data
         /// </summary>
         public override bool Equals(object obj)
         {
-            return obj is Parameter<T> p && userValue == p.userValue;
+            return obj is Parameter<T> p && UserValue == p.UserValue;
         }
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(userValue);
+            return HashCode.Combine(UserValue);
         }
 
         public override string ToString()

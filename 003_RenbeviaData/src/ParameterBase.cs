@@ -52,7 +52,7 @@ namespace Renbevia.Data
             return UserValue;
         }
 
-        public void set_display_attributes(bool is_visible, int left, int top, int width, int height, string suffix="")
+        public void set_display_attributes(bool is_visible, int left = 1, int top = 2, int width = 2, int height = 1, string suffix="")
         {
             DisplayAttributes.IsVisible = is_visible;
             DisplayAttributes.RelativeLocation = new(left, top);
@@ -536,7 +536,7 @@ namespace Renbevia.Data
             OnPropertyChanged(nameof(Footprint));
         }
 
-        public (PointI topLeft, PointI bottomRight) Extremities()
+        public (PointI, PointI) Extremities()
         {
             var footprint = Footprint;
             return (footprint.TopLeft, footprint.BottomRight);

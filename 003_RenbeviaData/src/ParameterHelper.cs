@@ -162,6 +162,19 @@ namespace Renbevia.Data
         /// Reads space-separated values with optional brackets, e.g. "[1 2k 3]" gives {1, 2000, 3}.
         /// Splitting is on spaces, so "1 + 2" becomes three elements.
         /// </summary>
+        /// <summary>
+        /// "true"/"false" in any case, or a number or expression that is true when not zero, as
+        /// BoolParameter stores "1" and "0".
+        /// </summary>
+        public static bool TryGetModelValue(string expression, out bool value)
+        {
+            if (bool.TryParse(expression?.Trim(), out value))
+                return true;
+            bool parsed = TryGetModelValue(expression, out double number);
+            value = parsed && number != 0;
+            return parsed;
+        }
+
         public static bool TryGetModelValue(string expression, out double[] values, Expression e = null)
         {
             // format expression string to obtain a valid array of values
@@ -254,7 +267,7 @@ namespace Renbevia.Data
                 return false;
             }
             //splits the first row to get how many colums we have
-            int m = rows[0].Split(' ').Length;
+            int m = rows[0].Trim().Split(' ').Length;
             if (m == 0)
             {
                 values = new double[0, 0];
@@ -311,7 +324,7 @@ namespace Renbevia.Data
                 return false;
             }
             //splits the first row to get how many colums we have
-            int m = rows[0].Split(' ').Length;
+            int m = rows[0].Trim().Split(' ').Length;
             if (m == 0)
             {
                 values = new string[0, 0];

@@ -89,7 +89,7 @@ namespace Renbevia.Data
                    (!Device.HorizontallyFlipped && Device.VerticallyFlipped))
                 {
                     SweepDirection = _sweepDirection == Direction.ClockWise ?
-                        Direction.CounterclockWise : Direction.ClockWise;
+                        Direction.CounterClockWise : Direction.ClockWise;
                 }
             }
             RenderingData?.UpdateRenderingData(this);          
@@ -146,8 +146,8 @@ namespace Renbevia.Data
                 PointF r1 = new PointF(RadiusX, RadiusY);
                 PointF[] r2 = { r1 };
                 Device.DeviceToCircuitMatrixTransform.TransformVectors(r2);
-                RadiusX = r2[0].X;
-                RadiusY = r2[0].Y;
+                RadiusX = Math.Abs(r2[0].X);
+                RadiusY = Math.Abs(r2[0].Y);
             }
 
             RenderingData?.UpdateRenderingData(this);            

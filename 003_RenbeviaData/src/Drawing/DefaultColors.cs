@@ -64,6 +64,10 @@ namespace Renbevia.Data.Drawing
                     strokeColor = AutomaticType;
                     fillColor = DeviceFillColor;
                     break;
+                case SignalType.Magnetic:
+                    strokeColor = MagneticDevice;
+                    fillColor = DeviceFillColor;
+                    break;
                 // Unknown signal types are drawn black rather than rejected, so a new SignalType
                 // value still renders.
                 default:
@@ -99,5 +103,45 @@ namespace Renbevia.Data.Drawing
         public static Color ContextMenuStroke { get; private set; } = RubberBandSelectionStroke;
         public static Color ZoomMenuFill { get; private set; } = TranslateColor("#EDEDED");
         public static Color ZoomMenuStroke { get; private set; } = TranslateColor("#373737");
+        public static Color MagneticDevice { get; private set; } = TranslateColor("#8E44AD");
+        public static Color MagneticLightFillDevice { get; private set; } = TranslateColor("#EBDEF0");
+        public static Color ControlDeviceWithSamplingTime { get; private set; } = TranslateColor("#027A02");
+        public static Color SamplingTimeBackgroundDevice { get; private set; } = TranslateColor("#E8F8E8");
+        public static Color SamplingTimeLegendFill { get; private set; } = Color.White;
+        public static Color SamplingTimeLegendStroke { get; private set; } = Color.Gray;
+        public static Color SamplingTimeLegendText { get; private set; } = Color.Black;
+        public static Color AdornerFill { get; private set; } = Color.White;
+        public static Color AdornerStroke { get; private set; } = RubberBandSelectionStroke;
+        public static Color UnconnectedConnectorStroke { get; private set; } = Color.Red;
+
+        private static readonly Color[] SamplingTimePalette =
+        {
+            TranslateColor("#1F77B4"), TranslateColor("#FF7F0E"), TranslateColor("#2CA02C"), TranslateColor("#D62728"),
+            TranslateColor("#9467BD"), TranslateColor("#8C564B"), TranslateColor("#E377C2"), TranslateColor("#17BECF"),
+        };
+
+        /// <summary>
+        /// One colour per sampling time; the palette repeats after its last colour.
+        /// </summary>
+        public static Color SamplingTimePaletteColor(int index) =>
+            SamplingTimePalette[((index % SamplingTimePalette.Length) + SamplingTimePalette.Length) % SamplingTimePalette.Length];
+
+        /// <summary>
+        /// "#RRGGBB" for an opaque colour, "#AARRGGBB" otherwise.
+        /// </summary>
+        public static string ColorToHex(Color color) => color.A == 255
+            ? $"#{color.R:X2}{color.G:X2}{color.B:X2}"
+            : $"#{color.A:X2}{color.R:X2}{color.G:X2}{color.B:X2}";
+
+        /// <summary>
+        /// Reads what ColorToHex writes; an empty text gives Color.Empty.
+        /// </summary>
+        public static Color HexToColor(string hex)
+        {
+            if (string.IsNullOrEmpty(hex))
+                return Color.Empty;
+            uint argb = uint.Parse(hex.TrimStart('#'), NumberStyles.HexNumber);
+            return Color.FromArgb(hex.Length == 7 ? (int)(argb | 0xFF000000) : (int)argb);
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace Renbevia.Data.Model.Annotation;
 /// Arrow annotation drawn as a single DeviceArrowShape whose ends are picked from the unit square
 /// by Direction, then scaled to the item's bounds by the shape.
 /// </summary>
-public class ArrowAnnotation : Annotation
+public class ArrowAnnotation : Data.Annotation
 {
     public override string LibraryItemName
     {
@@ -66,12 +66,12 @@ public class ArrowAnnotation : Annotation
         {
             Shapes = new List<IDeviceShape>()
             {
-                new Drawing.DeviceArrowShape(new System.Drawing.PointF(start.X, start.Y), new System.Drawing.PointF(end.X, end.Y), this),
+                new DeviceArrowShape(new System.Drawing.PointF(start.X, start.Y), new System.Drawing.PointF(end.X, end.Y), this),
             };
         }
 
         // If Shapes[0] is not an arrow shape, nothing is updated and no error is raised.
-        var arrow_shape = Shapes[0] as Drawing.DeviceArrowShape;
+        var arrow_shape = Shapes[0] as DeviceArrowShape;
         if (arrow_shape != null)
         {
             arrow_shape.start_device_coordinates = new System.Drawing.PointF(start.X, start.Y);
@@ -109,7 +109,7 @@ public class ArrowAnnotation : Annotation
         {
             // Subscription is deferred to first read because the field initializer cannot attach
             // an instance handler.
-            if (!__observableParameter_ColorSubscribed && color != null)
+            if (!__observableParameter_ColorSubscribed && color is not null)
             {
                 color.PropertyChanged += OnColorParameterChanged;
                 __observableParameter_ColorSubscribed = true;
@@ -121,14 +121,14 @@ public class ArrowAnnotation : Annotation
             if (!EqualityComparer<ColorParameter>.Default.Equals(color, value))
             {
                 // Unsubscribe from old value
-                if (color != null)
+                if (color is not null)
                 {
                     color.PropertyChanged -= OnColorParameterChanged;
                     __observableParameter_ColorSubscribed = false;
                 }
                 color = value;
                 // Subscribe to new value
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnColorParameterChanged;
                     __observableParameter_ColorSubscribed = true;
@@ -147,7 +147,7 @@ public class ArrowAnnotation : Annotation
         // are ignored.
         if (e.PropertyName == "UserValue")
         {
-            if (color != null)
+            if (color is not null)
             {
                 OnColorParameterChanged(color);
             }
@@ -316,7 +316,7 @@ public class ArrowAnnotation : Annotation
     /// Copies bounds and direction from another arrow; setting Direction.UserValue redraws the
     /// shape before colour and width are copied onto it.
     /// </summary>
-    public override void DuplicateSymbol(Annotation other)
+    public override void DuplicateSymbol(Data.Annotation other)
     {
         Resize(other.UnrotatedLeft, other.UnrotatedTop, other.UnrotatedWidth, other.UnrotatedHeight);
         if (other is ArrowAnnotation other_arrow)
@@ -324,8 +324,8 @@ public class ArrowAnnotation : Annotation
             Direction.UserValue = other_arrow.Direction.UserValue;
             // Copies the drawn colour and width straight onto the shape; the Color and Width
             // parameters of this item are left as they were.
-            if (Shapes[0] is Drawing.DeviceArrowShape shape0 &&
-                other_arrow.Shapes[0] is Drawing.DeviceArrowShape other_shape0)
+            if (Shapes[0] is DeviceArrowShape shape0 &&
+                other_arrow.Shapes[0] is DeviceArrowShape other_shape0)
             {
                 shape0.Color = other_shape0.Color;
                 shape0.Width = other_shape0.Width;

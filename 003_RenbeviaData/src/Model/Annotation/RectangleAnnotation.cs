@@ -11,7 +11,7 @@ namespace Renbevia.Data.Model.Annotation;
 /// <summary>
 /// Rectangle annotation drawn as one DeviceRectangleShape spanning the item's unit square.
 /// </summary>
-public class RectangleAnnotation : Annotation
+public class RectangleAnnotation : Data.Annotation
 {
     [ObservableParameter]
     private DoubleParameter borderWidth = 1;
@@ -59,11 +59,11 @@ public class RectangleAnnotation : Annotation
         {
             Shapes = new List<IDeviceShape>()
             {
-                new Drawing.DeviceRectangleShape(new System.Drawing.PointF(0, 0), new System.Drawing.PointF(1, 1), this),
+                new DeviceRectangleShape(new System.Drawing.PointF(0, 0), new System.Drawing.PointF(1, 1), this),
             };
         }
 
-        var rect_shape = Shapes[0] as Drawing.DeviceRectangleShape;
+        var rect_shape = Shapes[0] as DeviceRectangleShape;
         if (rect_shape != null)
         {
             rect_shape.Point0 = new System.Drawing.PointF(start.X, start.Y);
@@ -92,7 +92,7 @@ public class RectangleAnnotation : Annotation
     {
         get
         {
-            if (!__observableParameter_BorderColorSubscribed && borderColor != null)
+            if (!__observableParameter_BorderColorSubscribed && borderColor is not null)
             {
                 borderColor.PropertyChanged += OnBorderColorParameterChanged;
                 __observableParameter_BorderColorSubscribed = true;
@@ -104,14 +104,14 @@ public class RectangleAnnotation : Annotation
             if (!EqualityComparer<ColorParameter>.Default.Equals(borderColor, value))
             {
                 // Unsubscribe from old value
-                if (borderColor != null)
+                if (borderColor is not null)
                 {
                     borderColor.PropertyChanged -= OnBorderColorParameterChanged;
                     __observableParameter_BorderColorSubscribed = false;
                 }
                 borderColor = value;
                 // Subscribe to new value
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnBorderColorParameterChanged;
                     __observableParameter_BorderColorSubscribed = true;
@@ -126,7 +126,7 @@ public class RectangleAnnotation : Annotation
     {
         if (e.PropertyName == "UserValue")
         {
-            if (borderColor != null)
+            if (borderColor is not null)
             {
                 OnBorderColorParameterChanged(borderColor);
             }
@@ -212,7 +212,7 @@ public class RectangleAnnotation : Annotation
     /// Copies bounds and stroke from another rectangle. The stroke is set on the shape only, so
     /// BorderWidth and BorderColor of this item keep their own values.
     /// </summary>
-    public override void DuplicateSymbol(Annotation other)
+    public override void DuplicateSymbol(Data.Annotation other)
     {
         Resize(other.UnrotatedLeft, other.UnrotatedTop, other.UnrotatedWidth, other.UnrotatedHeight);
         if (other is RectangleAnnotation other_rect)

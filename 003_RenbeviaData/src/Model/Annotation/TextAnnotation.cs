@@ -13,7 +13,7 @@ namespace Renbevia.Data.Model.Annotation;
 /// Text annotation made of two shapes: Shapes[0] is the text and Shapes[1] the border rectangle;
 /// the other methods rely on that order.
 /// </summary>
-public class TextAnnotation : Annotation
+public class TextAnnotation : Data.Annotation
 {
     public override string LibraryItemName
     {
@@ -68,20 +68,20 @@ public class TextAnnotation : Annotation
         {
             // The text shape reads Text through a delegate, so it shows the current string without
             // being rebuilt when Text changes.
-            Shapes = new()
+            Shapes = new List<IDeviceShape>()
             {
-                new Drawing.DeviceTextShape(new(0.5f, 0.5f),
+                new DeviceTextShape(new(0.5f, 0.5f),
                     UnrotatedWidth, UnrotatedHeight,
                     () => (string)Text,
                     this, 0.65f),
-                new Drawing.DeviceRectangleShape(new System.Drawing.PointF(0, 0), new System.Drawing.PointF(1, 1), this),
+                new DeviceRectangleShape(new System.Drawing.PointF(0, 0), new System.Drawing.PointF(1, 1), this),
             };
         }
 
         // Both shapes must be present and of the expected types; otherwise the call leaves them
         // untouched.
-        if (Shapes.Count >= 2 && Shapes[0] is Drawing.DeviceTextShape text_shape &&
-            Shapes[1] is Drawing.DeviceRectangleShape rect_shape)
+        if (Shapes.Count >= 2 && Shapes[0] is DeviceTextShape text_shape &&
+            Shapes[1] is DeviceRectangleShape rect_shape)
         {
             // Font size is in tenths: the default 10 gives 1.0.
             text_shape.FontSize = (float)FontSize * 0.1f;
@@ -119,7 +119,7 @@ public class TextAnnotation : Annotation
     {
         get
         {
-            if (!__observableParameter_BorderColorSubscribed && borderColor != null)
+            if (!__observableParameter_BorderColorSubscribed && borderColor is not null)
             {
                 borderColor.PropertyChanged += OnBorderColorParameterChanged;
                 __observableParameter_BorderColorSubscribed = true;
@@ -131,14 +131,14 @@ public class TextAnnotation : Annotation
             if (!EqualityComparer<ColorParameter>.Default.Equals(borderColor, value))
             {
                 // Unsubscribe from old value
-                if (borderColor != null)
+                if (borderColor is not null)
                 {
                     borderColor.PropertyChanged -= OnBorderColorParameterChanged;
                     __observableParameter_BorderColorSubscribed = false;
                 }
                 borderColor = value;
                 // Subscribe to new value
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnBorderColorParameterChanged;
                     __observableParameter_BorderColorSubscribed = true;
@@ -153,7 +153,7 @@ public class TextAnnotation : Annotation
     {
         if (e.PropertyName == "UserValue")
         {
-            if (borderColor != null)
+            if (borderColor is not null)
             {
                 OnBorderColorParameterChanged(borderColor);
             }
@@ -310,7 +310,7 @@ public class TextAnnotation : Annotation
     {
         get
         {
-            if (!__observableParameter_TextSubscribed && text != null)
+            if (!__observableParameter_TextSubscribed && text is not null)
             {
                 text.PropertyChanged += OnTextParameterChanged;
                 __observableParameter_TextSubscribed = true;
@@ -322,14 +322,14 @@ public class TextAnnotation : Annotation
             if (!EqualityComparer<TextParameter>.Default.Equals(text, value))
             {
                 // Unsubscribe from old value
-                if (text != null)
+                if (text is not null)
                 {
                     text.PropertyChanged -= OnTextParameterChanged;
                     __observableParameter_TextSubscribed = false;
                 }
                 text = value;
                 // Subscribe to new value
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnTextParameterChanged;
                     __observableParameter_TextSubscribed = true;
@@ -344,7 +344,7 @@ public class TextAnnotation : Annotation
     {
         if (e.PropertyName == "UserValue")
         {
-            if (text != null)
+            if (text is not null)
             {
                 OnTextParameterChanged(text);
             }
@@ -365,7 +365,7 @@ public class TextAnnotation : Annotation
     {
         get
         {
-            if (!__observableParameter_TextColorSubscribed && textColor != null)
+            if (!__observableParameter_TextColorSubscribed && textColor is not null)
             {
                 textColor.PropertyChanged += OnTextColorParameterChanged;
                 __observableParameter_TextColorSubscribed = true;
@@ -377,14 +377,14 @@ public class TextAnnotation : Annotation
             if (!EqualityComparer<ColorParameter>.Default.Equals(textColor, value))
             {
                 // Unsubscribe from old value
-                if (textColor != null)
+                if (textColor is not null)
                 {
                     textColor.PropertyChanged -= OnTextColorParameterChanged;
                     __observableParameter_TextColorSubscribed = false;
                 }
                 textColor = value;
                 // Subscribe to new value
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnTextColorParameterChanged;
                     __observableParameter_TextColorSubscribed = true;
@@ -399,7 +399,7 @@ public class TextAnnotation : Annotation
     {
         if (e.PropertyName == "UserValue")
         {
-            if (textColor != null)
+            if (textColor is not null)
             {
                 OnTextColorParameterChanged(textColor);
             }
@@ -418,7 +418,7 @@ public class TextAnnotation : Annotation
     /// Copies bounds, text and the drawn style from another text box. Style is set on the shapes
     /// only, so the FontSize, colour and border parameters of this item are not changed.
     /// </summary>
-    public override void DuplicateSymbol(Annotation other)
+    public override void DuplicateSymbol(Data.Annotation other)
     {
         Resize(other.UnrotatedLeft, other.UnrotatedTop, other.UnrotatedWidth, other.UnrotatedHeight);
         if (other is TextAnnotation other_text)
@@ -447,7 +447,7 @@ public class TextAnnotation : Annotation
     /// </summary>
     public override void Resized()
     {
-        if (Shapes.Count > 0 && Shapes[0] is Drawing.DeviceTextShape text_shape)
+        if (Shapes.Count > 0 && Shapes[0] is DeviceTextShape text_shape)
         {
             text_shape.Width = UnrotatedWidth;
             text_shape.Height = UnrotatedHeight;

@@ -96,8 +96,8 @@ namespace Renbevia.Data.Model.Electrical.RLC
             // P and N read Pins[0] and Pins[1], so P must stay first in this list and N second.
             Pins = new List<DevicePin>()
             {
-                new DevicePin(x: 0, y: 1, type: SignalType.Electrical, name: "P", direction: Direction.West, device: this,number:1),
-                new DevicePin(x: UnrotatedWidth, y: 1, type: SignalType.Electrical, name: "N", direction: Direction.East, device: this,number:1)
+                new DevicePin(left: 0, top: 1, type: SignalType.Electrical, name: "P", direction: Direction.West, device: this, size: 1),
+                new DevicePin(left: UnrotatedWidth, top: 1, type: SignalType.Electrical, name: "N", direction: Direction.East, device: this, size: 1)
             };
             SetColors(SignalType.Electrical);
 

@@ -193,7 +193,7 @@ namespace Renbevia.Data
         /// Start and End go through their setters, so the connector is notified twice during
         /// construction.
         /// </summary>
-        public ConnectorSegment(PointI start, PointI end, Connector c) : this(c)
+        public ConnectorSegment(PointI start, PointI end, Connector c = null) : this(c)
         {
             Start = start;
             End = end;

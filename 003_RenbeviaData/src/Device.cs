@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Numerics;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 
 namespace Renbevia.Data
 {
@@ -13,7 +14,7 @@ namespace Renbevia.Data
     /// to the circuit by DeviceToCircuitMatrixTransform: scaled to the box, flipped inside it,
     /// rotated about its centre. Every change of that geometry refreshes pins and shapes.
     /// </summary>
-    public abstract class Device : EntityBase, IMovable, ISelectable, ILibraryItem
+    public abstract class Device : EntityBase, IMovable, ISelectable, ILibraryItem, ICopiable
     {
         private int _unrotatedWidth;
         private int _unrotatedHeight;
@@ -60,9 +61,14 @@ namespace Renbevia.Data
                 .Where(p => p != null)
                 .ToList();
 
+        /// <summary>
+        /// True when the circuit has room for the footprint after the move; the items to ignore
+        /// are the others being moved with it.
+        /// </summary>
         public virtual bool CanMove(PointI? delta, int rotationAngle = 0, bool horizontalFlip = false, bool verticalFlip = false, IList<IMovable> itemsToIgnore = null)
         {
-            return true;
+            var ignored = new List<IMovable>(itemsToIgnore ?? new List<IMovable>()) { this };
+            return Circuit == null || Circuit.CanPlaceItemAt(Geometry.NewFootPrint(Footprint, delta ?? new PointI(), rotationAngle), ignored, Pins?.Cast<Pin>().ToList());
         }
 
         /// <summary>
@@ -251,6 +257,7 @@ namespace Renbevia.Data
         /// </summary>
         protected void UpdateCoordinates()
         {
+            var oldFootprint = _footprint;
             _deviceToCircuit = null;
             _footprint = null;
             if (Pins != null)
@@ -259,6 +266,8 @@ namespace Renbevia.Data
             if (Shapes != null)
                 foreach (var shape in Shapes)
                     shape.UpdateCircuitCoordinates();
+            if (Circuit != null && Circuit.Devices.Contains(this))
+                Circuit.OnDeviceFootprintChanged(this, oldFootprint);
             OnPropertyChanged(nameof(Footprint));
         }
 
@@ -276,7 +285,7 @@ namespace Renbevia.Data
         /// <summary>
         /// Name and the other parameters, each told that it belongs to this device.
         /// </summary>
-        private IEnumerable<ParameterBase> LabelledParameters()
+        internal IEnumerable<ParameterBase> LabelledParameters()
         {
             foreach (var parameter in GetParameters().Prepend(Name).Where(p => p != null))
             {
@@ -334,6 +343,9 @@ namespace Renbevia.Data
             copy.Disabled = Disabled;
             return copy;
         }
+
+        [NotMapped]
+        public ISerializable SerializableCopy => new CopiableElements<Device>(this);
 
         protected bool Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null) =>
             SetProperty(ref field, value, propertyName);

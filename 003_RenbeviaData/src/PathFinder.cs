@@ -49,7 +49,7 @@ namespace Renbevia.Data
         /// Weight of the heuristic: 1 gives least-cost paths, larger values search faster but
         /// may return slightly longer paths.
         /// </summary>
-        public int HeuristicEstimate { get; set; } = 2;
+        public int HeuristicEstimate { get; set; } = 1;
 
         /// <summary>
         /// Extra cost of a change of direction, so that paths with few bends are preferred.

@@ -13,6 +13,7 @@ namespace Renbevia.Data
         private bool _enabled;
         private Guid _ID;
         private string _name;
+        private string _signalName;
 
         /// <summary>
         /// A new scope always gets a fresh Guid, so two scopes with the same name and type still
@@ -33,6 +34,12 @@ namespace Renbevia.Data
         public Guid ID { get => _ID; set => SetProperty(ref _ID, value); }
         public string Name { get => _name; set => SetProperty(ref _name, value); }
         public ScopeType Type { get; protected set; }
+
+        /// <summary>
+        /// The name of the signal this scope shows, when it differs from the scope name; null
+        /// until a project sets it.
+        /// </summary>
+        public string SignalName { get => _signalName; set => SetProperty(ref _signalName, value); }
 
         /// <summary>
         /// Returns new instances on each call, so devices never share scope objects or their
@@ -58,6 +65,48 @@ namespace Renbevia.Data
                 new BranchTemperatureScope(),
                 new BranchHeatFlowScope()
             };
+        }
+
+        /// <summary>
+        /// Magnetic counterpart of the branch probes: MMF takes the voltage slot and flux rate
+        /// takes the current slot.
+        /// </summary>
+        public static List<Scope> BranchMagneticDeviceScopes()
+        {
+            return new List<Scope>()
+            {
+                new BranchMMFScope(),
+                new BranchFluxDerivativeScope()
+            };
+        }
+
+        /// <summary>
+        /// The enabled state of each scope, by name, taken before a device rebuilds its scopes.
+        /// When two scopes share a name, the last one wins.
+        /// </summary>
+        public static Dictionary<string, bool> CaptureStateByName(IEnumerable<Scope> scopes)
+        {
+            var states = new Dictionary<string, bool>();
+            if (scopes == null) {
+                return states;
+            }
+            foreach (var scope in scopes) {
+                if (scope?.Name != null) {
+                    states[scope.Name] = scope.Enabled;
+                }
+            }
+            return states;
+        }
+
+        /// <summary>
+        /// A new scope that is enabled if a scope of the same name was enabled when the states
+        /// were captured; a name not captured gives a disabled scope. A scope carries no markers,
+        /// so applyMarkers changes nothing.
+        /// </summary>
+        public static Scope CreatePreservingState(string name, ScopeType type, int pinIndex, Dictionary<string, bool> previousStates, bool applyMarkers = true)
+        {
+            bool enabled = previousStates != null && name != null && previousStates.TryGetValue(name, out bool wasEnabled) && wasEnabled;
+            return new Scope(name, type, enabled, pinIndex);
         }
 
         /// <summary>

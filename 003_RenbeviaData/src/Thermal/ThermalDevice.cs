@@ -33,6 +33,13 @@ namespace Renbevia.Data.Thermal
         protected abstract PointI LossesPinLocation { get; }
         [NotMapped]
         protected abstract Direction LossesPinDirection { get; }
+        /// <summary>
+        /// The location of the junction temperature pin; only some devices place one
+        /// </summary>
+        [NotMapped]
+        protected virtual PointI JunctionTemperaturePinLocation { get; }
+        [NotMapped]
+        protected virtual Direction JunctionTemperaturePinDirection { get; }
         [NotMapped]
         public DevicePin LossesPin { get; private set; }
 
@@ -78,6 +85,20 @@ namespace Renbevia.Data.Thermal
         }
 
         DoubleParameterWithVisibility lossCalculationFrequency = "1k";
+
+        [Category("Thermal")]
+        [DisplayName("Initial Temperature (°)")]
+        [Description("Initial junction temperature (°)")]
+        [PropertyOrder(4)]
+        [NotMapped]
+        public DoubleParameter InitialTemperature { get; set; } = 25;
+
+        [Category("Thermal")]
+        [DisplayName("Show Junction Temperature Control Pin")]
+        [Description("Show Junction Temperature Control Pin")]
+        [PropertyOrder(5)]
+        [NotMapped]
+        public BoolParameter ShowJunctionTemperatureControlPin { get; set; } = false;
 
         protected ThermalDevice()
         {

@@ -168,7 +168,7 @@ public class ArrowAnnotation : Data.Annotation
     {
         get
         {
-            if (!__observableParameter_DirectionSubscribed && direction != null)
+            if (!__observableParameter_DirectionSubscribed && direction is not null)
             {
                 direction.PropertyChanged += OnDirectionParameterChanged;
                 __observableParameter_DirectionSubscribed = true;
@@ -180,7 +180,7 @@ public class ArrowAnnotation : Data.Annotation
             if (!EqualityComparer<IntParameter>.Default.Equals(direction, value))
             {
                 // Unsubscribe from old value
-                if (direction != null)
+                if (direction is not null)
                 {
                     direction.PropertyChanged -= OnDirectionParameterChanged;
                     __observableParameter_DirectionSubscribed = false;
@@ -202,7 +202,7 @@ public class ArrowAnnotation : Data.Annotation
     {
         if (e.PropertyName == "UserValue")
         {
-            if (direction != null)
+            if (direction is not null)
             {
                 OnDirectionParameterChanged(direction);
             }
@@ -224,7 +224,7 @@ public class ArrowAnnotation : Data.Annotation
     {
         get
         {
-            if (!__observableParameter_WidthSubscribed && width != null)
+            if (!__observableParameter_WidthSubscribed && width is not null)
             {
                 width.PropertyChanged += OnWidthParameterChanged;
                 __observableParameter_WidthSubscribed = true;
@@ -236,7 +236,7 @@ public class ArrowAnnotation : Data.Annotation
             if (!EqualityComparer<DoubleParameter>.Default.Equals(width, value))
             {
                 // Unsubscribe from old value
-                if (width != null)
+                if (width is not null)
                 {
                     width.PropertyChanged -= OnWidthParameterChanged;
                     __observableParameter_WidthSubscribed = false;
@@ -258,7 +258,7 @@ public class ArrowAnnotation : Data.Annotation
     {
         if (e.PropertyName == "UserValue")
         {
-            if (width != null)
+            if (width is not null)
             {
                 OnWidthParameterChanged(width);
             }

@@ -148,7 +148,7 @@ public class RectangleAnnotation : Data.Annotation
     {
         get
         {
-            if (!__observableParameter_BorderWidthSubscribed && borderWidth != null)
+            if (!__observableParameter_BorderWidthSubscribed && borderWidth is not null)
             {
                 borderWidth.PropertyChanged += OnBorderWidthParameterChanged;
                 __observableParameter_BorderWidthSubscribed = true;
@@ -160,7 +160,7 @@ public class RectangleAnnotation : Data.Annotation
             if (!EqualityComparer<DoubleParameter>.Default.Equals(borderWidth, value))
             {
                 // Unsubscribe from old value
-                if (borderWidth != null)
+                if (borderWidth is not null)
                 {
                     borderWidth.PropertyChanged -= OnBorderWidthParameterChanged;
                     __observableParameter_BorderWidthSubscribed = false;
@@ -182,7 +182,7 @@ public class RectangleAnnotation : Data.Annotation
     {
         if (e.PropertyName == "UserValue")
         {
-            if (borderWidth != null)
+            if (borderWidth is not null)
             {
                 OnBorderWidthParameterChanged(borderWidth);
             }

@@ -175,7 +175,7 @@ public class TextAnnotation : Data.Annotation
     {
         get
         {
-            if (!__observableParameter_BorderWidthSubscribed && borderWidth != null)
+            if (!__observableParameter_BorderWidthSubscribed && borderWidth is not null)
             {
                 borderWidth.PropertyChanged += OnBorderWidthParameterChanged;
                 __observableParameter_BorderWidthSubscribed = true;
@@ -187,7 +187,7 @@ public class TextAnnotation : Data.Annotation
             if (!EqualityComparer<DoubleParameter>.Default.Equals(borderWidth, value))
             {
                 // Unsubscribe from old value
-                if (borderWidth != null)
+                if (borderWidth is not null)
                 {
                     borderWidth.PropertyChanged -= OnBorderWidthParameterChanged;
                     __observableParameter_BorderWidthSubscribed = false;
@@ -209,7 +209,7 @@ public class TextAnnotation : Data.Annotation
     {
         if (e.PropertyName == "UserValue")
         {
-            if (borderWidth != null)
+            if (borderWidth is not null)
             {
                 OnBorderWidthParameterChanged(borderWidth);
             }
@@ -244,7 +244,7 @@ public class TextAnnotation : Data.Annotation
     {
         get
         {
-            if (!__observableParameter_FontSizeSubscribed && fontSize != null)
+            if (!__observableParameter_FontSizeSubscribed && fontSize is not null)
             {
                 fontSize.PropertyChanged += OnFontSizeParameterChanged;
                 __observableParameter_FontSizeSubscribed = true;
@@ -256,7 +256,7 @@ public class TextAnnotation : Data.Annotation
             if (!EqualityComparer<DoubleParameter>.Default.Equals(fontSize, value))
             {
                 // Unsubscribe from old value
-                if (fontSize != null)
+                if (fontSize is not null)
                 {
                     fontSize.PropertyChanged -= OnFontSizeParameterChanged;
                     __observableParameter_FontSizeSubscribed = false;
@@ -278,7 +278,7 @@ public class TextAnnotation : Data.Annotation
     {
         if (e.PropertyName == "UserValue")
         {
-            if (fontSize != null)
+            if (fontSize is not null)
             {
                 OnFontSizeParameterChanged(fontSize);
             }

@@ -51,17 +51,17 @@ public class FreneticIdealTransformer : FreneticDevice
             //Primary winding
             new DeviceSegmentShape(0.0,0.2,0.25,0.25, this),
             new DeviceSegmentShape(0.8,1.0,0.25,0.25, this),
-            new DeviceArcShape(0.2,0.25,0.35,0.25, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.35,0.25,0.5,0.25, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.5,0.25,0.65,0.25, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.65,0.25,0.8,0.25, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),
+            new DeviceArcShape(0.2,0.25,0.35,0.25, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.35,0.25,0.5,0.25, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.5,0.25,0.65,0.25, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.65,0.25,0.8,0.25, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
             //Secondary winding
             new DeviceSegmentShape(0.0,0.2,0.75,0.75, this),
             new DeviceSegmentShape(0.8,1.0,0.75,0.75, this),
-            new DeviceArcShape(0.2,0.75,0.35,0.75,0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),   
-            new DeviceArcShape(0.35,0.75,0.5,0.75, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.5,0.75,0.65,0.75, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.65,0.75,0.8,0.75, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),
+            new DeviceArcShape(0.2,0.75,0.35,0.75,0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CounterClockWise,  ArcSegmentShape.Size.Small,this),   
+            new DeviceArcShape(0.35,0.75,0.5,0.75, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CounterClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.5,0.75,0.65,0.75, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CounterClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.65,0.75,0.8,0.75, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CounterClockWise,  ArcSegmentShape.Size.Small,this),
             new DeviceTextShape(new PointF(){X=0.5f,Y=1.05f},3,
                 ()=> Name + "\n" + Ratio.ToString(),
                     this,0.65f),
@@ -79,7 +79,7 @@ public class FreneticIdealTransformer : FreneticDevice
         Shapes.Add(iron_support_line_left); Shapes.Add(iron_support_line_right);
 
         // Pins
-        Pins = new()
+        Pins = new List<DevicePin>()
         {
             new DevicePin(UnrotatedWidth,1,SignalType.Electrical,"W1P",Direction.West,this),
             new DevicePin(0,1,SignalType.Electrical,"W1N",Direction.East,this),

@@ -62,28 +62,28 @@ public class FreneticIdealTransformer3Winding : FreneticDevice
             //Primary winding
             new DeviceSegmentShape(0,0.25f, (float)1/3, (float)1/3, this),
             new DeviceSegmentShape(0,0.25f, (float)2/3, (float)2/3, this),
-            new DeviceArcShape(0.25,(float)1/3, 0.25,(float)5/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),   
-            new DeviceArcShape(0.25,(float)5/12,0.25,0.5,   0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.25,0.5,0.25,(float)7/12,   0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.25,(float)7/12,0.25, (float)8/12,0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),
+            new DeviceArcShape(0.25,(float)1/3, 0.25,(float)5/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CounterClockWise,  ArcSegmentShape.Size.Small,this),   
+            new DeviceArcShape(0.25,(float)5/12,0.25,0.5,   0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CounterClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.25,0.5,0.25,(float)7/12,   0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CounterClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.25,(float)7/12,0.25, (float)8/12,0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CounterClockWise,  ArcSegmentShape.Size.Small,this),
             new DeviceTextShape(new PointF(){X=0.1f,Y=(float)3.5/12},3 , "1", this,0.5f),
             //---------
             //Secondary winding
             new DeviceSegmentShape(0.75f,1, (float)1/12, (float)1/12, this),
             new DeviceSegmentShape(0.75f,1, (float)5/12, (float)5/12, this),
-            new DeviceArcShape(0.75,(float)1/12, 0.75,(float)2/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.75,(float)2/12,  0.75,(float)3/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.75,(float)3/12,  0.75,(float)4/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.75,(float)4/12, 0.75,(float)5/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),
+            new DeviceArcShape(0.75,(float)1/12, 0.75,(float)2/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.75,(float)2/12,  0.75,(float)3/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.75,(float)3/12,  0.75,(float)4/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.75,(float)4/12, 0.75,(float)5/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
             new DeviceTextShape(new PointF(){X=0.9f,Y=(float)1/24},3 , "2", this,0.5f),
             //---------
             //Tertiary winding
             new DeviceSegmentShape(0.75f,1, (float)7/12, (float)7/12, this),
             new DeviceSegmentShape(0.75f,1, (float)11/12, (float)11/12, this),
-            new DeviceArcShape(0.75,(float)7/12, 0.75,(float)8/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),   
-            new DeviceArcShape(0.75,(float)8/12,  0.75,(float)9/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.75,(float)9/12,  0.75,(float)10/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.75,(float)10/12, 0.75,(float)11/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.CCW,  ArcSegmentShape.Size.Normal,this),
+            new DeviceArcShape(0.75,(float)7/12, 0.75,(float)8/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),   
+            new DeviceArcShape(0.75,(float)8/12,  0.75,(float)9/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.75,(float)9/12,  0.75,(float)10/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.75,(float)10/12, 0.75,(float)11/12, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0,  ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
             new DeviceTextShape(new PointF(){X=0.9f,Y=(float)6.5/ 12},3 , "3", this,0.5f),
             new DeviceTextShape(new PointF(){X=0.5f,Y=-0.05f},3,
                 ()=> Name, this,0.65f),
@@ -94,7 +94,7 @@ public class FreneticIdealTransformer3Winding : FreneticDevice
 
         // Pin y values are grid rows. They must agree with the winding segment heights in Shapes,
         // or the wires will not meet the drawn leads.
-        Pins = new()
+        Pins = new List<DevicePin>()
         {
             new DevicePin(0,4,SignalType.Electrical,"W1P",Direction.West,this),
             new DevicePin(0,8,SignalType.Electrical,"W1N",Direction.West,this),

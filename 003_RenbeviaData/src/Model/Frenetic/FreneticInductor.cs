@@ -58,10 +58,10 @@ public class FreneticInductor : FreneticDevice
         Shapes = new List<IDeviceShape>
         {
             new DeviceSegmentShape(0,0.2, 0.5,0.5, this),new DeviceSegmentShape(0.8,1.0, 0.5,0.5, this),
-            new DeviceArcShape(0.2,0.5, 0.35,0.5, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0, ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.35,0.5, 0.5,0.5, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0, ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.5,0.5, 0.65,0.5, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0, ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),
-            new DeviceArcShape(0.65,0.5, 0.8,0.5, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0, ArcSegmentShape.Direction.CW,  ArcSegmentShape.Size.Normal,this),
+            new DeviceArcShape(0.2,0.5, 0.35,0.5, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0, ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.35,0.5, 0.5,0.5, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0, ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.5,0.5, 0.65,0.5, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0, ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
+            new DeviceArcShape(0.65,0.5, 0.8,0.5, 0.075,0.075 * UnrotatedWidth / UnrotatedHeight,0, ArcSegmentShape.Direction.ClockWise,  ArcSegmentShape.Size.Small,this),
             new DeviceTextShape(new PointF(){X=0.5f,Y=1.5f},3,
                 ()=> Name + "\n" + Value.ToString() + "H",
                     this,0.65f),
@@ -69,7 +69,7 @@ public class FreneticInductor : FreneticDevice
 
 
         // Pins
-        Pins = new()
+        Pins = new List<DevicePin>()
         {
             new DevicePin(0,1,SignalType.Electrical,"P",Direction.West,this),
             new DevicePin(UnrotatedWidth,1,SignalType.Electrical ,"N",Direction.East,this),

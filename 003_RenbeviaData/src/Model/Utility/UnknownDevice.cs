@@ -37,7 +37,7 @@ public class UnknownDevice : Device
             new DeviceSegmentShape(new(0, 1), new(1, 0), this)
         ];
         SetColors(SignalType.RotationalMechanical);
-        Name.display_attributes = (true, 1, -1, 2, 1, "");
+        Name.set_display_attributes(true, 1, -1, 2, 1, "");
         // Deprecated so the placeholder is flagged rather than treated as a working device.
         Deprecated = true;
     }

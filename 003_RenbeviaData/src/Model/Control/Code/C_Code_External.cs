@@ -8,7 +8,6 @@ using System.Windows.Controls.WpfPropertyGrid;
 using System.Collections;
 using System.ComponentModel;
 using Renbevia.Data.MVVMHelper;
-using Newtonsoft.Json;
 using Renbevia.Drawing;
 using Renbevia.Helper;
 
@@ -25,7 +24,7 @@ namespace Renbevia.Data.Model.Control.Code
         public override ModelType ModelType => ModelType.ControlExternalLibType;
         public override string Prefix { get; set; } = "C";
 
-        public override IList<DevicePin> Pins { get; protected set; }
+        public override IList<DevicePin> Pins { get; protected set; } = new List<DevicePin>();
         public override IList<IDeviceShape> Shapes { get; protected set; }
         public override List<Scope> Scopes { get; set; }
 
@@ -233,7 +232,7 @@ namespace Renbevia.Data.Model.Control.Code
 
             // Zero pins would divide by zero here. The double division gives Infinity, not an
             // exception, and the callers' loops then never run.
-            int step = (int)Math.Floor(freeSpace / (double)numberOfPins);
+            int step = (int)System.Math.Floor(freeSpace / (double)numberOfPins);
 
             int occupiedSpace = step * (numberOfPins - 1);
 
@@ -255,12 +254,12 @@ namespace Renbevia.Data.Model.Control.Code
             // comes before every output index. UpdateScopes relies on this.
             this.Pins.Clear();
 
-            int minPinDistance = Math.Max(numberOfInputs, numberOfOutputs);
+            int minPinDistance = System.Math.Max(numberOfInputs, numberOfOutputs);
             // Square size grows with the larger pin count, rounded up to even. For example, 3 pins
             // gives 8 + 3 + 1 = 12, and 2 pins gives 10.
             int minLengthForPins = 8 + minPinDistance + minPinDistance % 2;
             int minLengthForText = 8;
-            int size = Math.Max(minLengthForPins, minLengthForText);
+            int size = System.Math.Max(minLengthForPins, minLengthForText);
 
             this.UnrotatedHeight = size;
             this.UnrotatedWidth = size;

@@ -27,12 +27,12 @@ namespace Renbevia.Data.Model.Control.Code
 
 
         [ObservableParameter]
-        [DisplayName("Number of Inputs")]
+        [property: DisplayName("Number of Inputs")]
         [PropertyOrder(0)]
         private IntParameter numberOfInputs = (IntParameter)2;
 
         [ObservableParameter]
-        [DisplayName("Number of Output")]
+        [property: DisplayName("Number of Output")]
         [PropertyOrder(1)]
         private IntParameter numberOfOutputs = (IntParameter)2;
 
@@ -51,11 +51,11 @@ namespace Renbevia.Data.Model.Control.Code
 
             // The display rows start just after the body, at width - 1, so they sit below it at
             // any pin count.
-            Name.SetDisplayAttributes(true, (width - 2) / 2, -1);
-            NumberOfInputs.SetDisplayAttributes(false, (width - 2) / 2, width - 1);
-            NumberOfOutputs.SetDisplayAttributes(false, (width - 2) / 2, width);
-            LibraryFilePath.SetDisplayAttributes(false, (width - 2) / 2, width + 1);
-            SamplingTime.SetDisplayAttributes(false, (width - 2) / 2, width + 2);
+            Name.set_display_attributes(true, (width - 2) / 2, -1);
+            NumberOfInputs.set_display_attributes(false, (width - 2) / 2, width - 1);
+            NumberOfOutputs.set_display_attributes(false, (width - 2) / 2, width);
+            LibraryFilePath.set_display_attributes(false, (width - 2) / 2, width + 1);
+            SamplingTime.set_display_attributes(false, (width - 2) / 2, width + 2);
 
         }
 
@@ -76,7 +76,7 @@ namespace Renbevia.Data.Model.Control.Code
         {
             const int PinStart = 2;
             int availableSpace = size - 2 - PinStart;
-            int pinIncrement = (int)Math.Floor((double)availableSpace / numberOfPins);
+            int pinIncrement = (int)System.Math.Floor((double)availableSpace / numberOfPins);
             int pinOccupiedTotal = pinIncrement * (numberOfPins - 1);
 
             return (PinStart + (availableSpace - pinOccupiedTotal) / 2, pinIncrement);
@@ -92,7 +92,7 @@ namespace Renbevia.Data.Model.Control.Code
 
             Pins.Clear();
 
-            int maxPins = Math.Max(numInputs, numOutputs);
+            int maxPins = System.Math.Max(numInputs, numOutputs);
             const int MinSize = 8;
 
             // An odd pin count is rounded up to even. For 3 pins the size is 8 + 3 + 1 = 12; for 0
@@ -100,14 +100,14 @@ namespace Renbevia.Data.Model.Control.Code
             int Size = MinSize + maxPins + ((maxPins % 2));
 
 
-            int size = Math.Max(Size, MinSize);
+            int size = System.Math.Max(Size, MinSize);
             UnrotatedHeight = size;
             UnrotatedWidth = size;
 
             Shapes = new List<IDeviceShape>()
             {
                  new DeviceRectangleShape((0.1, 0.1), (0.9, 0.9),this),
-                new DeviceTextShape((0.5, 0.5), fontSize: 5, delegate () { return LibraryItemName; } ,this, 0.65f)
+                new DeviceTextShape((0.5, 0.5), textHeight: 5, delegate () { return LibraryItemName; } ,this, 0.65f)
             };
 
             // Shapes are colored before the per-pin shapes are added, which then get their own
@@ -134,7 +134,7 @@ namespace Renbevia.Data.Model.Control.Code
                 Shapes.Add(new DeviceSegmentShape(pt1, pt2, this));
                 Shapes[Shapes.Count - 1].SetColors(type);
              
-                Shapes.Add(new DeviceTextShape((0.2,yPos), fontSize: 3, name, this, 0.45f));
+                Shapes.Add(new DeviceTextShape((0.2,yPos), textHeight: 3, name, this, 0.45f));
                 Shapes[Shapes.Count - 1].SetColors(type);
 
                 pinPos += pinIncrement;
@@ -160,7 +160,7 @@ namespace Renbevia.Data.Model.Control.Code
 
                 Shapes[Shapes.Count - 1].SetColors(type);
 
-                Shapes.Add(new DeviceTextShape((0.8, yPos), fontSize: 3, name, this, 0.45f));
+                Shapes.Add(new DeviceTextShape((0.8, yPos), textHeight: 3, name, this, 0.45f));
                 Shapes[Shapes.Count - 1].SetColors(type);
 
                 pinPos += pinIncrement;

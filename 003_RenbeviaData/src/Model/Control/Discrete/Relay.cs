@@ -37,28 +37,28 @@ namespace Renbevia.Data.Model.Control.Discrete
         /// </summary>
         [ObservableParameter]
         [Category("General")]
-        [DisplayName("Upper threshold ")]
+        [property: DisplayName("Upper threshold ")]
         [Description("Specify the upper threshold")]
         [PropertyOrder(1)]
         public DoubleParameter upperThreshold = (DoubleParameter)"1.0";
 
         [ObservableParameter]
         [Category("General")]
-        [DisplayName("Lower threshold")]
+        [property: DisplayName("Lower threshold")]
         [Description("Specify the lower threshold")]
         [PropertyOrder(2)]
         public DoubleParameter lowerThreshold = (DoubleParameter)"-1.0";
 
         [ObservableParameter]
         [Category("General")]
-        [DisplayName("On state")]
+        [property: DisplayName("On state")]
         [Description("Specify the value for the on state")]
         [PropertyOrder(3)]
         public DoubleParameter onStateOutput = (DoubleParameter)"1.0";
 
         [ObservableParameter]
         [Category("General")]
-        [DisplayName("Off state")]
+        [property: DisplayName("Off state")]
         [Description("Specify the value fore the off state")]
         [PropertyOrder(4)]
         public DoubleParameter offStateOutput = (DoubleParameter)"-1.0";
@@ -66,7 +66,7 @@ namespace Renbevia.Data.Model.Control.Discrete
 
         [ObservableParameter]
         [Category("General")]
-        [DisplayName("Initial state")]
+        [property: DisplayName("Initial state")]
         [Description("Specify the initial state")]
         [PropertyOrder(5)]
         public DoubleParameter initialState = (DoubleParameter)"1.0";
@@ -117,13 +117,13 @@ namespace Renbevia.Data.Model.Control.Discrete
 
             // The order values set where each parameter appears in the display; only the name is
             // shown by default.
-            Name.SetDisplayAttributes(true, order: -1);
-            UpperThreshold.SetDisplayAttributes(false, order: 4);
-            LowerThreshold.SetDisplayAttributes(false, order: 5);
-            OnStateOutput.SetDisplayAttributes(false, order: 6);
-            OffStateOutput.SetDisplayAttributes(false, order: 7);
-            InitialState.SetDisplayAttributes(false, order: 8);
-            SamplingTime.SetDisplayAttributes(false, order: 9);
+            Name.set_display_attributes(true);
+            UpperThreshold.set_display_attributes(false);
+            LowerThreshold.set_display_attributes(false);
+            OnStateOutput.set_display_attributes(false);
+            OffStateOutput.set_display_attributes(false);
+            InitialState.set_display_attributes(false);
+            SamplingTime.set_display_attributes(false);
 
 
             SetColors(SignalType.ControlOut);

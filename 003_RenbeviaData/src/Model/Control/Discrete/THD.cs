@@ -29,7 +29,7 @@ namespace Renbevia.Data.Model.Control.Discrete
 
         [ObservableParameter]
         [Category("General")]
-        [DisplayName("Frequency (in Hz)")]
+        [property: DisplayName("Frequency (in Hz)")]
         public DoubleParameter frequency = (DoubleParameter)60.0;
 
 
@@ -43,7 +43,7 @@ namespace Renbevia.Data.Model.Control.Discrete
                 new DeviceSegmentShape(0, 0.1, 0.5, 0.5, this),
                 new DeviceSegmentShape(0.9, 1, 0.5, 0.5, this),
                 new DeviceRectangleShape((0.1, 0.1), (0.9, 0.9),this),
-                new DeviceTextShape((0.5, 0.5), fontSize: 2, "THD" ,this)
+                new DeviceTextShape((0.5, 0.5), textHeight: 2, "THD" ,this)
             };
 
             // The fixed y of 2 is half of the height of 4, so the pins meet the lead segments at
@@ -54,10 +54,10 @@ namespace Renbevia.Data.Model.Control.Discrete
                 new DevicePin(UnrotatedWidth, 2, SignalType.ControlOut, name: "Out", direction: Direction.East, this)
             };
 
-            Name.SetDisplayAttributes(true, order: -1);
+            Name.set_display_attributes(true);
             // The "Hz" suffix is shown next to the frequency value in the display.
-            Frequency.SetDisplayAttributes(false, order: 4, postTextFiled: "Hz");
-            SamplingTime.SetDisplayAttributes(false, order: 5);
+            Frequency.set_display_attributes(false, suffix: "Hz");
+            SamplingTime.set_display_attributes(false);
 
        
          

@@ -39,7 +39,7 @@ namespace Renbevia.Data.Model.Control.Discrete
                 new DeviceSegmentShape(0, 0.1, 0.5, 0.5, this),
                 new DeviceSegmentShape(0.9, 1, 0.5, 0.5, this),
                 new DeviceRectangleShape((0.1, 0.1), (0.9, 0.9),this),
-                new DeviceTextShape((0.5, 0.5), fontSize: 5, "ZOH" ,this, 0.55f)
+                new DeviceTextShape((0.5, 0.5), textHeight: 5, "ZOH" ,this, 0.55f)
             };
 
             this.Pins = new List<DevicePin>()
@@ -48,8 +48,8 @@ namespace Renbevia.Data.Model.Control.Discrete
                 new DevicePin(UnrotatedWidth, UnrotatedHeight / 2, SignalType.ControlOut, name: "Out", direction: Direction.East, this)
             };
 
-            Name.SetDisplayAttributes(true, order: -1);
-            SamplingTime.SetDisplayAttributes(false, order: 4);
+            Name.set_display_attributes(true);
+            SamplingTime.set_display_attributes(false);
 
            
 

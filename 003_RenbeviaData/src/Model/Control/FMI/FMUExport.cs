@@ -111,7 +111,7 @@ namespace Renbevia.Data.Model.Control.FMI
             int totalSpaceForPins = size - totalAdditionalSpaceOnTopAndBottomInGrids;
 
             // Use Math.Floor to ensure spacing is a whole number
-            int verticalSpacing = (int)Math.Floor(totalSpaceForPins / (double)numberOfPins);
+            int verticalSpacing = (int)System.Math.Floor(totalSpaceForPins / (double)numberOfPins);
 
             // Calculate the total height used by the pins with this spacing
             int totalHeightUsedByPins = verticalSpacing * (numberOfPins - 1);
@@ -138,12 +138,12 @@ namespace Renbevia.Data.Model.Control.FMI
             // scratch, so a count change never leaves stale pins.
             Pins.Clear();
 
-            int instanceSize = Math.Max(numberOfFMUInputs, numberOfFMUOutputs);
+            int instanceSize = System.Math.Max(numberOfFMUInputs, numberOfFMUOutputs);
             // The odd-count term keeps the height even, so 1 pin gives 10 and 3 pins give 12. The
             // block is never smaller than 8 grids.
             int height = 8 + instanceSize + instanceSize % 2;
             int width = 8;
-            int size = Math.Max(height, width);
+            int size = System.Math.Max(height, width);
 
             UnrotatedHeight = size;
             UnrotatedWidth = size;

@@ -244,9 +244,9 @@ namespace Renbevia.Data.Model.Control.Math
 
         [DisplayName("Number of Inputs")]
         [Description("Number of Inputs")]
-        public IntParameter NumberOfInputs { get { if (!numberOfInputsSubscribed && numberOfInputs != null) { numberOfInputs.PropertyChanged += OnNumberOfInputsParameterChanged; numberOfInputsSubscribed = true; } return numberOfInputs; } set { if (!EqualityComparer<IntParameter>.Default.Equals(numberOfInputs, value)) { if (numberOfInputs != null) { numberOfInputs.PropertyChanged -= OnNumberOfInputsParameterChanged; numberOfInputsSubscribed = false; } numberOfInputs = value; if (value != null) { value.PropertyChanged += OnNumberOfInputsParameterChanged; numberOfInputsSubscribed = true; } if (value != null) OnNumberOfInputsParameterChanged(value); OnPropertyChanged(nameof(NumberOfInputs)); } } }
+        public IntParameter NumberOfInputs { get { if (!numberOfInputsSubscribed && numberOfInputs is not null) { numberOfInputs.PropertyChanged += OnNumberOfInputsParameterChanged; numberOfInputsSubscribed = true; } return numberOfInputs; } set { if (!EqualityComparer<IntParameter>.Default.Equals(numberOfInputs, value)) { if (numberOfInputs is not null) { numberOfInputs.PropertyChanged -= OnNumberOfInputsParameterChanged; numberOfInputsSubscribed = false; } numberOfInputs = value; if (value is not null) { value.PropertyChanged += OnNumberOfInputsParameterChanged; numberOfInputsSubscribed = true; } if (value is not null) OnNumberOfInputsParameterChanged(value); OnPropertyChanged(nameof(NumberOfInputs)); } } }
 
-        private void OnNumberOfInputsParameterChanged(object sender, PropertyChangedEventArgs e) { if (e.PropertyName != nameof(ParameterBase.UserValue)) { return; } if (numberOfInputs != null) { OnNumberOfInputsParameterChanged(numberOfInputs); } OnPropertyChanged(nameof(NumberOfInputs)); }
+        private void OnNumberOfInputsParameterChanged(object sender, PropertyChangedEventArgs e) { if (e.PropertyName != nameof(ParameterBase.UserValue)) { return; } if (numberOfInputs is not null) { OnNumberOfInputsParameterChanged(numberOfInputs); } OnPropertyChanged(nameof(NumberOfInputs)); }
 
         private void OnNumberOfInputsParameterChanged(IntParameter value) { NumberOfIOsUpdated(); }
         #endregion // Events

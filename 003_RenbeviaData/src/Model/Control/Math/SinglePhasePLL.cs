@@ -170,17 +170,17 @@ namespace Renbevia.Data.Model.Control.Math
         private void UpdateControllerDesignEditable()
         {
             var isAdvanced = (PLLControllerDesignType)ControllerDesign == PLLControllerDesignType.PLLControllerDesign_Advanced;
-            if (Ki_pd != null)
+            if (Ki_pd is not null)
             {
                 Ki_pd.Editable = isAdvanced;
             }
 
-            if (Kp_lf != null)
+            if (Kp_lf is not null)
             {
                 Kp_lf.Editable = isAdvanced;
             }
 
-            if (Ki_lf != null)
+            if (Ki_lf is not null)
             {
                 Ki_lf.Editable = isAdvanced;
             }
@@ -193,7 +193,7 @@ namespace Renbevia.Data.Model.Control.Math
         private void UpdateModeDisplayAttributes()
         {
             var isSogi = (PLLModeType)Mode == PLLModeType.SOGI;
-            if (DisableAntiWindup != null)
+            if (DisableAntiWindup is not null)
             {
                 DisableAntiWindup.Editable = isSogi;
                 DisableAntiWindup.set_display_attributes(isSogi, 1, 6);
@@ -207,7 +207,7 @@ namespace Renbevia.Data.Model.Control.Math
         {
             get
             {
-                if (!controllerDesignSubscribed && controllerDesign != null)
+                if (!controllerDesignSubscribed && controllerDesign is not null)
                 {
                     controllerDesign.PropertyChanged += OnControllerDesignParameterChanged;
                     controllerDesignSubscribed = true;
@@ -220,20 +220,20 @@ namespace Renbevia.Data.Model.Control.Math
                 // leaves a handler on an object the device no longer holds.
                 if (!EqualityComparer<PLLControllerDesignParameter>.Default.Equals(controllerDesign, value))
                 {
-                    if (controllerDesign != null)
+                    if (controllerDesign is not null)
                     {
                         controllerDesign.PropertyChanged -= OnControllerDesignParameterChanged;
                         controllerDesignSubscribed = false;
                     }
                     controllerDesign = value;
-                    if (value != null)
+                    if (value is not null)
                     {
                         value.PropertyChanged += OnControllerDesignParameterChanged;
                         controllerDesignSubscribed = true;
                     }
                     // A replaced parameter reapplies the editability rules at once, as a user edit
                     // would. Without this, locked gains could stay stale.
-                    if (value != null)
+                    if (value is not null)
                     {
                         OnControllerDesignParameterChanged(value);
                     }
@@ -252,7 +252,7 @@ namespace Renbevia.Data.Model.Control.Math
             {
                 return;
             }
-            if (controllerDesign != null)
+            if (controllerDesign is not null)
             {
                 OnControllerDesignParameterChanged(controllerDesign);
             }
@@ -276,7 +276,7 @@ namespace Renbevia.Data.Model.Control.Math
         {
             get
             {
-                if (!disableAntiWindupSubscribed && disableAntiWindup != null)
+                if (!disableAntiWindupSubscribed && disableAntiWindup is not null)
                 {
                     disableAntiWindup.PropertyChanged += OnDisableAntiWindupParameterChanged;
                     disableAntiWindupSubscribed = true;
@@ -289,13 +289,13 @@ namespace Renbevia.Data.Model.Control.Math
                 // property and updates no other field's display state.
                 if (!EqualityComparer<BoolParameter>.Default.Equals(disableAntiWindup, value))
                 {
-                    if (disableAntiWindup != null)
+                    if (disableAntiWindup is not null)
                     {
                         disableAntiWindup.PropertyChanged -= OnDisableAntiWindupParameterChanged;
                         disableAntiWindupSubscribed = false;
                     }
                     disableAntiWindup = value;
-                    if (value != null)
+                    if (value is not null)
                     {
                         value.PropertyChanged += OnDisableAntiWindupParameterChanged;
                         disableAntiWindupSubscribed = true;
@@ -323,7 +323,7 @@ namespace Renbevia.Data.Model.Control.Math
         {
             get
             {
-                if (!initAngleSubscribed && initAngle != null)
+                if (!initAngleSubscribed && initAngle is not null)
                 {
                     initAngle.PropertyChanged += OnInitAngleParameterChanged;
                     initAngleSubscribed = true;
@@ -334,13 +334,13 @@ namespace Renbevia.Data.Model.Control.Math
             {
                 if (!EqualityComparer<DoubleParameter>.Default.Equals(initAngle, value))
                 {
-                    if (initAngle != null)
+                    if (initAngle is not null)
                     {
                         initAngle.PropertyChanged -= OnInitAngleParameterChanged;
                         initAngleSubscribed = false;
                     }
                     initAngle = value;
-                    if (value != null)
+                    if (value is not null)
                     {
                         value.PropertyChanged += OnInitAngleParameterChanged;
                         initAngleSubscribed = true;
@@ -368,7 +368,7 @@ namespace Renbevia.Data.Model.Control.Math
         {
             get
             {
-                if (!initFreqSubscribed && initFreq != null)
+                if (!initFreqSubscribed && initFreq is not null)
                 {
                     initFreq.PropertyChanged += OnInitFreqParameterChanged;
                     initFreqSubscribed = true;
@@ -379,13 +379,13 @@ namespace Renbevia.Data.Model.Control.Math
             {
                 if (!EqualityComparer<DoubleParameter>.Default.Equals(initFreq, value))
                 {
-                    if (initFreq != null)
+                    if (initFreq is not null)
                     {
                         initFreq.PropertyChanged -= OnInitFreqParameterChanged;
                         initFreqSubscribed = false;
                     }
                     initFreq = value;
-                    if (value != null)
+                    if (value is not null)
                     {
                         value.PropertyChanged += OnInitFreqParameterChanged;
                         initFreqSubscribed = true;
@@ -413,7 +413,7 @@ namespace Renbevia.Data.Model.Control.Math
         {
             get
             {
-                if (!initMagSubscribed && initMag != null)
+                if (!initMagSubscribed && initMag is not null)
                 {
                     initMag.PropertyChanged += OnInitMagParameterChanged;
                     initMagSubscribed = true;
@@ -424,13 +424,13 @@ namespace Renbevia.Data.Model.Control.Math
             {
                 if (!EqualityComparer<DoubleParameter>.Default.Equals(initMag, value))
                 {
-                    if (initMag != null)
+                    if (initMag is not null)
                     {
                         initMag.PropertyChanged -= OnInitMagParameterChanged;
                         initMagSubscribed = false;
                     }
                     initMag = value;
-                    if (value != null)
+                    if (value is not null)
                     {
                         value.PropertyChanged += OnInitMagParameterChanged;
                         initMagSubscribed = true;
@@ -458,7 +458,7 @@ namespace Renbevia.Data.Model.Control.Math
         {
             get
             {
-                if (!ki_lfSubscribed && ki_lf != null)
+                if (!ki_lfSubscribed && ki_lf is not null)
                 {
                     ki_lf.PropertyChanged += OnKi_lfParameterChanged;
                     ki_lfSubscribed = true;
@@ -469,13 +469,13 @@ namespace Renbevia.Data.Model.Control.Math
             {
                 if (!EqualityComparer<DoubleParameter>.Default.Equals(ki_lf, value))
                 {
-                    if (ki_lf != null)
+                    if (ki_lf is not null)
                     {
                         ki_lf.PropertyChanged -= OnKi_lfParameterChanged;
                         ki_lfSubscribed = false;
                     }
                     ki_lf = value;
-                    if (value != null)
+                    if (value is not null)
                     {
                         value.PropertyChanged += OnKi_lfParameterChanged;
                         ki_lfSubscribed = true;
@@ -503,7 +503,7 @@ namespace Renbevia.Data.Model.Control.Math
         {
             get
             {
-                if (!ki_pdSubscribed && ki_pd != null)
+                if (!ki_pdSubscribed && ki_pd is not null)
                 {
                     ki_pd.PropertyChanged += OnKi_pdParameterChanged;
                     ki_pdSubscribed = true;
@@ -514,13 +514,13 @@ namespace Renbevia.Data.Model.Control.Math
             {
                 if (!EqualityComparer<DoubleParameter>.Default.Equals(ki_pd, value))
                 {
-                    if (ki_pd != null)
+                    if (ki_pd is not null)
                     {
                         ki_pd.PropertyChanged -= OnKi_pdParameterChanged;
                         ki_pdSubscribed = false;
                     }
                     ki_pd = value;
-                    if (value != null)
+                    if (value is not null)
                     {
                         value.PropertyChanged += OnKi_pdParameterChanged;
                         ki_pdSubscribed = true;
@@ -548,7 +548,7 @@ namespace Renbevia.Data.Model.Control.Math
         {
             get
             {
-                if (!kp_lfSubscribed && kp_lf != null)
+                if (!kp_lfSubscribed && kp_lf is not null)
                 {
                     kp_lf.PropertyChanged += OnKp_lfParameterChanged;
                     kp_lfSubscribed = true;
@@ -559,13 +559,13 @@ namespace Renbevia.Data.Model.Control.Math
             {
                 if (!EqualityComparer<DoubleParameter>.Default.Equals(kp_lf, value))
                 {
-                    if (kp_lf != null)
+                    if (kp_lf is not null)
                     {
                         kp_lf.PropertyChanged -= OnKp_lfParameterChanged;
                         kp_lfSubscribed = false;
                     }
                     kp_lf = value;
-                    if (value != null)
+                    if (value is not null)
                     {
                         value.PropertyChanged += OnKp_lfParameterChanged;
                         kp_lfSubscribed = true;
@@ -593,7 +593,7 @@ namespace Renbevia.Data.Model.Control.Math
         {
             get
             {
-                if (!modeSubscribed && mode != null)
+                if (!modeSubscribed && mode is not null)
                 {
                     mode.PropertyChanged += OnModeParameterChanged;
                     modeSubscribed = true;
@@ -606,18 +606,18 @@ namespace Renbevia.Data.Model.Control.Math
                 // change is raised, so listeners see the updated attributes.
                 if (!EqualityComparer<PLLModeParameter>.Default.Equals(mode, value))
                 {
-                    if (mode != null)
+                    if (mode is not null)
                     {
                         mode.PropertyChanged -= OnModeParameterChanged;
                         modeSubscribed = false;
                     }
                     mode = value;
-                    if (value != null)
+                    if (value is not null)
                     {
                         value.PropertyChanged += OnModeParameterChanged;
                         modeSubscribed = true;
                     }
-                    if (value != null)
+                    if (value is not null)
                     {
                         OnModeParameterChanged(value);
                     }
@@ -636,7 +636,7 @@ namespace Renbevia.Data.Model.Control.Math
             }
             // The handler reads the field rather than the sender, so it always acts on the
             // parameter currently held.
-            if (mode != null)
+            if (mode is not null)
             {
                 OnModeParameterChanged(mode);
             }

@@ -81,7 +81,7 @@ namespace Renbevia.Data.Model.Control.Sources
             // Out reads Pins[0], so the output pin must stay first in this list.
             Pins = new List<DevicePin>()
             {
-                new DevicePin(x: UnrotatedWidth, y: 2, type: SignalType.ControlOut, name: "Out", direction: Direction.East, device: this, number: 1)
+                new DevicePin(left: UnrotatedWidth, top: 2, type: SignalType.ControlOut, name: "Out", direction: Direction.East, device: this, size: 1)
             };
             
             SetColors(SignalType.ControlOut);

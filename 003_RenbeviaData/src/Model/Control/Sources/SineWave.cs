@@ -18,22 +18,22 @@ namespace Renbevia.Data.Model.Control.Sources
         public override List<Scope> Scopes { get; set; }
 
 
-        [DisplayName("Amplitude")]
+        [property: DisplayName("Amplitude")]
         [Description("Signal Amplitude")]
         [ObservableParameter]
         public DoubleParameter amplitude = 1;
 
-        [DisplayName("Frequency (Hz)")]
+        [property: DisplayName("Frequency (Hz)")]
         [Description("Signal Frequency (Hz)")]
         [ObservableParameter]
         public DoubleParameter frequency = 1000;
 
-        [DisplayName("Offset")]
+        [property: DisplayName("Offset")]
         [Description("Offset")]
         [ObservableParameter]
         public DoubleParameter offset = 0;
 
-        [DisplayName("Phase shift [0-360]")]
+        [property: DisplayName("Phase shift [0-360]")]
         [Description("Phase shift [0-360]")]
         [ObservableParameter]
         public DoubleParameter phaseShift = 0;
@@ -51,8 +51,8 @@ namespace Renbevia.Data.Model.Control.Sources
             Shapes = new List<IDeviceShape>() {
                 new DeviceSegmentShape(0.9, 1, 0.5, 0.5, this),
                 new DeviceRectangleShape((0.1, 0.1), (0.9, 0.9), this),
-                new DeviceArcShape(0.32, 0.5, 0.5, 0.5, 0.09, 0.09 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Anticlockwise, ArcSegmentShape.Size.Low, this),
-                new DeviceArcShape(0.5, 0.5, 0.68, 0.5, 0.09, 0.09 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Clockwise, ArcSegmentShape.Size.Low, this),
+                new DeviceArcShape(0.32, 0.5, 0.5, 0.5, 0.09, 0.09 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.5, 0.5, 0.68, 0.5, 0.09, 0.09 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Small, this),
             };
 
             // The pin sits on the right edge at half height (x = 4, y = 2 of 4).
@@ -62,11 +62,11 @@ namespace Renbevia.Data.Model.Control.Sources
             };
 
             // The third argument sets the order of the shown rows, 4 to 8, after the name.
-            Name.set_display_attributes(true, horder: -1);
+            Name.set_display_attributes(true);
             Amplitude.set_display_attributes(false, 1, 4);
-            Frequency.set_display_attributes(false, 1, 5, unit: "Hz");
+            Frequency.set_display_attributes(false, 1, 5, suffix: "Hz");
             Offset.set_display_attributes(false, 1, 6);
-            PhaseShift.set_display_attributes(false, 1, 7, unit: "°");
+            PhaseShift.set_display_attributes(false, 1, 7, suffix: "°");
             SamplingTime.set_display_attributes(false, 1, 8);
 
             SetColors(SignalType.ControlOut);

@@ -11,7 +11,7 @@ namespace Renbevia.Data.Model.Electrical.Motors
     /// <summary>
     /// Separately excited DC machine.
     /// </summary>
-    public class DCMachine : Device
+    public partial class DCMachine : Device
     {
         /// <summary>
         /// The library name is fixed, and the setter discards any assigned value.
@@ -173,13 +173,13 @@ namespace Renbevia.Data.Model.Electrical.Motors
 
                 // Field winding coil: four arcs
                 new DeviceArcShape(0.32, 0.70, 0.41, 0.70, 0.045, 0.036, 0f,
-                    ArcSegmentShape.Direction.Counterclockwise, ArcSegmentShape.Size.Minor, this),
+                    ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Small, this),
                 new DeviceArcShape(0.41, 0.70, 0.50, 0.70, 0.045, 0.036, 0f,
-                    ArcSegmentShape.Direction.Counterclockwise, ArcSegmentShape.Size.Minor, this),
+                    ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Small, this),
                 new DeviceArcShape(0.50, 0.70, 0.59, 0.70, 0.045, 0.036, 0f,
-                    ArcSegmentShape.Direction.Counterclockwise, ArcSegmentShape.Size.Minor, this),
+                    ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Small, this),
                 new DeviceArcShape(0.59, 0.70, 0.68, 0.70, 0.045, 0.036, 0f,
-                    ArcSegmentShape.Direction.Counterclockwise, ArcSegmentShape.Size.Minor, this),
+                    ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Small, this),
 
                 // Field winding coil: final lead
                 new DeviceSegmentShape(0.68, 0.82, 0.70, 0.70, this)
@@ -211,7 +211,7 @@ namespace Renbevia.Data.Model.Electrical.Motors
                     Direction.East, this),
 
                 // Rotor angle measurement
-                new DevicePin(UnrotatedWidth / 2.0, UnrotatedHeight,
+                new DevicePin(UnrotatedWidth / 2, UnrotatedHeight,
                     SignalType.ControlOut, "Angle", Direction.South, this)
             ];
 

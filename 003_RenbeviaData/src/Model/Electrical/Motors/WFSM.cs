@@ -58,7 +58,7 @@ public class WFSM : Device
         // already holds.
         get
         {
-            if (!rsSubscribed && rs != null){
+            if (!rsSubscribed && rs is not null){
                 rs.PropertyChanged += OnRsParameterChanged;
                 rsSubscribed = true;
             }
@@ -71,14 +71,14 @@ public class WFSM : Device
             {
                 // Detaches from the old object before replacing it, so edits to a discarded
                 // parameter no longer raise changes on this device.
-                if (rs != null){
+                if (rs is not null){
                     rs.PropertyChanged -= OnRsParameterChanged;
                     rsSubscribed = false;
                 }
 
                 rs = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnRsParameterChanged;
                     rsSubscribed = true;
  }
@@ -108,7 +108,7 @@ public class WFSM : Device
     public DoubleParameter Rf {
         get
         {
-            if (!rfSubscribed && rf != null){
+            if (!rfSubscribed && rf is not null){
                 rf.PropertyChanged += OnRfParameterChanged;
                 rfSubscribed = true;
             }
@@ -118,14 +118,14 @@ public class WFSM : Device
         {
             if (!EqualityComparer<DoubleParameter>.Default.Equals(rf, value))
             {
-                if (rf != null){
+                if (rf is not null){
                     rf.PropertyChanged -= OnRfParameterChanged;
                     rfSubscribed = false;
                 }
 
                 rf = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnRfParameterChanged;
                     rfSubscribed = true;
  }
@@ -157,7 +157,7 @@ public class WFSM : Device
     public BoolParameter Use2DTable {
         get
         {
-            if (!use2DTableSubscribed && use2DTable != null){
+            if (!use2DTableSubscribed && use2DTable is not null){
                 use2DTable.PropertyChanged += OnUse2DTableParameterChanged;
                 use2DTableSubscribed = true;
             }
@@ -167,14 +167,14 @@ public class WFSM : Device
         {
             if (!EqualityComparer<BoolParameter>.Default.Equals(use2DTable, value))
             {
-                if (use2DTable != null){
+                if (use2DTable is not null){
                     use2DTable.PropertyChanged -= OnUse2DTableParameterChanged;
                     use2DTableSubscribed = false;
                 }
 
                 use2DTable = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnUse2DTableParameterChanged;
                     use2DTableSubscribed = true;
  }
@@ -204,7 +204,7 @@ public class WFSM : Device
     public DoubleMatrixParameter Ld {
         get
         {
-            if (!ldSubscribed && ld != null){
+            if (!ldSubscribed && ld is not null){
                 ld.PropertyChanged += OnLdParameterChanged;
                 ldSubscribed = true;
             }
@@ -214,14 +214,14 @@ public class WFSM : Device
         {
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(ld, value))
             {
-                if (ld != null){
+                if (ld is not null){
                     ld.PropertyChanged -= OnLdParameterChanged;
                     ldSubscribed = false;
                 }
 
                 ld = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnLdParameterChanged;
                     ldSubscribed = true;
  }
@@ -247,7 +247,7 @@ public class WFSM : Device
     public DoubleMatrixParameter Lq {
         get
         {
-            if (!lqSubscribed && lq != null){
+            if (!lqSubscribed && lq is not null){
                 lq.PropertyChanged += OnLqParameterChanged;
                 lqSubscribed = true;
             }
@@ -257,14 +257,14 @@ public class WFSM : Device
         {
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(lq, value))
             {
-                if (lq != null){
+                if (lq is not null){
                     lq.PropertyChanged -= OnLqParameterChanged;
                     lqSubscribed = false;
                 }
 
                 lq = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnLqParameterChanged;
                     lqSubscribed = true;
  }
@@ -290,7 +290,7 @@ public class WFSM : Device
     public DoubleMatrixParameter Lf {
         get
         {
-            if (!lfSubscribed && lf != null){
+            if (!lfSubscribed && lf is not null){
                 lf.PropertyChanged += OnLfParameterChanged;
                 lfSubscribed = true;
             }
@@ -300,14 +300,14 @@ public class WFSM : Device
         {
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(lf, value))
             {
-                if (lf != null){
+                if (lf is not null){
                     lf.PropertyChanged -= OnLfParameterChanged;
                     lfSubscribed = false;
                 }
 
                 lf = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnLfParameterChanged;
                     lfSubscribed = true;
  }
@@ -333,7 +333,7 @@ public class WFSM : Device
     public DoubleMatrixParameter Mfd {
         get
         {
-            if (!mfdSubscribed && mfd != null){
+            if (!mfdSubscribed && mfd is not null){
                 mfd.PropertyChanged += OnMfdParameterChanged;
                 mfdSubscribed = true;
             }
@@ -343,14 +343,14 @@ public class WFSM : Device
         {
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(mfd, value))
             {
-                if (mfd != null){
+                if (mfd is not null){
                     mfd.PropertyChanged -= OnMfdParameterChanged;
                     mfdSubscribed = false;
                 }
 
                 mfd = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnMfdParameterChanged;
                     mfdSubscribed = true;
  }
@@ -380,7 +380,7 @@ public class WFSM : Device
     public DoubleParameter J {
         get
         {
-            if (!jSubscribed && j != null){
+            if (!jSubscribed && j is not null){
                 j.PropertyChanged += OnJParameterChanged;
                 jSubscribed = true;
             }
@@ -390,14 +390,14 @@ public class WFSM : Device
         {
             if (!EqualityComparer<DoubleParameter>.Default.Equals(j, value))
             {
-                if (j != null){
+                if (j is not null){
                     j.PropertyChanged -= OnJParameterChanged;
                     jSubscribed = false;
                 }
 
                 j = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnJParameterChanged;
                     jSubscribed = true;
  }
@@ -423,7 +423,7 @@ public class WFSM : Device
     public DoubleParameter B {
         get
         {
-            if (!bSubscribed && b != null){
+            if (!bSubscribed && b is not null){
                 b.PropertyChanged += OnBParameterChanged;
                 bSubscribed = true;
             }
@@ -433,14 +433,14 @@ public class WFSM : Device
         {
             if (!EqualityComparer<DoubleParameter>.Default.Equals(b, value))
             {
-                if (b != null){
+                if (b is not null){
                     b.PropertyChanged -= OnBParameterChanged;
                     bSubscribed = false;
                 }
 
                 b = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnBParameterChanged;
                     bSubscribed = true;
  }
@@ -466,7 +466,7 @@ public class WFSM : Device
     public DoubleParameter InitialSpeed {
         get
         {
-            if (!initialSpeedSubscribed && initialSpeed != null){
+            if (!initialSpeedSubscribed && initialSpeed is not null){
                 initialSpeed.PropertyChanged += OnInitialSpeedParameterChanged;
                 initialSpeedSubscribed = true;
             }
@@ -476,14 +476,14 @@ public class WFSM : Device
         {
             if (!EqualityComparer<DoubleParameter>.Default.Equals(initialSpeed, value))
             {
-                if (initialSpeed != null){
+                if (initialSpeed is not null){
                     initialSpeed.PropertyChanged -= OnInitialSpeedParameterChanged;
                     initialSpeedSubscribed = false;
                 }
 
                 initialSpeed = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnInitialSpeedParameterChanged;
                     initialSpeedSubscribed = true;
  }
@@ -512,7 +512,7 @@ public class WFSM : Device
     public DoubleArrayParameter InitialCurrent {
         get
         {
-            if (!initialCurrentSubscribed && initialCurrent != null){
+            if (!initialCurrentSubscribed && initialCurrent is not null){
                 initialCurrent.PropertyChanged += OnInitialCurrentParameterChanged;
                 initialCurrentSubscribed = true;
             }
@@ -522,14 +522,14 @@ public class WFSM : Device
         {
             if (!EqualityComparer<DoubleArrayParameter>.Default.Equals(initialCurrent, value))
             {
-                if (initialCurrent != null){
+                if (initialCurrent is not null){
                     initialCurrent.PropertyChanged -= OnInitialCurrentParameterChanged;
                     initialCurrentSubscribed = false;
                 }
 
                 initialCurrent = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnInitialCurrentParameterChanged;
                     initialCurrentSubscribed = true;
  }
@@ -555,7 +555,7 @@ public class WFSM : Device
     public IntParameter NPP {
         get
         {
-            if (!nPPSubscribed && nPP != null){
+            if (!nPPSubscribed && nPP is not null){
                 nPP.PropertyChanged += OnNPPParameterChanged;
                 nPPSubscribed = true;
             }
@@ -565,14 +565,14 @@ public class WFSM : Device
         {
             if (!EqualityComparer<IntParameter>.Default.Equals(nPP, value))
             {
-                if (nPP != null){
+                if (nPP is not null){
                     nPP.PropertyChanged -= OnNPPParameterChanged;
                     nPPSubscribed = false;
                 }
 
                 nPP = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnNPPParameterChanged;
                     nPPSubscribed = true;
  }
@@ -598,7 +598,7 @@ public class WFSM : Device
     public BoolParameter ExposeNeutralPoint {
         get
         {
-            if (!exposeNeutralPointSubscribed && exposeNeutralPoint != null){
+            if (!exposeNeutralPointSubscribed && exposeNeutralPoint is not null){
                 exposeNeutralPoint.PropertyChanged += OnExposeNeutralPointParameterChanged;
                 exposeNeutralPointSubscribed = true;
             }
@@ -608,20 +608,20 @@ public class WFSM : Device
         {
             if (!EqualityComparer<BoolParameter>.Default.Equals(exposeNeutralPoint, value))
             {
-                if (exposeNeutralPoint != null){
+                if (exposeNeutralPoint is not null){
                     exposeNeutralPoint.PropertyChanged -= OnExposeNeutralPointParameterChanged;
                     exposeNeutralPointSubscribed = false;
                 }
 
                 exposeNeutralPoint = value;
 
-                if (value != null){
+                if (value is not null){
                     value.PropertyChanged += OnExposeNeutralPointParameterChanged;
                     exposeNeutralPointSubscribed = true;
  }
                 // Replacing the whole parameter object redraws too, not only an edit of its
                 // UserValue; a null value skips the redraw.
-                if (value != null) OnExposeNeutralPointParameterChanged(value);
+                if (value is not null) OnExposeNeutralPointParameterChanged(value);
                 OnPropertyChanged();
             }
         }
@@ -635,7 +635,7 @@ public class WFSM : Device
     {
         if (e.PropertyName == "UserValue")
         {
-            if (exposeNeutralPoint != null) OnExposeNeutralPointParameterChanged(exposeNeutralPoint);
+            if (exposeNeutralPoint is not null) OnExposeNeutralPointParameterChanged(exposeNeutralPoint);
             OnPropertyChanged(nameof(ExposeNeutralPoint));
         }
     }

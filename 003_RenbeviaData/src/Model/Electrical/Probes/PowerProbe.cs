@@ -71,9 +71,9 @@ namespace Renbevia.Data.Model.Electrical.Probes
 
             // The order of these calls matters: display attributes and colours are set before the
             // output stubs are recoloured below.
-            Name.set_display_attributes(true, 1, -1, DisplayEditorType.TextBox, 1, string.Empty);
-            Frequency.set_display_attributes(false, 2, 2, DisplayEditorType.TextBox, 1, string.Empty);
-            SamplingTime.set_display_attributes(false, 2, 3, DisplayEditorType.TextBox, 1, string.Empty);
+            Name.set_display_attributes(true, 1, -1, 2, 1, string.Empty);
+            Frequency.set_display_attributes(false, 2, 2, 2, 1, string.Empty);
+            SamplingTime.set_display_attributes(false, 2, 3, 2, 1, string.Empty);
             SetColors(SignalType.Electrical);
 
             // Shapes 4 to 7 are the four output stubs on the bottom edge; recolouring them after

@@ -90,9 +90,9 @@ namespace Renbevia.Data.Model.Electrical.Probes
 
             // This block's name field uses 3 for its second argument, where the single-phase probe
             // uses 1.
-            Name.set_display_attributes(true, 3, -1, DisplayEditorType.TextBox, 1, string.Empty);
-            Frequency.set_display_attributes(false, 2, 2, DisplayEditorType.TextBox, 1, string.Empty);
-            SamplingTime.set_display_attributes(false, 2, 3, DisplayEditorType.TextBox, 1, string.Empty);
+            Name.set_display_attributes(true, 3, -1, 2, 1, string.Empty);
+            Frequency.set_display_attributes(false, 2, 2, 2, 1, string.Empty);
+            SamplingTime.set_display_attributes(false, 2, 3, 2, 1, string.Empty);
         }
         #endregion Constructors
 

@@ -127,10 +127,10 @@ namespace Renbevia.Data.Model.Electrical.RLC
             }
 
             // Setting parameter display attributes
-            Name.set_display_attributes(show_Symbol: false, row_Symbol: 2, col_Symbol: -1, row_value: 2, col_value: 1);
-            Capacitance.set_display_attributes(show_Symbol: false, row_Symbol: 2, col_Symbol: 2, row_value: 2, col_value: 1);
-            Vinit.set_display_attributes(show_Symbol: false, row_Symbol: 2, col_Symbol: 3, row_value: 2, col_value: 1);
-            NumberOfCapacitors.set_display_attributes(show_Symbol: false, row_Symbol: 2, col_Symbol: 3, row_value: 2, col_value: 1);
+            Name.set_display_attributes(false, 2, -1, 2, 1);
+            Capacitance.set_display_attributes(false, 2, 2, 2, 1);
+            Vinit.set_display_attributes(false, 2, 3, 2, 1);
+            NumberOfCapacitors.set_display_attributes(false, 2, 3, 2, 1);
 
             // The whole list is swapped in at once instead of being filled in place, so nothing
             // sees a partly built symbol.
@@ -208,7 +208,7 @@ namespace Renbevia.Data.Model.Electrical.RLC
             {
                 // Subscribes when the getter is first used, so a parameter set through the field
                 // initializer still gets change tracking.
-                if (!__observableParameter_NumberOfCapacitorsSubscribed && numberOfCapacitors != null) 
+                if (!__observableParameter_NumberOfCapacitorsSubscribed && numberOfCapacitors is not null) 
                 { 
                     numberOfCapacitors.PropertyChanged += OnNumberOfCapacitorsParameterChanged; 
                     __observableParameter_NumberOfCapacitorsSubscribed = true; 
@@ -222,20 +222,20 @@ namespace Renbevia.Data.Model.Electrical.RLC
                 if (!EqualityComparer<IntParameter>.Default.Equals(numberOfCapacitors, value))
                 {
                     IntParameter old = numberOfCapacitors;
-                    if (old != null) 
+                    if (old is not null) 
                     { 
                         old.PropertyChanged -= OnNumberOfCapacitorsParameterChanged; 
                         __observableParameter_NumberOfCapacitorsSubscribed = false; 
                     }
                     numberOfCapacitors = value;
-                    if (value != null) 
+                    if (value is not null) 
                     { 
                         value.PropertyChanged += OnNumberOfCapacitorsParameterChanged; 
                         __observableParameter_NumberOfCapacitorsSubscribed = true; 
                     }
                     // A new count object rebuilds pins and scopes right away. Capacitance and
                     // Vinit only raise notifications and leave the layout alone.
-                    if (value != null) 
+                    if (value is not null) 
                     {
                         OnNumberOfCapacitorsParameterChanged(value);
                     }
@@ -252,7 +252,7 @@ namespace Renbevia.Data.Model.Electrical.RLC
             { 
                 // Works on the current field rather than on the sender.
                 var __typed_sender = numberOfCapacitors; 
-                if (__typed_sender != null) 
+                if (__typed_sender is not null) 
                 {  
                     OnNumberOfCapacitorsParameterChanged(__typed_sender); 
                 } 
@@ -271,7 +271,7 @@ namespace Renbevia.Data.Model.Electrical.RLC
         {
             get
             {
-                if (!__observableParameter_CapacitanceSubscribed && capacitance != null) 
+                if (!__observableParameter_CapacitanceSubscribed && capacitance is not null) 
                 { 
                     capacitance.PropertyChanged += OnCapacitanceParameterChanged; 
                     __observableParameter_CapacitanceSubscribed = true; 
@@ -283,13 +283,13 @@ namespace Renbevia.Data.Model.Electrical.RLC
                 if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(capacitance, value))
                 {
                     DoubleMatrixParameter old = capacitance;
-                    if (old != null) 
+                    if (old is not null) 
                     { 
                         old.PropertyChanged -= OnCapacitanceParameterChanged; 
                         __observableParameter_CapacitanceSubscribed = false; 
                     }
                     capacitance = value;
-                    if (value != null) 
+                    if (value is not null) 
                     { 
                         value.PropertyChanged += OnCapacitanceParameterChanged; 
                         __observableParameter_CapacitanceSubscribed = true; 
@@ -315,7 +315,7 @@ namespace Renbevia.Data.Model.Electrical.RLC
         {
             get
             {
-                if (!__observableParameter_VinitSubscribed && vinit != null) 
+                if (!__observableParameter_VinitSubscribed && vinit is not null) 
                 { 
                     vinit.PropertyChanged += OnVinitParameterChanged; 
                     __observableParameter_VinitSubscribed = true; 
@@ -327,13 +327,13 @@ namespace Renbevia.Data.Model.Electrical.RLC
                 if (!EqualityComparer<DoubleArrayParameter>.Default.Equals(vinit, value))
                 {
                     DoubleArrayParameter old = vinit;
-                    if (old != null) 
+                    if (old is not null) 
                     { 
                         old.PropertyChanged -= OnVinitParameterChanged; 
                         __observableParameter_VinitSubscribed = false; 
                     }
                     vinit = value;
-                    if (value != null) 
+                    if (value is not null) 
                     { 
                         value.PropertyChanged += OnVinitParameterChanged; 
                         __observableParameter_VinitSubscribed = true; 

@@ -468,7 +468,7 @@ public class DetailedMOSFETDatasheet : Device
         // attaching it again.
         get
         {
-            if (!__observableParameter_CissSubscribed && ciss != null)
+            if (!__observableParameter_CissSubscribed && ciss is not null)
             {
                 ciss.PropertyChanged += OnCissParameterChanged;
                 __observableParameter_CissSubscribed = true;
@@ -484,7 +484,7 @@ public class DetailedMOSFETDatasheet : Device
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(ciss, value))
             {
                 var existing = ciss;
-                if (existing != null)
+                if (existing is not null)
                 {
                     existing.PropertyChanged -= OnCissParameterChanged;
                     __observableParameter_CissSubscribed = false;
@@ -494,7 +494,7 @@ public class DetailedMOSFETDatasheet : Device
 
                 // With null assigned, the flag stays false and nothing is attached. A later
                 // non-null assignment or read attaches it then.
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnCissParameterChanged;
                     __observableParameter_CissSubscribed = true;
@@ -512,7 +512,7 @@ public class DetailedMOSFETDatasheet : Device
     /// </summary>
     private void OnCissParameterChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(ObservableParameter<DoubleMatrix>.UserValue))
+        if (e.PropertyName != nameof(ParameterBase.UserValue))
             return;
 
         _ = ciss;
@@ -527,7 +527,7 @@ public class DetailedMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_CossSubscribed && coss != null)
+            if (!__observableParameter_CossSubscribed && coss is not null)
             {
                 coss.PropertyChanged += OnCossParameterChanged;
                 __observableParameter_CossSubscribed = true;
@@ -540,7 +540,7 @@ public class DetailedMOSFETDatasheet : Device
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(coss, value))
             {
                 var existing = coss;
-                if (existing != null)
+                if (existing is not null)
                 {
                     existing.PropertyChanged -= OnCossParameterChanged;
                     __observableParameter_CossSubscribed = false;
@@ -548,7 +548,7 @@ public class DetailedMOSFETDatasheet : Device
 
                 coss = value;
 
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnCossParameterChanged;
                     __observableParameter_CossSubscribed = true;
@@ -564,7 +564,7 @@ public class DetailedMOSFETDatasheet : Device
     /// </summary>
     private void OnCossParameterChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(ObservableParameter<DoubleMatrix>.UserValue))
+        if (e.PropertyName != nameof(ParameterBase.UserValue))
             return;
 
         _ = coss;
@@ -579,7 +579,7 @@ public class DetailedMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_CrssSubscribed && crss != null)
+            if (!__observableParameter_CrssSubscribed && crss is not null)
             {
                 crss.PropertyChanged += OnCrssParameterChanged;
                 __observableParameter_CrssSubscribed = true;
@@ -592,7 +592,7 @@ public class DetailedMOSFETDatasheet : Device
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(crss, value))
             {
                 var existing = crss;
-                if (existing != null)
+                if (existing is not null)
                 {
                     existing.PropertyChanged -= OnCrssParameterChanged;
                     __observableParameter_CrssSubscribed = false;
@@ -600,7 +600,7 @@ public class DetailedMOSFETDatasheet : Device
 
                 crss = value;
 
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnCrssParameterChanged;
                     __observableParameter_CrssSubscribed = true;
@@ -616,7 +616,7 @@ public class DetailedMOSFETDatasheet : Device
     /// </summary>
     private void OnCrssParameterChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(ObservableParameter<DoubleMatrix>.UserValue))
+        if (e.PropertyName != nameof(ParameterBase.UserValue))
             return;
 
         _ = crss;
@@ -635,7 +635,7 @@ public class DetailedMOSFETDatasheet : Device
         // default. The flag keeps it to one attachment.
         get
         {
-            if (!__observableParameter_RgSubscribed && rg != null)
+            if (!__observableParameter_RgSubscribed && rg is not null)
             {
                 rg.PropertyChanged += OnRgParameterChanged;
                 __observableParameter_RgSubscribed = true;
@@ -650,7 +650,7 @@ public class DetailedMOSFETDatasheet : Device
             if (!EqualityComparer<DoubleParameter>.Default.Equals(rg, value))
             {
                 var existing = rg;
-                if (existing != null)
+                if (existing is not null)
                 {
                     existing.PropertyChanged -= OnRgParameterChanged;
                     __observableParameter_RgSubscribed = false;
@@ -658,7 +658,7 @@ public class DetailedMOSFETDatasheet : Device
 
                 rg = value;
 
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnRgParameterChanged;
                     __observableParameter_RgSubscribed = true;
@@ -674,7 +674,7 @@ public class DetailedMOSFETDatasheet : Device
     /// </summary>
     private void OnRgParameterChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(ObservableParameter<Double>.UserValue))
+        if (e.PropertyName != nameof(ParameterBase.UserValue))
             return;
 
         _ = rg;
@@ -691,7 +691,7 @@ public class DetailedMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VdsIdMatrixSubscribed && vdsIdMatrix != null)
+            if (!__observableParameter_VdsIdMatrixSubscribed && vdsIdMatrix is not null)
             {
                 vdsIdMatrix.PropertyChanged += OnVdsIdMatrixParameterChanged;
                 __observableParameter_VdsIdMatrixSubscribed = true;
@@ -704,7 +704,7 @@ public class DetailedMOSFETDatasheet : Device
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(vdsIdMatrix, value))
             {
                 var existing = vdsIdMatrix;
-                if (existing != null)
+                if (existing is not null)
                 {
                     existing.PropertyChanged -= OnVdsIdMatrixParameterChanged;
                     __observableParameter_VdsIdMatrixSubscribed = false;
@@ -712,7 +712,7 @@ public class DetailedMOSFETDatasheet : Device
 
                 vdsIdMatrix = value;
 
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnVdsIdMatrixParameterChanged;
                     __observableParameter_VdsIdMatrixSubscribed = true;
@@ -729,7 +729,7 @@ public class DetailedMOSFETDatasheet : Device
     /// </summary>
     private void OnVdsIdMatrixParameterChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(ObservableParameter<DoubleMatrix>.UserValue))
+        if (e.PropertyName != nameof(ParameterBase.UserValue))
             return;
 
         _ = vdsIdMatrix;
@@ -744,7 +744,7 @@ public class DetailedMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VdsIdMatrix_VgsSubscribed && vdsIdMatrix_Vgs != null)
+            if (!__observableParameter_VdsIdMatrix_VgsSubscribed && vdsIdMatrix_Vgs is not null)
             {
                 vdsIdMatrix_Vgs.PropertyChanged += OnVdsIdMatrix_VgsParameterChanged;
                 __observableParameter_VdsIdMatrix_VgsSubscribed = true;
@@ -757,7 +757,7 @@ public class DetailedMOSFETDatasheet : Device
             if (!EqualityComparer<DoubleParameter>.Default.Equals(vdsIdMatrix_Vgs, value))
             {
                 var existing = vdsIdMatrix_Vgs;
-                if (existing != null)
+                if (existing is not null)
                 {
                     existing.PropertyChanged -= OnVdsIdMatrix_VgsParameterChanged;
                     __observableParameter_VdsIdMatrix_VgsSubscribed = false;
@@ -765,7 +765,7 @@ public class DetailedMOSFETDatasheet : Device
 
                 vdsIdMatrix_Vgs = value;
 
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnVdsIdMatrix_VgsParameterChanged;
                     __observableParameter_VdsIdMatrix_VgsSubscribed = true;
@@ -782,7 +782,7 @@ public class DetailedMOSFETDatasheet : Device
     /// </summary>
     private void OnVdsIdMatrix_VgsParameterChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(ObservableParameter<Double>.UserValue))
+        if (e.PropertyName != nameof(ParameterBase.UserValue))
             return;
 
         _ = vdsIdMatrix_Vgs;
@@ -799,7 +799,7 @@ public class DetailedMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VdsInitSubscribed && vdsInit != null)
+            if (!__observableParameter_VdsInitSubscribed && vdsInit is not null)
             {
                 vdsInit.PropertyChanged += OnVdsInitParameterChanged;
                 __observableParameter_VdsInitSubscribed = true;
@@ -812,7 +812,7 @@ public class DetailedMOSFETDatasheet : Device
             if (!EqualityComparer<DoubleParameter>.Default.Equals(vdsInit, value))
             {
                 var existing = vdsInit;
-                if (existing != null)
+                if (existing is not null)
                 {
                     existing.PropertyChanged -= OnVdsInitParameterChanged;
                     __observableParameter_VdsInitSubscribed = false;
@@ -820,7 +820,7 @@ public class DetailedMOSFETDatasheet : Device
 
                 vdsInit = value;
 
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnVdsInitParameterChanged;
                     __observableParameter_VdsInitSubscribed = true;
@@ -836,7 +836,7 @@ public class DetailedMOSFETDatasheet : Device
     /// </summary>
     private void OnVdsInitParameterChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(ObservableParameter<Double>.UserValue))
+        if (e.PropertyName != nameof(ParameterBase.UserValue))
             return;
 
         _ = vdsInit;
@@ -853,7 +853,7 @@ public class DetailedMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VgsIdMatrixSubscribed && vgsIdMatrix != null)
+            if (!__observableParameter_VgsIdMatrixSubscribed && vgsIdMatrix is not null)
             {
                 vgsIdMatrix.PropertyChanged += OnVgsIdMatrixParameterChanged;
                 __observableParameter_VgsIdMatrixSubscribed = true;
@@ -866,7 +866,7 @@ public class DetailedMOSFETDatasheet : Device
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(vgsIdMatrix, value))
             {
                 var existing = vgsIdMatrix;
-                if (existing != null)
+                if (existing is not null)
                 {
                     existing.PropertyChanged -= OnVgsIdMatrixParameterChanged;
                     __observableParameter_VgsIdMatrixSubscribed = false;
@@ -874,7 +874,7 @@ public class DetailedMOSFETDatasheet : Device
 
                 vgsIdMatrix = value;
 
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnVgsIdMatrixParameterChanged;
                     __observableParameter_VgsIdMatrixSubscribed = true;
@@ -891,7 +891,7 @@ public class DetailedMOSFETDatasheet : Device
     /// </summary>
     private void OnVgsIdMatrixParameterChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(ObservableParameter<DoubleMatrix>.UserValue))
+        if (e.PropertyName != nameof(ParameterBase.UserValue))
             return;
 
         _ = vgsIdMatrix;
@@ -905,7 +905,7 @@ public class DetailedMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VgsIdMatrix_VdsSubscribed && vgsIdMatrix_Vds != null)
+            if (!__observableParameter_VgsIdMatrix_VdsSubscribed && vgsIdMatrix_Vds is not null)
             {
                 vgsIdMatrix_Vds.PropertyChanged += OnVgsIdMatrix_VdsParameterChanged;
                 __observableParameter_VgsIdMatrix_VdsSubscribed = true;
@@ -918,7 +918,7 @@ public class DetailedMOSFETDatasheet : Device
             if (!EqualityComparer<DoubleParameter>.Default.Equals(vgsIdMatrix_Vds, value))
             {
                 var existing = vgsIdMatrix_Vds;
-                if (existing != null)
+                if (existing is not null)
                 {
                     existing.PropertyChanged -= OnVgsIdMatrix_VdsParameterChanged;
                     __observableParameter_VgsIdMatrix_VdsSubscribed = false;
@@ -926,7 +926,7 @@ public class DetailedMOSFETDatasheet : Device
 
                 vgsIdMatrix_Vds = value;
 
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnVgsIdMatrix_VdsParameterChanged;
                     __observableParameter_VgsIdMatrix_VdsSubscribed = true;
@@ -943,7 +943,7 @@ public class DetailedMOSFETDatasheet : Device
     /// </summary>
     private void OnVgsIdMatrix_VdsParameterChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(ObservableParameter<Double>.UserValue))
+        if (e.PropertyName != nameof(ParameterBase.UserValue))
             return;
 
         _ = vgsIdMatrix_Vds;
@@ -958,7 +958,7 @@ public class DetailedMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VgsInitSubscribed && vgsInit != null)
+            if (!__observableParameter_VgsInitSubscribed && vgsInit is not null)
             {
                 vgsInit.PropertyChanged += OnVgsInitParameterChanged;
                 __observableParameter_VgsInitSubscribed = true;
@@ -971,7 +971,7 @@ public class DetailedMOSFETDatasheet : Device
             if (!EqualityComparer<DoubleParameter>.Default.Equals(vgsInit, value))
             {
                 var existing = vgsInit;
-                if (existing != null)
+                if (existing is not null)
                 {
                     existing.PropertyChanged -= OnVgsInitParameterChanged;
                     __observableParameter_VgsInitSubscribed = false;
@@ -979,7 +979,7 @@ public class DetailedMOSFETDatasheet : Device
 
                 vgsInit = value;
 
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnVgsInitParameterChanged;
                     __observableParameter_VgsInitSubscribed = true;
@@ -995,7 +995,7 @@ public class DetailedMOSFETDatasheet : Device
     /// </summary>
     private void OnVgsInitParameterChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(ObservableParameter<Double>.UserValue))
+        if (e.PropertyName != nameof(ParameterBase.UserValue))
             return;
 
         _ = vgsInit;
@@ -1013,7 +1013,7 @@ public class DetailedMOSFETDatasheet : Device
         // the default body-diode table raise no change on this device.
         get
         {
-            if (!__observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed && vsd_Is_BodyDiodeMatrix != null)
+            if (!__observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed && vsd_Is_BodyDiodeMatrix is not null)
             {
                 vsd_Is_BodyDiodeMatrix.PropertyChanged += OnVsd_Is_BodyDiodeMatrixParameterChanged;
                 __observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed = true;
@@ -1026,7 +1026,7 @@ public class DetailedMOSFETDatasheet : Device
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(vsd_Is_BodyDiodeMatrix, value))
             {
                 var existing = vsd_Is_BodyDiodeMatrix;
-                if (existing != null)
+                if (existing is not null)
                 {
                     existing.PropertyChanged -= OnVsd_Is_BodyDiodeMatrixParameterChanged;
                     __observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed = false;
@@ -1034,7 +1034,7 @@ public class DetailedMOSFETDatasheet : Device
 
                 vsd_Is_BodyDiodeMatrix = value;
 
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnVsd_Is_BodyDiodeMatrixParameterChanged;
                     __observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed = true;
@@ -1051,7 +1051,7 @@ public class DetailedMOSFETDatasheet : Device
     /// </summary>
     private void OnVsd_Is_BodyDiodeMatrixParameterChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName != nameof(ObservableParameter<DoubleMatrix>.UserValue))
+        if (e.PropertyName != nameof(ParameterBase.UserValue))
             return;
 
         _ = vsd_Is_BodyDiodeMatrix;

@@ -305,7 +305,7 @@ public class DetailedPChannelMOSFETDatasheet : Device
             // The getter subscribes lazily the first time it is read, so a field set by its
             // initializer (which bypasses the setter) still gets its change handler; the flag
             // keeps repeated reads from adding the handler twice.
-            if (!__observableParameter_ChannelTypeSubscribed && channelType != null) { channelType.PropertyChanged += OnChannelTypeParameterChanged; __observableParameter_ChannelTypeSubscribed = true; }
+            if (!__observableParameter_ChannelTypeSubscribed && channelType is not null) { channelType.PropertyChanged += OnChannelTypeParameterChanged; __observableParameter_ChannelTypeSubscribed = true; }
             return channelType;
         }
         set
@@ -317,11 +317,11 @@ public class DetailedPChannelMOSFETDatasheet : Device
                 // The handler is detached from the outgoing parameter before the field changes, so
                 // edits to a discarded parameter object no longer raise ChannelType notifications
                 // on this device.
-                if (channelType != null) { channelType.PropertyChanged -= OnChannelTypeParameterChanged; __observableParameter_ChannelTypeSubscribed = false; }
+                if (channelType is not null) { channelType.PropertyChanged -= OnChannelTypeParameterChanged; __observableParameter_ChannelTypeSubscribed = false; }
                 channelType = value;
                 // A null value leaves the flag false, so a later non-null value assigned through
                 // the field would be picked up by the next getter read.
-                if (value != null) { value.PropertyChanged += OnChannelTypeParameterChanged; __observableParameter_ChannelTypeSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnChannelTypeParameterChanged; __observableParameter_ChannelTypeSubscribed = true; }
                 OnPropertyChanged();
             }
         }
@@ -348,16 +348,16 @@ public class DetailedPChannelMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_CissSubscribed && ciss != null) { ciss.PropertyChanged += OnCissParameterChanged; __observableParameter_CissSubscribed = true; }
+            if (!__observableParameter_CissSubscribed && ciss is not null) { ciss.PropertyChanged += OnCissParameterChanged; __observableParameter_CissSubscribed = true; }
             return ciss;
         }
         set
         {
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(ciss, value))
             {
-                if (ciss != null) { ciss.PropertyChanged -= OnCissParameterChanged; __observableParameter_CissSubscribed = false; }
+                if (ciss is not null) { ciss.PropertyChanged -= OnCissParameterChanged; __observableParameter_CissSubscribed = false; }
                 ciss = value;
-                if (value != null) { value.PropertyChanged += OnCissParameterChanged; __observableParameter_CissSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnCissParameterChanged; __observableParameter_CissSubscribed = true; }
                 OnPropertyChanged();
             }
         }
@@ -380,16 +380,16 @@ public class DetailedPChannelMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_CossSubscribed && coss != null) { coss.PropertyChanged += OnCossParameterChanged; __observableParameter_CossSubscribed = true; }
+            if (!__observableParameter_CossSubscribed && coss is not null) { coss.PropertyChanged += OnCossParameterChanged; __observableParameter_CossSubscribed = true; }
             return coss;
         }
         set
         {
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(coss, value))
             {
-                if (coss != null) { coss.PropertyChanged -= OnCossParameterChanged; __observableParameter_CossSubscribed = false; }
+                if (coss is not null) { coss.PropertyChanged -= OnCossParameterChanged; __observableParameter_CossSubscribed = false; }
                 coss = value;
-                if (value != null) { value.PropertyChanged += OnCossParameterChanged; __observableParameter_CossSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnCossParameterChanged; __observableParameter_CossSubscribed = true; }
                 OnPropertyChanged();
             }
         }
@@ -412,16 +412,16 @@ public class DetailedPChannelMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_CrssSubscribed && crss != null) { crss.PropertyChanged += OnCrssParameterChanged; __observableParameter_CrssSubscribed = true; }
+            if (!__observableParameter_CrssSubscribed && crss is not null) { crss.PropertyChanged += OnCrssParameterChanged; __observableParameter_CrssSubscribed = true; }
             return crss;
         }
         set
         {
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(crss, value))
             {
-                if (crss != null) { crss.PropertyChanged -= OnCrssParameterChanged; __observableParameter_CrssSubscribed = false; }
+                if (crss is not null) { crss.PropertyChanged -= OnCrssParameterChanged; __observableParameter_CrssSubscribed = false; }
                 crss = value;
-                if (value != null) { value.PropertyChanged += OnCrssParameterChanged; __observableParameter_CrssSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnCrssParameterChanged; __observableParameter_CrssSubscribed = true; }
                 OnPropertyChanged();
             }
         }
@@ -444,16 +444,16 @@ public class DetailedPChannelMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_RgSubscribed && rg != null) { rg.PropertyChanged += OnRgParameterChanged; __observableParameter_RgSubscribed = true; }
+            if (!__observableParameter_RgSubscribed && rg is not null) { rg.PropertyChanged += OnRgParameterChanged; __observableParameter_RgSubscribed = true; }
             return rg;
         }
         set
         {
             if (!EqualityComparer<DoubleParameter>.Default.Equals(rg, value))
             {
-                if (rg != null) { rg.PropertyChanged -= OnRgParameterChanged; __observableParameter_RgSubscribed = false; }
+                if (rg is not null) { rg.PropertyChanged -= OnRgParameterChanged; __observableParameter_RgSubscribed = false; }
                 rg = value;
-                if (value != null) { value.PropertyChanged += OnRgParameterChanged; __observableParameter_RgSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnRgParameterChanged; __observableParameter_RgSubscribed = true; }
                 OnPropertyChanged();
             }
         }
@@ -476,16 +476,16 @@ public class DetailedPChannelMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VdsIdMatrixSubscribed && vdsIdMatrix != null) { vdsIdMatrix.PropertyChanged += OnVdsIdMatrixParameterChanged; __observableParameter_VdsIdMatrixSubscribed = true; }
+            if (!__observableParameter_VdsIdMatrixSubscribed && vdsIdMatrix is not null) { vdsIdMatrix.PropertyChanged += OnVdsIdMatrixParameterChanged; __observableParameter_VdsIdMatrixSubscribed = true; }
             return vdsIdMatrix;
         }
         set
         {
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(vdsIdMatrix, value))
             {
-                if (vdsIdMatrix != null) { vdsIdMatrix.PropertyChanged -= OnVdsIdMatrixParameterChanged; __observableParameter_VdsIdMatrixSubscribed = false; }
+                if (vdsIdMatrix is not null) { vdsIdMatrix.PropertyChanged -= OnVdsIdMatrixParameterChanged; __observableParameter_VdsIdMatrixSubscribed = false; }
                 vdsIdMatrix = value;
-                if (value != null) { value.PropertyChanged += OnVdsIdMatrixParameterChanged; __observableParameter_VdsIdMatrixSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnVdsIdMatrixParameterChanged; __observableParameter_VdsIdMatrixSubscribed = true; }
                 OnPropertyChanged();
             }
         }
@@ -508,16 +508,16 @@ public class DetailedPChannelMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VdsIdMatrix_VgsSubscribed && vdsIdMatrix_Vgs != null) { vdsIdMatrix_Vgs.PropertyChanged += OnVdsIdMatrix_VgsParameterChanged; __observableParameter_VdsIdMatrix_VgsSubscribed = true; }
+            if (!__observableParameter_VdsIdMatrix_VgsSubscribed && vdsIdMatrix_Vgs is not null) { vdsIdMatrix_Vgs.PropertyChanged += OnVdsIdMatrix_VgsParameterChanged; __observableParameter_VdsIdMatrix_VgsSubscribed = true; }
             return vdsIdMatrix_Vgs;
         }
         set
         {
             if (!EqualityComparer<DoubleParameter>.Default.Equals(vdsIdMatrix_Vgs, value))
             {
-                if (vdsIdMatrix_Vgs != null) { vdsIdMatrix_Vgs.PropertyChanged -= OnVdsIdMatrix_VgsParameterChanged; __observableParameter_VdsIdMatrix_VgsSubscribed = false; }
+                if (vdsIdMatrix_Vgs is not null) { vdsIdMatrix_Vgs.PropertyChanged -= OnVdsIdMatrix_VgsParameterChanged; __observableParameter_VdsIdMatrix_VgsSubscribed = false; }
                 vdsIdMatrix_Vgs = value;
-                if (value != null) { value.PropertyChanged += OnVdsIdMatrix_VgsParameterChanged; __observableParameter_VdsIdMatrix_VgsSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnVdsIdMatrix_VgsParameterChanged; __observableParameter_VdsIdMatrix_VgsSubscribed = true; }
                 OnPropertyChanged();
             }
         }
@@ -540,16 +540,16 @@ public class DetailedPChannelMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VdsInitSubscribed && vdsInit != null) { vdsInit.PropertyChanged += OnVdsInitParameterChanged; __observableParameter_VdsInitSubscribed = true; }
+            if (!__observableParameter_VdsInitSubscribed && vdsInit is not null) { vdsInit.PropertyChanged += OnVdsInitParameterChanged; __observableParameter_VdsInitSubscribed = true; }
             return vdsInit;
         }
         set
         {
             if (!EqualityComparer<DoubleParameter>.Default.Equals(vdsInit, value))
             {
-                if (vdsInit != null) { vdsInit.PropertyChanged -= OnVdsInitParameterChanged; __observableParameter_VdsInitSubscribed = false; }
+                if (vdsInit is not null) { vdsInit.PropertyChanged -= OnVdsInitParameterChanged; __observableParameter_VdsInitSubscribed = false; }
                 vdsInit = value;
-                if (value != null) { value.PropertyChanged += OnVdsInitParameterChanged; __observableParameter_VdsInitSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnVdsInitParameterChanged; __observableParameter_VdsInitSubscribed = true; }
                 OnPropertyChanged();
             }
         }
@@ -572,16 +572,16 @@ public class DetailedPChannelMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VgsIdMatrixSubscribed && vgsIdMatrix != null) { vgsIdMatrix.PropertyChanged += OnVgsIdMatrixParameterChanged; __observableParameter_VgsIdMatrixSubscribed = true; }
+            if (!__observableParameter_VgsIdMatrixSubscribed && vgsIdMatrix is not null) { vgsIdMatrix.PropertyChanged += OnVgsIdMatrixParameterChanged; __observableParameter_VgsIdMatrixSubscribed = true; }
             return vgsIdMatrix;
         }
         set
         {
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(vgsIdMatrix, value))
             {
-                if (vgsIdMatrix != null) { vgsIdMatrix.PropertyChanged -= OnVgsIdMatrixParameterChanged; __observableParameter_VgsIdMatrixSubscribed = false; }
+                if (vgsIdMatrix is not null) { vgsIdMatrix.PropertyChanged -= OnVgsIdMatrixParameterChanged; __observableParameter_VgsIdMatrixSubscribed = false; }
                 vgsIdMatrix = value;
-                if (value != null) { value.PropertyChanged += OnVgsIdMatrixParameterChanged; __observableParameter_VgsIdMatrixSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnVgsIdMatrixParameterChanged; __observableParameter_VgsIdMatrixSubscribed = true; }
                 OnPropertyChanged();
             }
         }
@@ -608,16 +608,16 @@ public class DetailedPChannelMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VgsIdMatrix_VdsSubscribed && vgsIdMatrix_Vds != null) { vgsIdMatrix_Vds.PropertyChanged += OnVgsIdMatrix_VdsParameterChanged; __observableParameter_VgsIdMatrix_VdsSubscribed = true; }
+            if (!__observableParameter_VgsIdMatrix_VdsSubscribed && vgsIdMatrix_Vds is not null) { vgsIdMatrix_Vds.PropertyChanged += OnVgsIdMatrix_VdsParameterChanged; __observableParameter_VgsIdMatrix_VdsSubscribed = true; }
             return vgsIdMatrix_Vds;
         }
         set
         {
             if (!EqualityComparer<DoubleParameter>.Default.Equals(vgsIdMatrix_Vds, value))
             {
-                if (vgsIdMatrix_Vds != null) { vgsIdMatrix_Vds.PropertyChanged -= OnVgsIdMatrix_VdsParameterChanged; __observableParameter_VgsIdMatrix_VdsSubscribed = false; }
+                if (vgsIdMatrix_Vds is not null) { vgsIdMatrix_Vds.PropertyChanged -= OnVgsIdMatrix_VdsParameterChanged; __observableParameter_VgsIdMatrix_VdsSubscribed = false; }
                 vgsIdMatrix_Vds = value;
-                if (value != null) { value.PropertyChanged += OnVgsIdMatrix_VdsParameterChanged; __observableParameter_VgsIdMatrix_VdsSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnVgsIdMatrix_VdsParameterChanged; __observableParameter_VgsIdMatrix_VdsSubscribed = true; }
                 OnPropertyChanged();
             }
         }
@@ -644,16 +644,16 @@ public class DetailedPChannelMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_VgsInitSubscribed && vgsInit != null) { vgsInit.PropertyChanged += OnVgsInitParameterChanged; __observableParameter_VgsInitSubscribed = true; }
+            if (!__observableParameter_VgsInitSubscribed && vgsInit is not null) { vgsInit.PropertyChanged += OnVgsInitParameterChanged; __observableParameter_VgsInitSubscribed = true; }
             return vgsInit;
         }
         set
         {
             if (!EqualityComparer<DoubleParameter>.Default.Equals(vgsInit, value))
             {
-                if (vgsInit != null) { vgsInit.PropertyChanged -= OnVgsInitParameterChanged; __observableParameter_VgsInitSubscribed = false; }
+                if (vgsInit is not null) { vgsInit.PropertyChanged -= OnVgsInitParameterChanged; __observableParameter_VgsInitSubscribed = false; }
                 vgsInit = value;
-                if (value != null) { value.PropertyChanged += OnVgsInitParameterChanged; __observableParameter_VgsInitSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnVgsInitParameterChanged; __observableParameter_VgsInitSubscribed = true; }
                 OnPropertyChanged();
             }
         }
@@ -676,16 +676,16 @@ public class DetailedPChannelMOSFETDatasheet : Device
     {
         get
         {
-            if (!__observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed && vsd_Is_BodyDiodeMatrix != null) { vsd_Is_BodyDiodeMatrix.PropertyChanged += OnVsd_Is_BodyDiodeMatrixParameterChanged; __observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed = true; }
+            if (!__observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed && vsd_Is_BodyDiodeMatrix is not null) { vsd_Is_BodyDiodeMatrix.PropertyChanged += OnVsd_Is_BodyDiodeMatrixParameterChanged; __observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed = true; }
             return vsd_Is_BodyDiodeMatrix;
         }
         set
         {
             if (!EqualityComparer<DoubleMatrixParameter>.Default.Equals(vsd_Is_BodyDiodeMatrix, value))
             {
-                if (vsd_Is_BodyDiodeMatrix != null) { vsd_Is_BodyDiodeMatrix.PropertyChanged -= OnVsd_Is_BodyDiodeMatrixParameterChanged; __observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed = false; }
+                if (vsd_Is_BodyDiodeMatrix is not null) { vsd_Is_BodyDiodeMatrix.PropertyChanged -= OnVsd_Is_BodyDiodeMatrixParameterChanged; __observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed = false; }
                 vsd_Is_BodyDiodeMatrix = value;
-                if (value != null) { value.PropertyChanged += OnVsd_Is_BodyDiodeMatrixParameterChanged; __observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed = true; }
+                if (value is not null) { value.PropertyChanged += OnVsd_Is_BodyDiodeMatrixParameterChanged; __observableParameter_Vsd_Is_BodyDiodeMatrixSubscribed = true; }
                 OnPropertyChanged();
             }
         }

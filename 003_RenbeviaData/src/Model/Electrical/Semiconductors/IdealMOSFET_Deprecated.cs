@@ -147,7 +147,7 @@ public class IdealMOSFET_Deprecated : ThermalDevice
             new DeviceSegmentShape(m, n, this),
             new DeviceSegmentShape(o, n, this),
             new DeviceSegmentShape(r, n, this),
-            new DeviceTextShape(new() { X = .8f, Y = 0.5f }, 3,
+            new DeviceTextShape(new PointF { X = .8f, Y = 0.5f }, 3,
                 () => Name, this, 0.65f)
         ];
 

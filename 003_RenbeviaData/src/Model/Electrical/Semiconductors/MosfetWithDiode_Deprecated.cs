@@ -191,7 +191,7 @@ public class MosfetWithDiode_Deprecated : ThermalDevice
             new DeviceSegmentShape(referenceVerticalArrowP2, referenceVerticalArrowP1, this),
 
             //name
-            new DeviceTextShape(new() { X = 1f, Y = 0.5f }, 3f, () => Name, this)
+            new DeviceTextShape(new PointF { X = 1f, Y = 0.5f }, 3f, () => Name, this)
 
         };
 

@@ -99,7 +99,7 @@ public class PiecewiseLinearDiode : Device
             new DeviceSegmentShape(p7, p6, this),
             new DeviceSegmentShape(p5, p8, this),
 
-            new DeviceTextShape(new() { X = 0.5f, Y = 1.2f }, 3f, () => Name, this)
+            new DeviceTextShape(new PointF { X = 0.5f, Y = 1.2f }, 3f, () => Name, this)
         };
 
         Pins = new List<DevicePin>

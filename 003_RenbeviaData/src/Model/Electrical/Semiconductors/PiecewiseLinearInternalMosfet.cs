@@ -137,7 +137,7 @@ public class PiecewiseLinearInternalMosfet : Device
             new DeviceSegmentShape(p18, p14, this),
 
             //name
-            new DeviceTextShape(new() { X = 1f, Y = 0.5f }, 3f, () => Name, this)
+            new DeviceTextShape(new PointF { X = 1f, Y = 0.5f }, 3f, () => Name, this)
 
         };
 

@@ -45,9 +45,9 @@ namespace Renbevia.Data.Model.Electrical.Sources
                 // Root ellipse
                 new DeviceEllipseShape(0.5, 0.5, 0.4, 0.2, this),
 
-                new DeviceArcShape(0.32, 0.5,    0.5, 0.5,    0.09, 0.09 * UnrotatedWidth / UnrotatedHeight,    0,  ArcSegmentShape.Direction.Inner,    ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.32, 0.5,    0.5, 0.5,    0.09, 0.09 * UnrotatedWidth / UnrotatedHeight,    0,  ArcSegmentShape.Direction.ClockWise,    ArcSegmentShape.Size.Small, this),
 
-                new DeviceArcShape(0.5, 0.5,    0.68, 0.5,    0.09, 0.09 * UnrotatedWidth / UnrotatedHeight,    0,  ArcSegmentShape.Direction.Outer,    ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.5, 0.5,    0.68, 0.5,    0.09, 0.09 * UnrotatedWidth / UnrotatedHeight,    0,  ArcSegmentShape.Direction.CounterClockWise,    ArcSegmentShape.Size.Small, this),
 
                 new DeviceTextShape(new PointF {X=1.15f,Y=0.5f }, 3, ()=>Name, this, 0.65f),
             };

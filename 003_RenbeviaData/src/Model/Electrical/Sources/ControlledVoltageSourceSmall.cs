@@ -43,8 +43,8 @@ public class ControlledVoltageSourceSmall : Device
             new DeviceSegmentShape(0, 0.375, 0.5, 0.5, this),
             new DeviceSegmentShape(0.625, 1, 0.5, 0.5, this),
             new DeviceEllipseShape(0.5, 0.5, 0.125, dotRadius, this),
-            new DeviceArcShape(0.41, 0.5, 0.5, 0.5, 0.045, 0.045 * UnrotatedWidth / UnrotatedHeight, 0, Renbevia.Drawing.ArcSegmentShape.Direction.Horizontal, Renbevia.Drawing.ArcSegmentShape.Size.Large, this),
-            new DeviceArcShape(0.50, 0.5, 0.59, 0.5, 0.045, 0.045 * UnrotatedWidth / UnrotatedHeight, 0, Renbevia.Drawing.ArcSegmentShape.Direction.Reverse, Renbevia.Drawing.ArcSegmentShape.Size.Large, this),
+            new DeviceArcShape(0.41, 0.5, 0.5, 0.5, 0.045, 0.045 * UnrotatedWidth / UnrotatedHeight, 0, Renbevia.Drawing.ArcSegmentShape.Direction.ClockWise, Renbevia.Drawing.ArcSegmentShape.Size.Large, this),
+            new DeviceArcShape(0.50, 0.5, 0.59, 0.5, 0.045, 0.045 * UnrotatedWidth / UnrotatedHeight, 0, Renbevia.Drawing.ArcSegmentShape.Direction.CounterClockWise, Renbevia.Drawing.ArcSegmentShape.Size.Large, this),
         };
 
         // P must stay first and In second, because the P and In accessors below read Pins by
@@ -55,7 +55,7 @@ public class ControlledVoltageSourceSmall : Device
             new (0, UnrotatedHeight / 2, SignalType.ControlIn, "In", Direction.West, this),
         };
 
-        Name.DisplayAttributes(true, 1, -1, 2, 1);
+        Name.set_display_attributes(true, 1, -1, 2, 1);
 
         SetColors(SignalType.Electrical);
 

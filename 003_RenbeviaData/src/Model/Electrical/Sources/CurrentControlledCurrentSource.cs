@@ -105,8 +105,8 @@ public partial class CurrentControlledCurrentSource : Device
             new (0, 3 * UnrotatedHeight / 4, SignalType.Electrical, "L", Direction.West, this),
         };
 
-        Name.DisplayAttributes(true, 4, 3, 3, 2);
-        Gain.DisplayAttributes(Order: 2, Column: 2, Row:2, Height: 1);
+        Name.set_display_attributes(true, 4, 3, 3, 2);
+        Gain.set_display_attributes(false, 2, 2, height: 1);
 
         SetColors(SignalType.Electrical);
 
@@ -128,8 +128,8 @@ public partial class CurrentControlledCurrentSource : Device
         var scopes = new List<Scope>()
         {
             new ("Controlling Current", ScopeType.BranchCurrent),
-            new ("Source Voltage", ScopeType.BranchVoltage, pinIndex: 1),
-            new ("Source Current", ScopeType.BranchCurrent, pinIndex: 1)
+            new ("Source Voltage", ScopeType.BranchVoltage, pin_index: 1),
+            new ("Source Current", ScopeType.BranchCurrent, pin_index: 1)
         };
         Scopes = scopes;
     }

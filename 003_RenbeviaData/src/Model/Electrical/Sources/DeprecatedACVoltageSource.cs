@@ -43,14 +43,14 @@ namespace Renbevia.Data.Model.Electrical.Sources
         public override IList<IDeviceShape> Shapes { get; protected set; } = new List<IDeviceShape>();
         public override List<Scope> Scopes { get; set; } = new List<Scope>();
 
-        [ObservableParameter][Category("General")][DisplayName("Frequency [Hz]")][Description("Frequency value, in Hz")]
+        [ObservableParameter][Category("General")][property: DisplayName("Frequency [Hz]")][Description("Frequency value, in Hz")]
         private DoubleParameter frequency = 50;
 
 
-        [ObservableParameter][Category("General")][DisplayName("Amplitude [V]")][Description("Amplitude value, in V")]
+        [ObservableParameter][Category("General")][property: DisplayName("Amplitude [V]")][Description("Amplitude value, in V")]
         private DoubleParameter amplitude = 10;
 
-        [ObservableParameter][Category("General")][DisplayName("Phase [Degree]")][Description("Phase at t=0, in °")]
+        [ObservableParameter][Category("General")][property: DisplayName("Phase [Degree]")][Description("Phase at t=0, in °")]
         private DoubleParameter phase = 0;
 
         public DeprecatedACVoltageSource()
@@ -66,8 +66,8 @@ namespace Renbevia.Data.Model.Electrical.Sources
                 new DeviceSegmentShape(0.5, 0.5, 0, 0.3, this),
                 new DeviceSegmentShape(0.5, 0.5, 0.7, 1, this),
                 new DeviceEllipseShape(0.5, 0.5, 0.4, 0.2, this),
-                new DeviceArcShape(0.32, 0.5,  0.5, 0.5, 0.09, 0.09 * UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.Left, ArcSegmentShape.Size.Large, this),
-                new DeviceArcShape(0.5, 0.5,  0.68, 0.5, 0.09, 0.09*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.Right, ArcSegmentShape.Size.Large, this),
+                new DeviceArcShape(0.32, 0.5,  0.5, 0.5, 0.09, 0.09 * UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Large, this),
+                new DeviceArcShape(0.5, 0.5,  0.68, 0.5, 0.09, 0.09*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Large, this),
             };
             // The order matters because P returns Pins[0] and N returns Pins[1].
             Pins = new List<DevicePin> {

@@ -43,14 +43,14 @@ namespace Renbevia.Data.Model.Electrical.Sources
         public override IList<IDeviceShape> Shapes { get; protected set; } = new List<IDeviceShape>();
         public override List<Scope> Scopes { get; set; } = new List<Scope>();
 
-        [ObservableParameter][Category("General")][DisplayName("Frequency [Hz]")][Description("Frequency value, in Hz")]
+        [ObservableParameter][Category("General")][property: DisplayName("Frequency [Hz]")][Description("Frequency value, in Hz")]
         private DoubleParameter frequency = 60;
 
 
-        [ObservableParameter][Category("General")][DisplayName("Amplitude [A]")][Description("Amplitude value, in A")]
+        [ObservableParameter][Category("General")][property: DisplayName("Amplitude [A]")][Description("Amplitude value, in A")]
         private DoubleParameter amplitude = 10;
 
-        [ObservableParameter][Category("General")][DisplayName("Phase [Degree]")][Description("Phase at t=0, in °")]
+        [ObservableParameter][Category("General")][property: DisplayName("Phase [Degree]")][Description("Phase at t=0, in °")]
         private DoubleParameter phase = 0;
 
         /// <summary>
@@ -77,8 +77,8 @@ namespace Renbevia.Data.Model.Electrical.Sources
                 new DeviceSegmentShape(0.5, 0.5, 0.7, 1, this),
                 new DeviceEllipseShape(0.5, 0.5, 0.4, 0.2, this),
                 new DeviceSegmentShape(arrowStart, arrowEnd, this),
-                new DeviceArcShape(0.32, 0.5,  0.5, 0.5, 0.09, 0.09 * UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.Left, ArcSegmentShape.Size.Large, this),
-                new DeviceArcShape(0.5, 0.5,  0.68, 0.5, 0.09, 0.09 * UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.Right, ArcSegmentShape.Size.Large, this),
+                new DeviceArcShape(0.32, 0.5,  0.5, 0.5, 0.09, 0.09 * UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Large, this),
+                new DeviceArcShape(0.5, 0.5,  0.68, 0.5, 0.09, 0.09 * UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Large, this),
             };
             // P is Pins[0] and N is Pins[1]. The P and N properties depend on this order, so both
             // pins must stay in it.

@@ -5,8 +5,6 @@ using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Windows.Controls.WpfPropertyGrid;
-using Google.Protobuf.Collections;
-using Google.Protobuf.WellKnownTypes;
 using Renbevia.Drawing;
 using System.Drawing;
 
@@ -22,7 +20,7 @@ namespace Renbevia.Data.Model.Electrical.Sources
         /// </summary>
         [ObservableParameter]
         [Category("General")]
-        [DisplayName("Expression")]
+        [property: DisplayName("Expression")]
         [Description("Expression of the current")]
         [PropertyOrder(1)]
         public StringParameter expression = new StringParameter("V1 + I1");
@@ -33,7 +31,7 @@ namespace Renbevia.Data.Model.Electrical.Sources
         /// </summary>
         [ObservableParameter]
         [Category("General")]
-        [DisplayName("Number of voltage variables")]
+        [property: DisplayName("Number of voltage variables")]
         [Description("Number of voltage variables used in the expression (V1, V2,...)")]
         [PropertyOrder(2)]
         private IntParameter numberOfVoltageVariables = new IntParameter(1);
@@ -44,7 +42,7 @@ namespace Renbevia.Data.Model.Electrical.Sources
         /// </summary>
         [ObservableParameter]
         [Category("General")]
-        [DisplayName("Number of current variables")]
+        [property: DisplayName("Number of current variables")]
         [Description("Number of current variables used in the expression (I1, I2,...)")]
         [PropertyOrder(3)]
         private IntParameter numberOfCurrentVariables = new IntParameter(1);

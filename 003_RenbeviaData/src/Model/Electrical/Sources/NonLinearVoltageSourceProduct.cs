@@ -136,7 +136,7 @@ namespace Renbevia.Data.Model.Electrical.Sources
                 // The field starts out through its initializer and never passes the setter, so the
                 // first read attaches the change handler here; the flag keeps later reads from
                 // attaching it again.
-                if (!gainSubscribed && gain != null)
+                if (!gainSubscribed && gain is not null)
                 {
                     gain.PropertyChanged += OnGainParameterChanged;
                     gainSubscribed = true;
@@ -152,7 +152,7 @@ namespace Renbevia.Data.Model.Electrical.Sources
 
                 // Detach from the outgoing parameter so its later edits no longer raise "Gain" on
                 // this device.
-                if (gain != null)
+                if (gain is not null)
                 {
                     gain.PropertyChanged -= OnGainParameterChanged;
                     gainSubscribed = false;
@@ -160,7 +160,7 @@ namespace Renbevia.Data.Model.Electrical.Sources
                 gain = value;
                 // A null value leaves the flag false, so the getter's null check skips
                 // subscribing.
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnGainParameterChanged;
                     gainSubscribed = true;

@@ -56,9 +56,9 @@ namespace Renbevia.Data.Model.Electrical.Switches
             // sits at the top centre, 6/2 = 3, and order must match the P, N and In accessors.
             Pins = new List<DevicePin>()
             {
-                new DevicePin(x: 0, y: UnrotatedHeight/2, SignalType.Electrical, "P", Direction.West, this),
-                new DevicePin(x: UnrotatedWidth, y: UnrotatedHeight/2, SignalType.Electrical, "N", Direction.East, this),
-                new DevicePin(x: UnrotatedWidth/2, y: 0, SignalType.ControlIn, "In", Direction.North, this),
+                new DevicePin(left: 0, top: UnrotatedHeight/2, SignalType.Electrical, "P", Direction.West, this),
+                new DevicePin(left: UnrotatedWidth, top: UnrotatedHeight/2, SignalType.Electrical, "N", Direction.East, this),
+                new DevicePin(left: UnrotatedWidth/2, top: 0, SignalType.ControlIn, "In", Direction.North, this),
             };
 
             SetColors(SignalType.Electrical);

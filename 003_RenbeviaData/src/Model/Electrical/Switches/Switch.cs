@@ -73,8 +73,8 @@ namespace Renbevia.Data.Model.Electrical.Switches
             // leads. Order must match the P and N accessors.
             Pins = new List<DevicePin>()
             {
-                new DevicePin(x: 0, y: UnrotatedHeight/2, SignalType.Electrical, "P", Direction.West, this),
-                new DevicePin(x: UnrotatedWidth, y: UnrotatedHeight/2, SignalType.Electrical, "N", Direction.East, this),
+                new DevicePin(left: 0, top: UnrotatedHeight/2, SignalType.Electrical, "P", Direction.West, this),
+                new DevicePin(left: UnrotatedWidth, top: UnrotatedHeight/2, SignalType.Electrical, "N", Direction.East, this),
             };
 
             SetColors(SignalType.Electrical);

@@ -58,7 +58,7 @@ namespace Renbevia.Data.Model.Electrical.Transformers
         /// The mode defaults to the power-invariant form of the Park transform.
         /// </summary>
         [Category("General")]
-        [DisplayName("Mode")]
+        [property: DisplayName("Mode")]
         [Description("Selects the Park transform normalization. Power Invariant conserves instantaneous power directly; Voltage Invariant preserves phase amplitude.")]
         [PropertyOrder(1)]
         [ObservableParameter]
@@ -127,9 +127,9 @@ namespace Renbevia.Data.Model.Electrical.Transformers
             };
 
             //Parameters
-            Name.DisplayAttributes = new ParameterDisplayAttribute(true, 3, -1, 2, 1);
+            Name.set_display_attributes(true, 3, -1, 2, 1);
             // The mode is hidden on the symbol by default and is edited from the property grid.
-            Mode.DisplayAttributes = new ParameterDisplayAttribute(false, 4, 8, 2, 1);
+            Mode.set_display_attributes(false, 4, 8, 2, 1);
 
             // SetColors runs before the theta recolor, so its electrical color would otherwise
             // overwrite the control color.

@@ -116,7 +116,7 @@ namespace Renbevia.Data.Model.Electrical.Transformers
             };
 
             //Parameters
-            Name.DisplayAttributes = new ParameterDisplayAttribute(true, 3, -1, 2, 1);
+            Name.set_display_attributes(true, 3, -1, 2, 1);
 
             // Every segment, including theta, takes the electrical color, since theta is an
             // electrical pin on this block.

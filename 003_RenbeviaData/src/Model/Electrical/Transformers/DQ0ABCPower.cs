@@ -119,7 +119,7 @@ namespace Renbevia.Data.Model.Electrical.Transformers
             };
 
             //Parameters
-            Name.DisplayAttributes = new ParameterDisplayAttribute(true, 3, -1, 2, 1);
+            Name.set_display_attributes(true, 3, -1, 2, 1);
 
             // Theta is an electrical pin on this block, so the single electrical color applies to
             // all of it.

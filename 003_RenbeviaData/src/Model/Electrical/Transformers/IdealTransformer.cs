@@ -43,18 +43,18 @@ namespace Renbevia.Data.Model.Electrical.Transformers
                 new DeviceSegmentShape(0.0, 0.2, 0.25, 0.25, this),  // W1P
                 new DeviceSegmentShape(0.8, 1.0, 0.25, 0.25, this),  // W1N
 
-                new DeviceArcShape(0.2, 0.25, 0.35, 0.25, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Up, ArcSegmentShape.Size.Large, this),  // W1 pos 1
-                new DeviceArcShape(0.35, 0.25, 0.5, 0.25, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Up, ArcSegmentShape.Size.Large, this),  // W1 pos 2
-                new DeviceArcShape(0.5, 0.25, 0.65, 0.25, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Up, ArcSegmentShape.Size.Large, this),  // W1 pos 3
-                new DeviceArcShape(0.65, 0.25, 0.8, 0.25, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Up, ArcSegmentShape.Size.Large, this),  // W1 pos 4
+                new DeviceArcShape(0.2, 0.25, 0.35, 0.25, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Large, this),  // W1 pos 1
+                new DeviceArcShape(0.35, 0.25, 0.5, 0.25, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Large, this),  // W1 pos 2
+                new DeviceArcShape(0.5, 0.25, 0.65, 0.25, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Large, this),  // W1 pos 3
+                new DeviceArcShape(0.65, 0.25, 0.8, 0.25, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Large, this),  // W1 pos 4
 
                 new DeviceSegmentShape(0.0, 0.2, 0.75, 0.75, this),  // W2P
                 new DeviceSegmentShape(0.8, 1.0, 0.75, 0.75, this),  // W2N
 
-                new DeviceArcShape(0.2, 0.75, 0.35, 0.75, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Down, ArcSegmentShape.Size.Large, this),  // W2 pos 1
-                new DeviceArcShape(0.35, 0.75, 0.5, 0.75, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Down, ArcSegmentShape.Size.Large, this),  // W2 pos 2
-                new DeviceArcShape(0.5, 0.75, 0.65,0.75, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Down, ArcSegmentShape.Size.Large, this),  // W2 pos 3
-                new DeviceArcShape(0.65, 0.75, 0.8, 0.75, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Down, ArcSegmentShape.Size.Large, this),  // W2 pos 4
+                new DeviceArcShape(0.2, 0.75, 0.35, 0.75, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Large, this),  // W2 pos 1
+                new DeviceArcShape(0.35, 0.75, 0.5, 0.75, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Large, this),  // W2 pos 2
+                new DeviceArcShape(0.5, 0.75, 0.65,0.75, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Large, this),  // W2 pos 3
+                new DeviceArcShape(0.65, 0.75, 0.8, 0.75, 0.075, 0.075 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Large, this),  // W2 pos 4
 
                 new DeviceTextShape(new PointF{ X=0.5f, Y=1.05f}, 3, () => Name + "\n" + Ratio.ToString(), this, 0.65f), // Name + ratio
                 new DeviceTextShape(new PointF{ X=0.95f, Y=0.38f}, 3, "1", this, 0.5f), // Note "1"

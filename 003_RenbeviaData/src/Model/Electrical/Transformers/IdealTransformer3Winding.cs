@@ -68,26 +68,26 @@ namespace Renbevia.Data.Model.Electrical.Transformers
             Shapes = new List<IDeviceShape>() {
                 new DeviceSegmentShape(0, 0.25f, 1f/3,    1f/3,   this),
                 new DeviceSegmentShape(0, 0.25f, 2f / 3,    2f/3, this),
-                new DeviceArcShape(0.25, 1f/3, 0.25, 0.416666666f,   0.075, 0.075*UnrotatedWidth/UnrotatedHeight,   0, ArcSegmentShape.Direction.CCW, ArcSegmentShape.Size.SMALL, this),
-                new DeviceArcShape(0.25, 0.416666666f, 0.25, 0.5, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight,   0, ArcSegmentShape.Direction.CCW, ArcSegmentShape.Size.SMALL, this),
-                new DeviceArcShape(0.25, 0.5, 0.25, 0.583333333f, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight,   0, ArcSegmentShape.Direction.CCW, ArcSegmentShape.Size.SMALL, this),
-                new DeviceArcShape(0.25, 0.583333333f, 0.25, 2f/3, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight,   0, ArcSegmentShape.Direction.CCW, ArcSegmentShape.Size.SMALL, this),
+                new DeviceArcShape(0.25, 1f/3, 0.25, 0.416666666f,   0.075, 0.075*UnrotatedWidth/UnrotatedHeight,   0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.25, 0.416666666f, 0.25, 0.5, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight,   0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.25, 0.5, 0.25, 0.583333333f, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight,   0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.25, 0.583333333f, 0.25, 2f/3, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight,   0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Small, this),
                 new DeviceTextShape(new PointF{X = 0.1f, Y = 0.29166666f}, 3, "1", this),
 
                 new DeviceSegmentShape(0.75f, 1, 1f/12, 1f/12, this),
                 new DeviceSegmentShape(0.75f, 1, 5f/12, 5f/12, this),
-                new DeviceArcShape(0.75, 1f/12, 0.75, 0.166666666f, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.CW, ArcSegmentShape.Size.SMALL, this),
-                new DeviceArcShape(0.75, 0.166666666f, 0.75, 0.25, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.CW, ArcSegmentShape.Size.SMALL, this),
-                new DeviceArcShape(0.75, 0.25, 0.75, 0.333333333f, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.CW, ArcSegmentShape.Size.SMALL, this),
-                new DeviceArcShape(0.75, 0.333333333f, 0.75, 5f/12, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.CW, ArcSegmentShape.Size.SMALL, this),
+                new DeviceArcShape(0.75, 1f/12, 0.75, 0.166666666f, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.75, 0.166666666f, 0.75, 0.25, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.75, 0.25, 0.75, 0.333333333f, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.75, 0.333333333f, 0.75, 5f/12, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Small, this),
                 new DeviceTextShape(new PointF{X = 0.9f, Y = 0.041666668f}, 3, "2", this),
 
                 new DeviceSegmentShape(0.75f, 1, 7f/12, 7f/12, this),
                 new DeviceSegmentShape(0.75f, 1, 11f/12, 11f/12, this),
-                new DeviceArcShape(0.75, 7f/12, 0.75, 2f/3, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.CW, ArcSegmentShape.Size.SMALL, this),
-                new DeviceArcShape(0.75, 2f/3, 0.75, 0.75, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.CW, ArcSegmentShape.Size.SMALL, this),
-                new DeviceArcShape(0.75, 0.75, 0.75, 0.833333333f, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.CW, ArcSegmentShape.Size.SMALL, this),
-                new DeviceArcShape(0.75, 0.833333333f, 0.75, 11f/12, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.CW, ArcSegmentShape.Size.SMALL, this),
+                new DeviceArcShape(0.75, 7f/12, 0.75, 2f/3, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.75, 2f/3, 0.75, 0.75, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.75, 0.75, 0.75, 0.833333333f, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Small, this),
+                new DeviceArcShape(0.75, 0.833333333f, 0.75, 11f/12, 0.075, 0.075*UnrotatedWidth/UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Small, this),
                 new DeviceTextShape(new PointF{X = 0.9f, Y = 0.5416667f}, 3, "3", this),
 
                 new DeviceTextShape(new PointF{X = 0.5f, Y = -0.05f}, 3, () => Name, this, 0.65f),
@@ -100,12 +100,12 @@ namespace Renbevia.Data.Model.Electrical.Transformers
             // Pin coordinates are in grid units, so on the 4 by 12 body y = 4 and 8 line up with
             // the winding 1 leads at 1/3 and 2/3 of the height.
             Pins = new List<DevicePin>() {
-                new DevicePin(x: 0, y: 4, SignalType.Electrical, "W1P", Direction.West, this),
-                new DevicePin(x: 0, y: 8, SignalType.Electrical, "W1N", Direction.West, this),
-                new DevicePin(x: UnrotatedWidth, y: 1, SignalType.Electrical, "W2P", Direction.West, this),
-                new DevicePin(x: UnrotatedWidth, y: 5, SignalType.Electrical, "W2N", Direction.West, this),
-                new DevicePin(x: UnrotatedWidth, y: 7, SignalType.Electrical, "W3P", Direction.West, this),
-                new DevicePin(x: UnrotatedWidth, y: 11, SignalType.Electrical, "W3N", Direction.West, this)
+                new DevicePin(left: 0, top: 4, SignalType.Electrical, "W1P", Direction.West, this),
+                new DevicePin(left: 0, top: 8, SignalType.Electrical, "W1N", Direction.West, this),
+                new DevicePin(left: UnrotatedWidth, top: 1, SignalType.Electrical, "W2P", Direction.West, this),
+                new DevicePin(left: UnrotatedWidth, top: 5, SignalType.Electrical, "W2N", Direction.West, this),
+                new DevicePin(left: UnrotatedWidth, top: 7, SignalType.Electrical, "W3P", Direction.West, this),
+                new DevicePin(left: UnrotatedWidth, top: 11, SignalType.Electrical, "W3N", Direction.West, this)
             };
 
             // Runs after Shapes and Pins are assigned, so the colors can apply to the finished

@@ -238,7 +238,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 		    // notification.
 		    get
 		    {
-				if (!__observableParameter_AreaSubscribed && area != null)
+				if (!__observableParameter_AreaSubscribed && area is not null)
 				{
 					area.PropertyChanged += OnAreaParameterChanged;
 					__observableParameter_AreaSubscribed = true;
@@ -252,7 +252,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
                 if (!Equals(this.area, value))
                 {
 					DoubleParameter __oldValue = area;
-					if (__oldValue != null)
+					if (__oldValue is not null)
 					{
 						// Detaching from the old object keeps a replaced parameter from still
 						// raising "Area" on this device.
@@ -260,7 +260,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 						__observableParameter_AreaSubscribed = false;
 					}
                     this.area = value;
-					if (value != null)
+					if (value is not null)
 					{
 						value.PropertyChanged += OnAreaParameterChanged;
 						__observableParameter_AreaSubscribed = true;
@@ -296,7 +296,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 		    // Same lazy subscription as Area; the curve's edits are reported as "BHCurve".
 		    get
 		    {
-				if (!__observableParameter_BHCurveSubscribed && bHCurve != null)
+				if (!__observableParameter_BHCurveSubscribed && bHCurve is not null)
 				{
 					bHCurve.PropertyChanged += OnBHCurveParameterChanged;
 					__observableParameter_BHCurveSubscribed = true;
@@ -308,13 +308,13 @@ namespace Renbevia.Data.Model.Magnetic.Branches
                 if (!Equals(this.bHCurve, value))
                 {
 					DoubleMatrixParameter __oldValue = bHCurve;
-					if (__oldValue != null)
+					if (__oldValue is not null)
 					{
 						__oldValue.PropertyChanged -= OnBHCurveParameterChanged;
 						__observableParameter_BHCurveSubscribed = false;
 					}
                     this.bHCurve = value;
-					if (value != null)
+					if (value is not null)
 					{
 						value.PropertyChanged += OnBHCurveParameterChanged;
 						__observableParameter_BHCurveSubscribed = true;
@@ -347,7 +347,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 		    // editable.
 		    get
 		    {
-				if (!__observableParameter_BHDataTypeSubscribed && bHDataType != null)
+				if (!__observableParameter_BHDataTypeSubscribed && bHDataType is not null)
 				{
 					bHDataType.PropertyChanged += OnBHDataTypeParameterChanged;
 					__observableParameter_BHDataTypeSubscribed = true;
@@ -359,13 +359,13 @@ namespace Renbevia.Data.Model.Magnetic.Branches
                 if (!Equals(this.bHDataType, value))
                 {
 					NonlinearCoreBHTypeParameter __oldValue = bHDataType;
-					if (__oldValue != null)
+					if (__oldValue is not null)
 					{
 						__oldValue.PropertyChanged -= OnBHDataTypeParameterChanged;
 						__observableParameter_BHDataTypeSubscribed = false;
 					}
                     this.bHDataType = value;
-					if (value != null)
+					if (value is not null)
 					{
 						value.PropertyChanged += OnBHDataTypeParameterChanged;
 						__observableParameter_BHDataTypeSubscribed = true;
@@ -374,7 +374,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 					// assigned, because its later PropertyChanged events only cover edits made
 					// after this point. Assigning null skips the update, so the flags keep the
 					// state of the previous data type.
-					if (value != null)
+					if (value is not null)
 					{
 						// Must come after the field assignment above, because
 						// UpdateBHDataTypeEditable reads the BHDataType property and so must see
@@ -396,7 +396,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 			if (e.PropertyName == nameof(ParameterBase.UserValue))
 			{
 				var value = bHDataType;
-				if (value != null)
+				if (value is not null)
 				{
 				OnBHDataTypeParameterChanged(value);
 				}
@@ -424,7 +424,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
         {
 		    get
 		    {
-				if (!__observableParameter_B_satSubscribed && b_sat != null)
+				if (!__observableParameter_B_satSubscribed && b_sat is not null)
 				{
 					b_sat.PropertyChanged += OnB_satParameterChanged;
 					__observableParameter_B_satSubscribed = true;
@@ -436,13 +436,13 @@ namespace Renbevia.Data.Model.Magnetic.Branches
                 if (!Equals(this.b_sat, value))
                 {
 					DoubleParameter __oldValue = b_sat;
-					if (__oldValue != null)
+					if (__oldValue is not null)
 					{
 						__oldValue.PropertyChanged -= OnB_satParameterChanged;
 						__observableParameter_B_satSubscribed = false;
 					}
                     this.b_sat = value;
-					if (value != null)
+					if (value is not null)
 					{
 						value.PropertyChanged += OnB_satParameterChanged;
 						__observableParameter_B_satSubscribed = true;
@@ -473,7 +473,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
         {
 		    get
 		    {
-				if (!__observableParameter_FunctionTypeSubscribed && functionType != null)
+				if (!__observableParameter_FunctionTypeSubscribed && functionType is not null)
 				{
 					functionType.PropertyChanged += OnFunctionTypeParameterChanged;
 					__observableParameter_FunctionTypeSubscribed = true;
@@ -485,13 +485,13 @@ namespace Renbevia.Data.Model.Magnetic.Branches
                 if (!Equals(this.functionType, value))
                 {
 					NonlinearCoreFunctionTypeParameter __oldValue = functionType;
-					if (__oldValue != null)
+					if (__oldValue is not null)
 					{
 						__oldValue.PropertyChanged -= OnFunctionTypeParameterChanged;
 						__observableParameter_FunctionTypeSubscribed = false;
 					}
                     this.functionType = value;
-					if (value != null)
+					if (value is not null)
 					{
 						value.PropertyChanged += OnFunctionTypeParameterChanged;
 						__observableParameter_FunctionTypeSubscribed = true;
@@ -522,7 +522,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
         {
 		    get
 		    {
-				if (!__observableParameter_LengthSubscribed && length != null)
+				if (!__observableParameter_LengthSubscribed && length is not null)
 				{
 					length.PropertyChanged += OnLengthParameterChanged;
 					__observableParameter_LengthSubscribed = true;
@@ -534,13 +534,13 @@ namespace Renbevia.Data.Model.Magnetic.Branches
                 if (!Equals(this.length, value))
                 {
 					DoubleParameter __oldValue = length;
-					if (__oldValue != null)
+					if (__oldValue is not null)
 					{
 						__oldValue.PropertyChanged -= OnLengthParameterChanged;
 						__observableParameter_LengthSubscribed = false;
 					}
                     this.length = value;
-					if (value != null)
+					if (value is not null)
 					{
 						value.PropertyChanged += OnLengthParameterChanged;
 						__observableParameter_LengthSubscribed = true;
@@ -571,7 +571,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
         {
 		    get
 		    {
-				if (!__observableParameter_Mu_satSubscribed && mu_sat != null)
+				if (!__observableParameter_Mu_satSubscribed && mu_sat is not null)
 				{
 					mu_sat.PropertyChanged += OnMu_satParameterChanged;
 					__observableParameter_Mu_satSubscribed = true;
@@ -583,13 +583,13 @@ namespace Renbevia.Data.Model.Magnetic.Branches
                 if (!Equals(this.mu_sat, value))
                 {
 					DoubleParameter __oldValue = mu_sat;
-					if (__oldValue != null)
+					if (__oldValue is not null)
 					{
 						__oldValue.PropertyChanged -= OnMu_satParameterChanged;
 						__observableParameter_Mu_satSubscribed = false;
 					}
                     this.mu_sat = value;
-					if (value != null)
+					if (value is not null)
 					{
 						value.PropertyChanged += OnMu_satParameterChanged;
 						__observableParameter_Mu_satSubscribed = true;
@@ -620,7 +620,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
         {
 		    get
 		    {
-				if (!__observableParameter_Mu_unsatSubscribed && mu_unsat != null)
+				if (!__observableParameter_Mu_unsatSubscribed && mu_unsat is not null)
 				{
 					mu_unsat.PropertyChanged += OnMu_unsatParameterChanged;
 					__observableParameter_Mu_unsatSubscribed = true;
@@ -632,13 +632,13 @@ namespace Renbevia.Data.Model.Magnetic.Branches
                 if (!Equals(this.mu_unsat, value))
                 {
 					DoubleParameter __oldValue = mu_unsat;
-					if (__oldValue != null)
+					if (__oldValue is not null)
 					{
 						__oldValue.PropertyChanged -= OnMu_unsatParameterChanged;
 						__observableParameter_Mu_unsatSubscribed = false;
 					}
                     this.mu_unsat = value;
-					if (value != null)
+					if (value is not null)
 					{
 						value.PropertyChanged += OnMu_unsatParameterChanged;
 						__observableParameter_Mu_unsatSubscribed = true;

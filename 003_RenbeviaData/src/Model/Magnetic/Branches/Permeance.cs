@@ -82,11 +82,11 @@ namespace Renbevia.Data.Model.Magnetic.Branches
             };
 
             //Parameters
-            Name.DisplayAttributes = new ParameterDisplayAttribute(true, 2, -1, 2, 1);
+            Name.set_display_attributes(true, 2, -1, 2, 1);
             // This is the only parameter shown on the symbol by default; the initial MMF stays
             // hidden.
-            Value.DisplayAttributes = new ParameterDisplayAttribute(true, 2, 2, 2, 1, "H");
-            MMFinit.DisplayAttributes = new ParameterDisplayAttribute(false, 1, 3, 4, 1, "A-Turn");
+            Value.set_display_attributes(true, 2, 2, 2, 1, "H");
+            MMFinit.set_display_attributes(false, 1, 3, 4, 1, "A-Turn");
             
             SetColors(SignalType.Magnetic);
             // The positive-pin flag sits near the left edge, which marks P, the west pin at x 0,
@@ -101,7 +101,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
         /// The initial MMF defaults to zero.
         /// </summary>
         [Category("Initial Conditions")]
-        [DisplayName("Initial MMF [A-Turn]")]
+        [property: DisplayName("Initial MMF [A-Turn]")]
         [Description("Initial MMF, in A-Turn")]
         [ObservableParameter]
         private DoubleParameter mMFinit = (DoubleParameter)0;
@@ -110,7 +110,7 @@ namespace Renbevia.Data.Model.Magnetic.Branches
         /// The default permeance is 200e-6 H.
         /// </summary>
         [Category("Permeance")]
-        [DisplayName("Value [H]")]
+        [property: DisplayName("Value [H]")]
         [Description("Permeance value, in H")]
         [ObservableParameter]
         private DoubleParameter value = (DoubleParameter) 200e-6;

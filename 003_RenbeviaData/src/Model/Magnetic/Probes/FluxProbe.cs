@@ -7,7 +7,7 @@ namespace Renbevia.Data.Model.Magnetic.Probes
     /// Measures the flux through the branch between P and N and drives Out with Gain times the
     /// flux.
     /// </summary>
-    public class FluxProbe : ControlDevice
+    public partial class FluxProbe : ControlDevice
     {
         public override string LibraryItemName { get => "Flux Probe"; set { } }
         public override string Prefix { get; set; } = "FP";
@@ -23,7 +23,7 @@ namespace Renbevia.Data.Model.Magnetic.Probes
         public DevicePin N => Pins[1];
         public DevicePin Out => Pins[2];
         [Category("Gain")]
-        [DisplayName("Gain")]
+        [property: DisplayName("Gain")]
         [Description("Out = Gain * Flux")]
         [ObservableParameter]
         private DoubleParameter gain = 1;

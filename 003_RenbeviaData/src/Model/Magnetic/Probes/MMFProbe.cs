@@ -6,7 +6,7 @@ namespace Renbevia.Data.Model.Magnetic.Probes
     /// Measures the MMF at P and drives Out with Gain times that value; it is modelled with the
     /// voltage-probe type.
     /// </summary>
-    public class MMFProbe : ControlDevice
+    public partial class MMFProbe : ControlDevice
     {
         public override string LibraryItemName { get => "MMF Probe"; set { } }
         public override string Prefix { get; set; } = "MP";
@@ -22,7 +22,7 @@ namespace Renbevia.Data.Model.Magnetic.Probes
 
         public DevicePin Out => Pins[1];
         [Category("Gain")]
-        [DisplayName("Gain")]
+        [property: DisplayName("Gain")]
         [Description("Out = Gain * A-Turn[P]")]
         [ObservableParameter]
         private DoubleParameter gain = 1;

@@ -45,15 +45,15 @@ public partial class ACMMFSource : Device
             new DeviceSegmentShape(0.5,0.5,0,0.3,this),
             new DeviceSegmentShape(0.5,0.5,0.7,1,this),
             new DeviceEllipseShape(0.5,0.5,0.4,0.2,this),
-            new DeviceArcShape(0.32,0.5,0.5,0.5,0.09,0.09*UnrotatedWidth/UnrotatedHeight,0,ArcSegmentShape.Direction.AntiClockwise,ArcSegmentShape.Size.Big,this),
-            new DeviceArcShape(0.5,0.5,0.68,0.5,0.09,0.09*UnrotatedWidth/UnrotatedHeight,0,ArcSegmentShape.Direction.Clockwise,ArcSegmentShape.Size.Big,this)
+            new DeviceArcShape(0.32,0.5,0.5,0.5,0.09,0.09*UnrotatedWidth/UnrotatedHeight,0,ArcSegmentShape.Direction.ClockWise,ArcSegmentShape.Size.Large,this),
+            new DeviceArcShape(0.5,0.5,0.68,0.5,0.09,0.09*UnrotatedWidth/UnrotatedHeight,0,ArcSegmentShape.Direction.CounterClockWise,ArcSegmentShape.Size.Large,this)
         };
         // P at the top centre (2, 0) and N at the bottom centre (2, 8); width and height must be
         // set first.
         Pins = new List<DevicePin>()
         {
-            new DevicePin(UnrotatedWidth/2d, 0, SignalType.Magnetic, "P", Direction.North,this),
-            new DevicePin(UnrotatedWidth/2d, UnrotatedHeight, SignalType.Magnetic, "N", Direction.South,this)
+            new DevicePin(UnrotatedWidth/2, 0, SignalType.Magnetic, "P", Direction.North,this),
+            new DevicePin(UnrotatedWidth/2, UnrotatedHeight, SignalType.Magnetic, "N", Direction.South,this)
         };
         Name.set_display_attributes(true, 3, 3, 3, 2);
         // Frequency, amplitude and phase are hidden by default and stacked on rows 2, 3 and 4.

@@ -7,7 +7,7 @@ namespace Renbevia.Data.Model.Magnetic.Sources
     /// Magnetic source that imposes a constant flux rate between P and N; it is modelled with the
     /// same solver type as a DC current source.
     /// </summary>
-    public class ConstantFluxRateSource : Device
+    public partial class ConstantFluxRateSource : Device
     {
         public override string LibraryItemName { get => "Constant Flux Rate Source"; set { } }
         public override string Prefix { get; set; } = "CF";
@@ -28,7 +28,7 @@ namespace Renbevia.Data.Model.Magnetic.Sources
         }
 
         [Category("General")]
-        [DisplayName("Flux rate [Wb/s]")]
+        [property: DisplayName("Flux rate [Wb/s]")]
         [Description("Flux Rate Source, in Wb/s")]
         [ObservableParameter]
         private DoubleParameter fluxRate = 1;

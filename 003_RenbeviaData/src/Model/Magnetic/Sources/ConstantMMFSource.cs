@@ -7,7 +7,7 @@ namespace Renbevia.Data.Model.Magnetic.Sources
     /// Magnetic source that imposes a constant MMF between P and N; it is modelled with the same
     /// solver type as a DC voltage source.
     /// </summary>
-    public class ConstantMMFSource : Device
+    public partial class ConstantMMFSource : Device
     {
         public override string LibraryItemName { get => "Constant MMF Source"; set { } }
         public override string Prefix { get; set; } = "MMF";
@@ -24,7 +24,7 @@ namespace Renbevia.Data.Model.Magnetic.Sources
         }
 
         [Category("General")]
-        [DisplayName("MMF [A-Turn]")]
+        [property: DisplayName("MMF [A-Turn]")]
         [Description("Source MMF, in A-Turn")]
         [ObservableParameter]
         private DoubleParameter mMF = 10;

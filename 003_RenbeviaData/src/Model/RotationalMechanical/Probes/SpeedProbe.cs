@@ -48,7 +48,7 @@ namespace Renbevia.Data.Model.RotationalMechanical.Probes
             SetColors(SignalType.RotationalMechanical);
 
             Shapes.Add(new DeviceSegmentShape(0.625, 1.0, 0.5, 0.5, this)  // Out to shape, control signal color
-            { Color = ControlDevice });
+            { Color = DefaultColors.ControlDevice });
 
             // Pins sit at half height, 2 / 2 = 1, lining up with the leads at y 0.5.
             Pins = new List<DevicePin>

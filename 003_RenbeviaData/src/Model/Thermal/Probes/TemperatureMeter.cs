@@ -50,7 +50,7 @@ namespace Renbevia.Data.Model.Thermal.Probes
             // The temperature is read as a branch voltage, the thermal across-quantity.
             Scopes = new List<Scope>
             {
-                new Scope("Temperature", ScopeType.BranchVoltage, primaryScope: true)
+                new Scope("Temperature", ScopeType.BranchVoltage)
             };
         }
     }

@@ -60,7 +60,7 @@ namespace Renbevia.Data.Model.Thermal.Probes
             Shapes[1].SetColors(SignalType.ControlOut);
             Scopes = new List<Scope>
             {
-                new Scope("Temperature", ScopeType.BranchVoltage, primaryScope: true),
+                new Scope("Temperature", ScopeType.BranchVoltage),
                 new Scope("Out", ScopeType.ControlOutValue)
             };
         }

@@ -1,3 +1,7 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Controls.WpfPropertyGrid;
+
 namespace Renbevia.Data.Model.Thermal.RC;
 
 public partial class ThermalImpedance : Device
@@ -7,7 +11,7 @@ public partial class ThermalImpedance : Device
     /// </summary>
     [ObservableParameter]
     [Category("Thermal Impedance")]
-    [DisplayName("Init temp [°]")]
+    [property: DisplayName("Init temp [°]")]
     [Description("Initial temperature applied to the first capacitor of the Cauer network.")]
     [PropertyOrder(1)]
     private DoubleParameter initialTemperature = 25;
@@ -17,7 +21,7 @@ public partial class ThermalImpedance : Device
     /// </summary>
     [ObservableParameter]
     [Category("Thermal Impedance")]
-    [DisplayName("Impedance [R C]")]
+    [property: DisplayName("Impedance [R C]")]
     [Description("Thermal impedance table with two columns: R [K/W] and C [J/K].")]
     [PropertyOrder(2)]
     private DoubleMatrixParameter impedance = "[0.1 0.05]";
@@ -94,9 +98,9 @@ public partial class ThermalImpedance : Device
             new(UnrotatedWidth, UnrotatedHeight / 2, SignalType.Thermal, "N", Direction.East, this)
         ];
         // Width/4 gives 2 on this 8-wide symbol; the labels sit one row apart at 3 and 4.
-        Name.display_attributes = (true, (int)(UnrotatedWidth / 4), -1, 2, 1, "");
-        InitialTemperature.display_attributes = (false, (int)(UnrotatedWidth / 4), 3, 2, 1, "°");
-        Impedance.display_attributes = (false, (int)(UnrotatedWidth / 4), 4, 2, 1, "");
+        Name.set_display_attributes(true, (int)(UnrotatedWidth / 4), -1, 2, 1, "");
+        InitialTemperature.set_display_attributes(false, (int)(UnrotatedWidth / 4), 3, 2, 1, "°");
+        Impedance.set_display_attributes(false, (int)(UnrotatedWidth / 4), 4, 2, 1, "");
         // Fixed at two columns so each row stays an R, C pair that matches the labels.
         Impedance.FixedColumnCount = 2;
         Impedance.ColumnLabels = ["R [K/W]", "C [J/K]"];

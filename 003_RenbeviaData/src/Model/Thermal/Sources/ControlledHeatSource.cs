@@ -1,3 +1,6 @@
+using System.Drawing;
+using Renbevia.Data.Drawing;
+
 namespace Renbevia.Data.Model.Thermal.Sources;
 
 /// <summary>
@@ -52,7 +55,7 @@ public class ControlledHeatSource : Device
             new(UnrotatedWidth / 2, UnrotatedHeight, SignalType.Thermal, "N", Direction.South, this),
             new(0, UnrotatedHeight / 2, SignalType.ControlIn, "In", Direction.West, this)
         ];
-        Name.display_attributes = (true, 4, 3, 2, 2, "");
+        Name.set_display_attributes(true, 4, 3, 2, 2, "");
         SetColors(SignalType.Thermal);
         // The triangle is added after SetColors and sets its own colours, so it stays filled with
         // the thermal device colour.

@@ -1,3 +1,5 @@
+using Renbevia.Drawing;
+
 namespace Renbevia.Data.Model.Thermal.Sources;
 
 /// <summary>
@@ -38,8 +40,8 @@ public class ControlledTemperatureSource : Device
             new DeviceSegmentShape(0.5, 0.5, 0, 0.3, this),
             new DeviceSegmentShape(0.5, 0.5, 0.7, 1, this),
             new DeviceEllipseShape(0.5, 0.5, 0.4, 0.2, this),
-            new DeviceArcShape(0.32, 0.5, 0.5, 0.5, 0.09, 0.09 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Clockwise, ArcSegmentShape.Size.Large, this),
-            new DeviceArcShape(0.5, 0.5, 0.68, 0.5, 0.09, 0.09 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockwise, ArcSegmentShape.Size.Large, this)
+            new DeviceArcShape(0.32, 0.5, 0.5, 0.5, 0.09, 0.09 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Large, this),
+            new DeviceArcShape(0.5, 0.5, 0.68, 0.5, 0.09, 0.09 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Large, this)
         ];
         // Same pin layout as the heat source: thermal pins top and bottom, control input on the
         // left.
@@ -49,7 +51,7 @@ public class ControlledTemperatureSource : Device
             new(UnrotatedWidth / 2, UnrotatedHeight, SignalType.Thermal, "N", Direction.South, this),
             new(0, UnrotatedHeight / 2, SignalType.ControlIn, "In", Direction.West, this)
         ];
-        Name.display_attributes = (true, 4, 3, 2, 2, "");
+        Name.set_display_attributes(true, 4, 3, 2, 2, "");
         SetColors(SignalType.Thermal);
         Scopes = Scope.BranchThermalDeviceScopes();
         Scopes.Add(new Scope("In", ScopeType.ControlInValue));

@@ -1,3 +1,5 @@
+using Renbevia.Drawing;
+
 namespace Renbevia.Data.Model.Thermal.Sources;
 
 /// <summary>
@@ -33,8 +35,8 @@ public class ControlledTemperatureSourceSmall : Device
             new DeviceSegmentShape(0, 0.375, 0.5, 0.5, this),
             new DeviceSegmentShape(0.625, 1, 0.5, 0.5, this),
             new DeviceEllipseShape(0.5, 0.5, 0.125, radiusX, this),
-            new DeviceArcShape(0.41, 0.5, 0.5, 0.5, 0.045, 0.045 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.Clockwise, ArcSegmentShape.Size.Large, this),
-            new DeviceArcShape(0.5, 0.5, 0.59, 0.5, 0.045, 0.045 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockwise, ArcSegmentShape.Size.Large, this)
+            new DeviceArcShape(0.41, 0.5, 0.5, 0.5, 0.045, 0.045 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Large, this),
+            new DeviceArcShape(0.5, 0.5, 0.59, 0.5, 0.045, 0.045 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Large, this)
         ];
         // P at the right middle (4,1) and In at the left middle (0,1); the properties above depend
         // on this order.
@@ -43,7 +45,7 @@ public class ControlledTemperatureSourceSmall : Device
             new(UnrotatedWidth, UnrotatedHeight / 2, SignalType.Thermal, "P", Direction.East, this),
             new(0, UnrotatedHeight / 2, SignalType.ControlIn, "In", Direction.West, this)
         ];
-        Name.display_attributes = (true, 1, -1, 2, 1, "");
+        Name.set_display_attributes(true, 1, -1, 2, 1, "");
         SetColors(SignalType.Thermal);
         Scopes = Scope.BranchThermalDeviceScopes();
         Scopes.Add(new Scope("In", ScopeType.ControlInValue));

@@ -5,6 +5,7 @@ using System.Numerics;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
+using Renbevia.Data.Thermal;
 
 namespace Renbevia.Data
 {
@@ -343,6 +344,65 @@ namespace Renbevia.Data
             copy.Disabled = Disabled;
             return copy;
         }
+
+        #region Catalogue and named parameters
+
+        /// <summary>
+        /// A new device of the type registered under this library item name (an older name is
+        /// renamed first); null for an unknown name.
+        /// </summary>
+        public static Device CreateDeviceFromName(string libraryItemName) => DeviceRegistry.CreateDevice(libraryItemName);
+
+        public IReadOnlyDictionary<string, ParameterBase> GetNamedParameters() => DeviceRegistry.GetNamedParameters(this);
+
+        public List<NamedDoubleParameter> NamedDoubleParameters { get; set; } = new();
+        public List<NamedIntParameter> NamedIntParameters { get; set; } = new();
+        public List<NamedStringParameter> NamedStringParameters { get; set; } = new();
+        public List<NamedDoubleArrayParameter> NamedDoubleArrayParameters { get; set; } = new();
+        public List<NamedDoubleMatrixParameter> NamedDoubleMatrixParameters { get; set; } = new();
+        public List<NamedThermalDataParameter> NamedThermalDataCollection { get; set; } = new();
+
+        /// <summary>
+        /// Copies the named parameters into the lists that are saved: numbers, integers, arrays
+        /// and matrices into their own lists, every other parameter as its text.
+        /// </summary>
+        public void CalculateNamedParameters()
+        {
+            NamedDoubleParameters.Clear();
+            NamedIntParameters.Clear();
+            NamedStringParameters.Clear();
+            NamedDoubleArrayParameters.Clear();
+            NamedDoubleMatrixParameters.Clear();
+            foreach (var (name, parameter) in GetNamedParameters())
+            {
+                switch (parameter)
+                {
+                    case DoubleParameter p: NamedDoubleParameters.Add(new NamedDoubleParameter(name, p)); break;
+                    case IntParameter p: NamedIntParameters.Add(new NamedIntParameter(name, p)); break;
+                    case DoubleArrayParameter p: NamedDoubleArrayParameters.Add(new NamedDoubleArrayParameter(name, p)); break;
+                    case DoubleMatrixParameter p: NamedDoubleMatrixParameters.Add(new NamedDoubleMatrixParameter(name, p)); break;
+                    default: NamedStringParameters.Add(new NamedStringParameter(name, new StringParameter(parameter.UserValue))); break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gives the named parameters the values saved in the lists, after loading.
+        /// </summary>
+        public void UpdateNamedParameters()
+        {
+            var parameters = GetNamedParameters();
+            var saved = NamedDoubleParameters.Select(p => (p.Name, (ParameterBase)p))
+                .Concat(NamedIntParameters.Select(p => (p.Name, (ParameterBase)p)))
+                .Concat(NamedStringParameters.Select(p => (p.Name, (ParameterBase)p)))
+                .Concat(NamedDoubleArrayParameters.Select(p => (p.Name, (ParameterBase)p)))
+                .Concat(NamedDoubleMatrixParameters.Select(p => (p.Name, (ParameterBase)p)));
+            foreach (var (name, value) in saved)
+                if (parameters.TryGetValue(name, out var parameter))
+                    parameter.UserValue = value.UserValue;
+        }
+
+        #endregion
 
         [NotMapped]
         public ISerializable SerializableCopy => new CopiableElements<Device>(this);

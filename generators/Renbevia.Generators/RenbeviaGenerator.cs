@@ -21,6 +21,7 @@ namespace Renbevia.Generators
         public void Initialize(IncrementalGeneratorInitializationContext context)
         {
             RegisterObservableParameters(context);
+            RegisterDeviceRegistry(context);
         }
 
         #region [ObservableParameter]

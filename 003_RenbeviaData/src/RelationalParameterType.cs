@@ -12,7 +12,7 @@ namespace Renbevia.Data
         public static RelationalOperatorOperator ToOperator(RelationalParameterType param)
         {
             // A null parameter or unparsable text gives Equal; any other integer is cast directly.
-            if (param == null || !param.TryParseValue(out var operator_int))
+            if (param is null || !param.TryParseValue(out var operator_int))
                 return RelationalOperatorOperator.Equal;
 
             return (RelationalOperatorOperator)operator_int;

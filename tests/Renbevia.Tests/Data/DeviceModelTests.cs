@@ -15,9 +15,15 @@ namespace Renbevia.Tests.Data
 
         [Theory]
         [MemberData(nameof(DeviceTypes))]
-        public void EveryDeviceConstructsWithItsPinsOnItsBox(Type type)
+        public void EveryDeviceConstructsTakesNewParametersAndKeepsItsPinsOnItsBox(Type type)
         {
             var device = (Device)Activator.CreateInstance(type);
+            foreach (var property in type.GetProperties().Where(p => typeof(ParameterBase).IsAssignableFrom(p.PropertyType) && p.CanWrite && p.GetIndexParameters().Length == 0))
+            {
+                var copy = (ParameterBase)((ParameterBase)property.GetValue(device)).Clone();
+                copy.UserValue += " ";
+                property.SetValue(device, copy);
+            }
             device.Move((10, 20), 90, true);
             Assert.NotNull(device.Shapes);
             Assert.All(device.Shapes, shape => Assert.Same(device, shape.Device));

@@ -187,7 +187,7 @@ public class ArrowAnnotation : Data.Annotation
                 }
                 direction = value;
                 // Subscribe to new value
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnDirectionParameterChanged;
                     __observableParameter_DirectionSubscribed = true;
@@ -243,7 +243,7 @@ public class ArrowAnnotation : Data.Annotation
                 }
                 width = value;
                 // Subscribe to new value
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnWidthParameterChanged;
                     __observableParameter_WidthSubscribed = true;

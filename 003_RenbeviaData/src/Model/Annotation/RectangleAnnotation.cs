@@ -167,7 +167,7 @@ public class RectangleAnnotation : Data.Annotation
                 }
                 borderWidth = value;
                 // Subscribe to new value
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnBorderWidthParameterChanged;
                     __observableParameter_BorderWidthSubscribed = true;

@@ -194,7 +194,7 @@ public class TextAnnotation : Data.Annotation
                 }
                 borderWidth = value;
                 // Subscribe to new value
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnBorderWidthParameterChanged;
                     __observableParameter_BorderWidthSubscribed = true;
@@ -263,7 +263,7 @@ public class TextAnnotation : Data.Annotation
                 }
                 fontSize = value;
                 // Subscribe to new value
-                if (value != null)
+                if (value is not null)
                 {
                     value.PropertyChanged += OnFontSizeParameterChanged;
                     __observableParameter_FontSizeSubscribed = true;

@@ -37,8 +37,13 @@ namespace Renbevia.Tests.Drawing
         [Fact]
         public void EveryShapeTypeIsExportedToSvgWithItsGeometryAndColours()
         {
-            string text = CanvasWithEveryShape().ToSvgString(0, 0, 100, 100);
+            var canvas = CanvasWithEveryShape();
+            string text = canvas.ToSvgString(0, 0, 100, 100);
             Assert.StartsWith("<?xml version=\"1.0\" encoding=\"utf-8\"", text);
+            var stream = new MemoryStream();
+            Assert.True(canvas.SaveAsSvg(stream, 0, 0, 100, 100));
+            stream.Position = 0;
+            Assert.Equal(XDocument.Parse(text).ToString(), XDocument.Load(stream).ToString());
             var root = XDocument.Parse(text).Root!;
             Assert.Equal("0 0 100 100", (string)root.Attribute("viewBox"));
             var children = root.Elements().ToList();

@@ -264,8 +264,7 @@ namespace Renbevia.Data
                     return a.Left == b.Left && Math.Min(a.Bottom, b.Bottom) > Math.Max(a.Top, b.Top);
                 return false;
             }
-            return a.Left < b.Right && a.Right > b.Left && a.Top < b.Bottom && a.Bottom > b.Top
-                || aIsLine && b.IsPartiallyContainedIn(a, true) || bIsLine && a.IsPartiallyContainedIn(b, true);
+            return a.IsPartiallyContainedIn(b, true);
         }
 
         /// <summary>

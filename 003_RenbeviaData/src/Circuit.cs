@@ -356,7 +356,7 @@ namespace Renbevia.Data
             var bounds = new RectangleI(
                 Math.Min(area.Left, Math.Min(a.X, b.X)) - RoutingMargin, Math.Min(area.Top, Math.Min(a.Y, b.Y)) - RoutingMargin,
                 Math.Max(area.Right, Math.Max(a.X, b.X)) + RoutingMargin, Math.Max(area.Bottom, Math.Max(a.Y, b.Y)) + RoutingMargin);
-            var path = new PathFinder((x, y) => Cell(x, y, obstacles, dragged), bounds).FindPath(a, b);
+            var path = new PathFinder((x, y) => Cell(x, y, previewDevices, movedDevices, dragged), bounds).FindPath(a, b);
             if (path == null)
                 return null;
 
@@ -371,12 +371,14 @@ namespace Renbevia.Data
         /// What the router may do at a cell: devices and wire ends block it; a wire may be
         /// crossed but not followed.
         /// </summary>
-        private GridNode Cell(int x, int y, List<RectangleI> obstacles, List<ConnectorSegment> ignored)
+        private GridNode Cell(int x, int y, List<Device> previewDevices, List<Device> movedDevices, List<ConnectorSegment> ignored)
         {
             var p = new PointI(x, y);
-            if (obstacles.Any(f => x >= f.Left && x <= f.Right && y >= f.Top && y <= f.Bottom))
+            var items = _map.GetSelectableItemAt(p);
+            if (items.OfType<Device>().Any(d => movedDevices == null || !movedDevices.Contains(d))
+                || previewDevices != null && previewDevices.Any(d => x >= d.Footprint.Left && x <= d.Footprint.Right && y >= d.Footprint.Top && y <= d.Footprint.Bottom))
                 return GridNode.Blocked;
-            var segments = _map.GetSelectableItemAt(p).OfType<ConnectorSegment>().Except(ignored).ToList();
+            var segments = items.OfType<ConnectorSegment>().Except(ignored).ToList();
             if (segments.Any(s => s.Start == p || s.End == p))
                 return GridNode.Blocked;
             bool horizontal = segments.Any(s => s.Start.Y == s.End.Y), vertical = segments.Any(s => s.Start.X == s.End.X);

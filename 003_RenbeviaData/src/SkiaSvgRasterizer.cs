@@ -71,10 +71,11 @@ namespace Renbevia.Data
             // A valid root viewBox takes priority over the picture's cull rect for the source
             // area.
             SKRect cullRect = svg.Picture.CullRect;
-            float sourceX = viewBox?.X ?? cullRect.Left;
-            float sourceY = viewBox?.Y ?? cullRect.Top;
-            float sourceRight = viewBox != null ? viewBox.Value.X + viewBox.Value.Width : cullRect.Right;
-            float sourceBottom = viewBox != null ? viewBox.Value.Y + viewBox.Value.Height : cullRect.Bottom;
+            // Svg.Skia already maps the viewBox origin to (0,0), so only its size is taken.
+            float sourceX = viewBox != null ? 0f : cullRect.Left;
+            float sourceY = viewBox != null ? 0f : cullRect.Top;
+            float sourceRight = viewBox != null ? viewBox.Value.Width : cullRect.Right;
+            float sourceBottom = viewBox != null ? viewBox.Value.Height : cullRect.Bottom;
 
             // Widths are clamped to at least 1 so a degenerate source cannot cause a division by
             // zero in the scale.

@@ -72,7 +72,8 @@ namespace Renbevia.Data
 
         /// <summary>
         /// Maps an inner pin element to the signal type of the outer pin. Any other device type
-        /// throws, so the definition may hold only control-in, control-out and electrical pins.
+        /// throws, so the definition may hold only control-in, control-out, electrical, thermal and
+        /// rotational-mechanical pins.
         /// </summary>
         private SignalType PinType(Device DevicePin)
         {
@@ -87,6 +88,14 @@ namespace Renbevia.Data
             if (DevicePin is Renbevia.Data.Model.Pins.ElectricalPin)
             {
                 return SignalType.Electrical;
+            }
+            if (DevicePin is Renbevia.Data.Model.Pins.ThermalPin)
+            {
+                return SignalType.Thermal;
+            }
+            if (DevicePin is Renbevia.Data.Model.Pins.RotationalMechanicalPin)
+            {
+                return SignalType.RotationalMechanical;
             }
             throw new Exception("Pintype not supported");
         }

@@ -6,15 +6,6 @@ using System.Text.Json.Serialization;
 
 namespace Renbevia.Data
 {
-    public enum SubcircuitSymbolContentMode
-    {
-        // Default content mode for definitions using the generic rectangle symbol.
-        GeneratedSymbol = 0,
-
-        // Advanced mode for explicit editing of the generated SVG content.
-        CustomSvg = 1,
-    }
-
     // Structured data for a subcircuit symbol.
     //
     // This type intentionally contains no WPF, SVG parsing,

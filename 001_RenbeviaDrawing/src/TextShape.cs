@@ -208,6 +208,14 @@ namespace Renbevia.Drawing
         {
             GetTextHandler = getText;
         }
+
+        public TextShape(string text, RectangleF layout, string fontFamilyName, float fontSize, Color foregroundColor, float alpha, FontWeight weight,
+            HorizontalTextAlignment horizontalAlignment, VerticalTextAlignment verticalAlignment)
+            : this(text, layout, fontFamilyName, fontSize, foregroundColor, alpha, weight)
+        {
+            HorizontalAlignment = horizontalAlignment;
+            VerticalAlignment = verticalAlignment;
+        }
         #endregion
 
         public override Shape Clone()

@@ -212,6 +212,17 @@ namespace Renbevia.Data
             return found.Where(p => p != pin);
         }
 
+        /// <summary>
+        /// The circuit as CircuitDrawer draws it, in SVG markup cut to the extent of the drawing;
+        /// empty when nothing is drawn.
+        /// </summary>
+        public string ExportSvgMarkup()
+        {
+            var canvas = new Renbevia.SvgCanvas.Canvas();
+            new CircuitControl.CircuitDrawer(canvas).Circuit = this;
+            return canvas.TryGetShapeBounds(out var minX, out var minY, out var maxX, out var maxY) ? canvas.ToSvgString(minX, minY, maxX, maxY) : string.Empty;
+        }
+
         public IEnumerable<Device> GetDevicesByLibraryItemName(string libraryItemName) =>
             Devices.Where(d => d.LibraryItemName == libraryItemName);
 

@@ -30,7 +30,7 @@ namespace Renbevia.Data
         /// </summary>
         /// <param name="delta">Move to be applied.</param>
         /// <param name="rotationAngle">Rotation to be applied.</param>
-        bool Move(PointI? delta, int rotationAngle, bool horizontalFlip=false, bool verticalFlip=false);
+        bool Move(PointI? delta, int rotationAngle = 0, bool horizontalFlip=false, bool verticalFlip=false);
 
         /// <summary>
         /// Moves the object by specified amount of virtual pixels.

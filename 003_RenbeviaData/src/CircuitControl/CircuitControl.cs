@@ -861,7 +861,7 @@ namespace Renbevia.Data.CircuitControl
 
             // A lone segment dragged along its own axis, for example horizontal with Delta.X of 0,
             // moves its neighbours with it instead of having them rerouted.
-            bool neighborsMovedWithItems = movedElementsList.Count == 1 && movedElementsList.First() is ConnectorSegment segment1 && segment1 != null &&((segment1.GetOrientation() == Orientation.Horizontal && Delta.X == 0) || (segment1.GetOrientation() == Orientation.Vertical && Delta.Y == 0));
+            bool neighborsMovedWithItems = movedElementsList.Count == 1 && movedElementsList.First() is ConnectorSegment segment1 && segment1 != null &&((segment1.GetOrientation() == SegmentOrientation.Horizontal && Delta.X == 0) || (segment1.GetOrientation() == SegmentOrientation.Vertical && Delta.Y == 0));
             var modifiedPaths = this.Circuit.GetModifiedPathsAfterItemMove(movedElementsList, neighborsMovedWithItems);
 
             List<IMovable> MovedElementsSegments = MovedItems.OfType<IMovable>().ToList();
@@ -924,11 +924,11 @@ namespace Renbevia.Data.CircuitControl
                 ConnectorSegment segment = selected_elements.First() as ConnectorSegment;
                 if (segment != null)
                 {
-                    if (segment.GetOrientation() == Orientation.Horizontal)
+                    if (segment.GetOrientation() == SegmentOrientation.Horizontal)
                     {
                         delta = new PointI(0, delta.Y);
                     }
-                    if (segment.GetOrientation() == Orientation.Vertical)
+                    if (segment.GetOrientation() == SegmentOrientation.Vertical)
                     {
                         delta = new PointI(delta.X, 0);
                     }
@@ -1357,7 +1357,7 @@ namespace Renbevia.Data.CircuitControl
                     // No cursor and stops further processing for this move.
                     if(!(item is Annotation))
                     {
-                        List<Pin> pins = item is Device ? ((Device)item).Pins.ToList() : null;
+                        List<Pin> pins = item is Device ? ((Device)item).Pins.ToList<Pin>() : null;
                         if (!Circuit.CanPlaceItemAt(item.Footprint, SelectedElements, pins))
                         {
                             SetCursor(Cursors.No);
@@ -1586,7 +1586,6 @@ namespace Renbevia.Data.CircuitControl
                         // lies within 1.0 of the click.
                         if (unused_mouseOverElement.FirstOrDefault() == null)
                         {
-                            PointI convertedMousePosition = Canvas.CanvasToWindowCoordinatesConverter(mousePosition.X, mousePosition.Y);
                             this.ContextMenuDrawer.Show(ContextMenuDrawer.Location(mousePosition));
                         }
                     }

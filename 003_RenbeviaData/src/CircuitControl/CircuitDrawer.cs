@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Renbevia.Drawing;
 using System.Collections.ObjectModel;
+using System.Drawing;
 using static Renbevia.Drawing.Shape;
 using static Renbevia.Drawing.TextShape;
 
@@ -107,7 +108,7 @@ namespace Renbevia.Data.CircuitControl
                 {
                     var delta = 0.3f;
                     mouseOverElementShape = new RectangleShape(value.Footprint.Left - delta, value.Footprint.Top - delta, value.Footprint.Right + delta, value.Footprint.Bottom + delta, strokeWidth: 0f, alpha: 0.5f, fillColor: Data.Drawing.DefaultColors.MouseOverBackgroundFill);
-                    Canvas.AddShape(mouseOverElementShape, filled: true);
+                    Canvas.AddShape(mouseOverElementShape, sendToBack: true);
                 }
             }
         }
@@ -157,7 +158,7 @@ namespace Renbevia.Data.CircuitControl
                     {
                         targetShapes = TargetShapes(_target.Value); 
                         foreach(var s in targetShapes)
-                            Canvas.AddShape(s, filled: true);
+                            Canvas.AddShape(s, sendToBack: true);
                     }
                     
                 }
@@ -177,7 +178,7 @@ namespace Renbevia.Data.CircuitControl
                 foreach (var element in temporaryItems)
                 {
                     if (element is Device device)
-                        foreach (var shape in device.Shapes)
+                        foreach (var shape in device.Shapes.OfType<Shape>())
                         {
                             // These are the device's own shape objects, so the preview alpha
                             // sticks to them. DrawShape resets it to 1 when the device is drawn
@@ -453,7 +454,7 @@ namespace Renbevia.Data.CircuitControl
 
             // Draw selection on top of circuit drawing
             foreach (var shape in SelectedElementsShapes)
-                Canvas.AddShape(shape, filled: true);
+                Canvas.AddShape(shape, sendToBack: true);
 
             foreach (var shape in SelectedElementAdornersShapes)
                 Canvas.AddShape(shape);
@@ -463,7 +464,7 @@ namespace Renbevia.Data.CircuitControl
                 Canvas.AddShape(shape);
 
             if (mouseOverElementShape != null)
-                Canvas.AddShape(mouseOverElementShape, filled: true);
+                Canvas.AddShape(mouseOverElementShape, sendToBack: true);
 
             // The legend is rebuilt on every redraw so its bottom-right anchoring follows the
             // current canvas size.
@@ -550,7 +551,7 @@ namespace Renbevia.Data.CircuitControl
 
         private Shape ConnectorSegmentShape(ConnectorSegment segment, Color color)
         {
-            return new LineShape(segment.StartX, segment.StartY, segment.EndX, segment.EndY, color: color, strokeWidth: 0.12f, alpha: 1.0f);
+            return new LineShape(segment.StartX, segment.StartY, segment.EndX, segment.EndY, color: color, width: 0.12f, alpha: 1.0f);
         }
 
         private void DrawDevices(Circuit circuit)
@@ -657,9 +658,9 @@ namespace Renbevia.Data.CircuitControl
                 }
                 var triangle = isPinConnected ? 
                     new TriangleShape(pt1.X, pt1.Y, pt2.X, pt2.Y, pt3.X, pt3.Y,
-                    strokeColor:fillColor, strokeWidth:strokeWidth, fillColor:fillColor, alpha:1) :
+                    strokeColor:fillColor, strokeWidth:strokeWidth, fillColor:fillColor, strokeAlpha:1) :
                     new TriangleShape(pt1.X, pt1.Y, pt2.X, pt2.Y, pt3.X, pt3.Y,
-                    strokeColor: fillColor, strokeWidth: strokeWidth, fillColor: Data.Drawing.DefaultColors.CircuitBackground, alpha: 1);
+                    strokeColor: fillColor, strokeWidth: strokeWidth, fillColor: Data.Drawing.DefaultColors.CircuitBackground, strokeAlpha: 1);
 
                 shapes.Add(triangle);
             }
@@ -1126,7 +1127,7 @@ namespace Renbevia.Data.CircuitControl
                     12f,
                     Data.Drawing.DefaultColors.SamplingTimeLegendText,
                     alpha: 1f,
-                    weight: FontWeight.Regular,
+                    weight: FontWeight.Normal,
                     horizontalAlignment: HorizontalTextAlignment.Left,
                     verticalAlignment: VerticalTextAlignment.Middle));
             }

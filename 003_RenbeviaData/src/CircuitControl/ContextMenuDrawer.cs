@@ -149,9 +149,9 @@ namespace Renbevia.Data.CircuitControl
 				footprint.X + footprint.Width,
 				footprint.Y + footprint.Height,
 				_cornerRadius, _cornerRadius,
-				lineColor: DefaultColors.ContextMenuStroke,
-				lineSize: 1,
-				opacity: 0.9f,
+				strokeColor: DefaultColors.ContextMenuStroke,
+				strokeWidth: 1,
+				alpha: 0.9f,
 				fillColor: DefaultColors.ContextMenuFill);
 			ContextMenuShapes.Add(Background);
 
@@ -187,9 +187,9 @@ namespace Renbevia.Data.CircuitControl
 							backgroundbutton.X + backgroundbutton.Width,
 							backgroundbutton.Y + backgroundbutton.Height,
 							_cornerRadius, _cornerRadius,
-							lineColor:null,
-							lineSize: 1,
-							opacity: 1,
+							strokeColor:null,
+							strokeWidth: 1,
+							alpha: 1,
 							fillColor: DefaultColors.MouseOverBackgroundFill
 						);
 					ContextMenuShapes.Add(mouseHoverBackground);
@@ -198,11 +198,11 @@ namespace Renbevia.Data.CircuitControl
 
 				var fontWeigth = i == _mouseClickCommand ? Renbevia.Drawing.TextShape.FontWeight.Bold : Renbevia.Drawing.TextShape.FontWeight.Normal;
 				var alphabetAndSymbols = new TextShape(commandName, new RectangleF(location1, sizef),
-						fontFamily: "Arial",
-						size: fontSize,
-						lineColor: DefaultColors.ContextMenuStroke,
+						"Arial",
+						fontSize,
+						DefaultColors.ContextMenuStroke,
 						1,
-						fontWeight: fontWeigth,
+						fontWeigth,
 						TextShape.HorizontalTextAlignment.Center,
 						TextShape.VerticalTextAlignment.Center
 					);

@@ -83,9 +83,9 @@ namespace Renbevia.Data.CircuitControl
 				footprint.Right,
 				footprint.Bottom,
 				_cornerRadius, _cornerRadius,
-				lineColor: DefaultColors.ZoomMenuStroke,
-				lineSize: 1,
-				opacity: 0.9f,
+				strokeColor: DefaultColors.ZoomMenuStroke,
+				strokeWidth: 1,
+				alpha: 0.9f,
 				fillColor: DefaultColors.ZoomMenuFill);
 			ZoomtMenuShapes.Add(Background);
 
@@ -115,9 +115,9 @@ namespace Renbevia.Data.CircuitControl
 							backgroundbutton.X + backgroundbutton.Width,
 							backgroundbutton.Y + backgroundbutton.Height,
 							_cornerRadius, _cornerRadius,
-							lineColor:null,
-							lineSize: 1,
-							opacity: 1,
+							strokeColor:null,
+							strokeWidth: 1,
+							alpha: 1,
 							fillColor: DefaultColors.MouseOverBackgroundFill
 						);
 					ZoomtMenuShapes.Add(mouseHoverBackground);
@@ -126,11 +126,11 @@ namespace Renbevia.Data.CircuitControl
 
 				var fontWeigth = i == _mouseClickCommand ? Renbevia.Drawing.TextShape.FontWeight.Bold : Renbevia.Drawing.TextShape.FontWeight.Normal;
 				var alphabetAndSymbols = new TextShape(commandName, new RectangleF(location1, sizef),
-						fontFamily: "Arial",
-						size: fontSize,
-						lineColor: DefaultColors.ZoomMenuStroke,
+						"Arial",
+						fontSize,
+						DefaultColors.ZoomMenuStroke,
 						1,
-						fontWeight: fontWeigth,
+						fontWeigth,
 						TextShape.HorizontalTextAlignment.Center,
 						TextShape.VerticalTextAlignment.Center
 					);

@@ -149,7 +149,7 @@ namespace Renbevia.Data.Model.Control.Code
 
                 // Compiles to an object file in the working directory. The link step below expects
                 // that object to share the library's base name with an .o extension.
-                string arguments = $@" -D RENBEVIA_EXTERNAL_LIB_EXPORT -c {SourceFilePath.ToString().Quotify()} -g";
+                string arguments = $@" -D RENBEVIA_EXTERNAL_LIB_EXPORT -fPIC -c {SourceFilePath.ToString().Quotify()} -g";
 
                 string workingDirectory = Library_FolderPath();
                 try

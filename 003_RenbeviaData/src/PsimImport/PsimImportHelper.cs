@@ -33,7 +33,7 @@ namespace Renbevia.Data.PsimImport
             //Try First to deserialize the file as is 
             try
             {
-                using (Stream reader = new FileStream(xml_path, FileMode.Open))
+                using (Stream reader = new FileStream(xml_path, FileMode.Open, FileAccess.Read))
                 {
                     // Call the Deserialize method to restore the object's state.
                     psim_schematic = (PsimSchematic)serializer.Deserialize(reader);
@@ -57,7 +57,7 @@ namespace Renbevia.Data.PsimImport
 
      
                     // https://stackoverflow.com/questions/12240229/is-there-a-way-to-exclude-specific-namespaces-when-serializing-to-xml-in-c-shar
-                    string pattern = @"<C:[^>]+>"; // For C namespace being ignored in Psim
+                    string pattern = @"</?C:[^>]+>"; // For C namespace being ignored in Psim
                     // Strips every element tag in the "C:" namespace prefix so the serializer no
                     // longer fails on it; only the tags are removed, any text between an opening
                     // and closing tag stays in the output.

@@ -1,4 +1,5 @@
 using Renbevia.Data;
+using Renbevia.Data.Model.Control.Sources;
 using Renbevia.Data.Model.Electrical.RLC;
 using Renbevia.Data.Model.Electrical.Sources;
 using Renbevia.Data.Model.Electrical.Switches;
@@ -98,6 +99,16 @@ namespace Renbevia.Tests.Data
             Assert.Equal(new Pin[] { Get<Capacitor>(definition, "C1").P }, definition.GetPinsConnectedTo(p.Pins[0]));
             Assert.Equal(new Pin[] { Get<Device>(definition, "Z1").Pins[0] }, definition.GetPinsConnectedTo(u.Pins[0]));
             Assert.Equal(new[] { ("p", SignalType.Electrical), ("u", SignalType.ControlIn) }, subcircuit.Pins.Select(x => (x.Name, x.Type)).OrderBy(x => x.Name));
+        }
+
+        [Fact]
+        public void ASourceInTheControlCircuitTakesItsControlAlternative()
+        {
+            string path = Save(Part("VDC", "V1", 100, 100, 0, Node(1, 120, 100, "CircuitType=\"Control\"") + "<Param Name=\"Amplitude\">5</Param>"));
+
+            Circuit circuit = PsimImporter.ImportPsimSchematic(path, out _);
+
+            Assert.Equal("5", Assert.IsType<Constant>(Assert.Single(circuit.Devices)).Value.UserValue);
         }
 
         [Fact]

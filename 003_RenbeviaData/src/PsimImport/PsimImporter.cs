@@ -155,7 +155,7 @@ namespace Renbevia.Data.PsimImport
         public class renbevia_components
         {
             public string renbevia_type { get; set; }
-            public coord coord { get; set; } = new();
+            public coord_offset coord { get; set; } = new();
             public List<int> pins { get; set; }
             public Dictionary<string, renbevia_parameters> parameters { get; set; }
         }
@@ -178,7 +178,7 @@ namespace Renbevia.Data.PsimImport
             public int pin_to_check { get; set; }
         }
 
-        public class coord
+        public class coord_offset
         {
             public int renbevia_rotation_offset_clockwise_in_degree { get; set; }
             public flip_offset renbevia_flip_offset { get; set; } = new();

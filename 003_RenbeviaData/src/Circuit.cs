@@ -203,8 +203,8 @@ namespace Renbevia.Data
                 foreach (var devicePin in GetDevicePinsAt(p).Where(d => !found.Contains(d)))
                 {
                     found.Add(devicePin);
-                    if (IsConnectorLabel(devicePin.Device) && labels.Add(devicePin.Device.Name.UserValue.Trim()))
-                        foreach (var label in Devices.Where(d => IsConnectorLabel(d) && d.Name.UserValue.Trim() == devicePin.Device.Name.UserValue.Trim()))
+                    if (Analysis.Helper.IsConnectorLabel(devicePin.Device) && labels.Add(devicePin.Device.Name.UserValue.Trim()))
+                        foreach (var label in Devices.Where(d => Analysis.Helper.IsConnectorLabel(d) && d.Name.UserValue.Trim() == devicePin.Device.Name.UserValue.Trim()))
                             foreach (var labelPin in label.Pins)
                                 points.Enqueue(labelPin.Position);
                 }
@@ -225,11 +225,6 @@ namespace Renbevia.Data
             ParameterBase p => p.Device != null && Devices.Contains(p.Device),
             _ => false
         }).ToList();
-
-        // The same tests as Analysis.Helper.IsConnectorLabel and IsGround, which is not built yet.
-        internal static bool IsConnectorLabel(Device d) => d.ModelType == ModelType.ConnectorLabel && !d.Disabled;
-
-        internal static bool IsGround(Device d) => !d.Disabled && d.ModelType == ModelType.GroundType;
 
         private IEnumerable<Connector> ConnectorsWithEndAt(PointI p) =>
             _map.GetSelectableItemAt(p).OfType<ConnectorSegment>().Where(s => s.Start == p || s.End == p).Select(s => s.Connector).Distinct();

@@ -102,11 +102,11 @@ namespace Renbevia.Data
         /// </summary>
         public string ConnectorLabel(out Device label, out string labelName)
         {
-            label = GetConnectedDevicePins().Select(p => p.Device).FirstOrDefault(Circuit.IsConnectorLabel);
+            label = GetConnectedDevicePins().Select(p => p.Device).FirstOrDefault(Analysis.Helper.IsConnectorLabel);
             labelName = label?.Name.UserValue.Trim();
             return labelName;
         }
 
-        public bool IsGroundConductor() => GetConnectedDevicePins().Any(p => Circuit.IsGround(p.Device));
+        public bool IsGroundConductor() => GetConnectedDevicePins().Any(p => Analysis.Helper.IsGround(p.Device));
     }
 }

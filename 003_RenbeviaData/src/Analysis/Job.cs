@@ -180,7 +180,7 @@ namespace Renbevia.Data.Analysis
         /// <param name="status">The job Status</param>
         /// <param name="progress">Progress</param>
         /// <param name="errorOrWarning">Error or Warning code</param>
-        public void UpdateProgress(Status status, double progress, ErrorOrWarning errorOrWarning)
+        public void UpdateProgress(Status status, double progress = 0, ErrorOrWarning errorOrWarning = null)
         {
             // Status and progress are written before Report, so the receiver sees the new values.
             // The same AnalysisProgress instance is passed every time, so a receiver that reads it

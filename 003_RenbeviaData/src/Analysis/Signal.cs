@@ -174,17 +174,17 @@ namespace Renbevia.Data.Analysis
         /// <summary>
         /// Constructor with x and y data
         /// </summary>
-        /// <param name="xname">X Name</param>
-        /// <param name="xunit">X Unit</param>
-        /// <param name="yname">Y Name</param>
+        /// <param name="xLegend">X Name</param>
+        /// <param name="xUnity">X Unit</param>
+        /// <param name="name">Y Name</param>
         /// <param name="unit">Y Unit</param>
         /// <param name="xdata">X datapoints</param>
         /// <param name="ydata">Y datapoints</param>
-        public Signal(string xname, string xunit, string yname, string unit, ref double[] xdata, ref double[] ydata)
+        public Signal(string xLegend, string xUnity, string name, string unit, ref double[] xdata, ref double[] ydata)
         {
-            this.Name = yname;
-            this.XName = xname;
-            this.XUnit = xunit;
+            this.Name = name;
+            this.XName = xLegend;
+            this.XUnit = xUnity;
             this.Unit = unit;
             // Both arrays are kept by reference, which lets the parametric job fill them after
             // construction. ScopeId stays null in this constructor.

@@ -359,14 +359,10 @@ public class SolverNativeBridge: ISolverNativeBridge, IDisposable
         // Buffers start at one element and grow only through the UpdateArraySize callback.
         var initialSize = 1;
 
-        var memory = new ScopeMemory(initialSize);
-
         // This shares the ScopeMemory already registered under the fixed key; the indexer throws
         // KeyNotFoundException if that key is absent.
-        if (unique_time_scope)
-            ScopeData[scopeGuid] = ScopeData["7a9726dd-4390-403c-98c6-e1cb8f9d5f9d"];
-        else 
-            ScopeData[scopeGuid] = memory;
+        var memory = unique_time_scope ? ScopeData["7a9726dd-4390-403c-98c6-e1cb8f9d5f9d"] : new ScopeMemory(initialSize);
+        ScopeData[scopeGuid] = memory;
 
         // Native code receives raw pointers to the data and to the item count, plus the resize
         // callback, and writes through them while solving.
@@ -374,7 +370,7 @@ public class SolverNativeBridge: ISolverNativeBridge, IDisposable
             scopeGuid.ToString(),
             (double*)memory.data_ptr.ToPointer(),
             (Int32*)memory.size_ptr.ToPointer(),
-            initialSize,
+            memory.allocated_size,
             _updateArraySizeDelegatePtr);
     }
 

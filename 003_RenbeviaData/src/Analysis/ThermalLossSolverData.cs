@@ -18,7 +18,7 @@ internal static class ThermalLossSolverData
         IEnumerable<IV_T> curves
     ) =>
         Prepare(
-            curves.Select(curve => new SourceCurve(curve.Temperature, 0, GetSortedDistinctPoints(curve.IVRaw))),
+            curves.Select(curve => new SourceCurve(curve.Temperature, 0, GetSortedDistinctPoints(curve.IV))),
             false
         );
 
@@ -30,7 +30,7 @@ internal static class ThermalLossSolverData
         IEnumerable<EI_VT> curves
     ) =>
         Prepare(
-            curves.Select(curve => new SourceCurve(curve.Temperature, curve.Voltage, GetSortedDistinctPoints(curve.EIRaw))),
+            curves.Select(curve => new SourceCurve(curve.Temperature, curve.Voltage, GetSortedDistinctPoints(curve.EI))),
             true
         );
 

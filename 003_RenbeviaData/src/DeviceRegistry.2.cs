@@ -75,6 +75,7 @@ public static partial class DeviceRegistry
         AddDeviceDescriptor(global__Renbevia_Data_Model_Utility_ElectricalConnectorLabelDescriptor);
         AddDeviceDescriptor(global__Renbevia_Data_Model_Pins_ElectricalPinDescriptor);
         AddDeviceDescriptor(global__Renbevia_Data_Model_Control_Code_ExternalLibraryDescriptor);
+        AddDeviceDescriptor(global__Renbevia_Data_Model_Control_FMI_FMUExportDescriptor);
         AddDeviceDescriptor(global__Renbevia_Data_Model_Control_Continous_FirstOrderTransferFunctionDescriptor);
         AddDeviceDescriptor(global__Renbevia_Data_Model_Magnetic_Probes_FluxProbeDescriptor);
         AddDeviceDescriptor(global__Renbevia_Data_Model_Control_Math_GainDescriptor);

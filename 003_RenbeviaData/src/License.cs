@@ -27,8 +27,8 @@ namespace Renbevia.Data
         }
 
         /// <summary>
-        /// Test-only: puts the licence into the active state.
+        /// Test-only: puts the licence into the active state, or back into demo mode.
         /// </summary>
-        internal static void ActivateForTesting() => _active = true;
+        internal static void SetActiveForTesting(bool active) => _active = active;
     }
 }

@@ -201,7 +201,7 @@ namespace Renbevia.Data.Analysis
 
         private Status Fail(ErrorOrWarningCode code, Device device = null)
         {
-            UpdateProgress(Status.Error, 0, new ErrorOrWarning { Status = Status.Error, Code = code, DeviceOrConnectorID = device?.InstanceID.ToString(), DeviceOrConnectorName = device?.Name });
+            UpdateProgress(Status.Error, 0, new ErrorOrWarning { Status = Status.Error, Code = code, DeviceOrConnectorID = device?.InstanceID.ToString(), DeviceOrConnectorName = device?.Name.UserValue });
             return Status.Error;
         }
 

@@ -158,7 +158,7 @@ public partial class PythonSettings:EntityBase
     private static string GetPythonBundleZipPath()
     {
 	    // Get path to bundle based on OS and architecture
-	    return Helper.GetPath.GetPythonBundlePath (GetOSArchitectureString ());
+	    return Renbevia.Helper.GetPath.GetPythonBundlePath (GetOSArchitectureString ());
     }
 
     private static string GetApplicationDataFolder()

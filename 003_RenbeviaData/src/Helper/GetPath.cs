@@ -18,5 +18,19 @@ namespace Renbevia.Helper
                 return null;
             return path;
         }
+
+        /// <summary>
+        /// A folder inside the same "Resources" folder; with mustExist, a missing folder gives null.
+        /// </summary>
+        public static string GetRessourceFolderPath(string name, bool mustExist = false)
+        {
+            string path = Path.Combine(AppContext.BaseDirectory, "Resources", name);
+            return mustExist && !Directory.Exists(path) ? null : path;
+        }
+
+        /// <summary>
+        /// The zipped Python bundle for an "os-arch" string, e.g. Resources/python-linux-x64.zip.
+        /// </summary>
+        public static string GetPythonBundlePath(string osArch) => GetRessourceFilePath($"python-{osArch}.zip");
     }
 }

@@ -1,11 +1,13 @@
 using System.IO.Compression;
 using System.Runtime.InteropServices;
 using Renbevia.Data;
+using Renbevia.Data.Analysis;
 using Renbevia.Helper;
 using Xunit;
 
 namespace Renbevia.Tests.Data
 {
+    [Collection("License")]
     public class PythonScriptTests : IDisposable
     {
         // Settings and the extracted bundle go to a fresh application data folder per test.
@@ -15,6 +17,61 @@ namespace Renbevia.Tests.Data
         public PythonScriptTests() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _config);
 
         public void Dispose() => Directory.Delete(_config, true);
+
+        // Licensed, Custom mode with the machine's python3; output lines are collected.
+        static PythonScriptJob Job(string code, List<string> output)
+        {
+            License.ActivateForTesting();
+            PythonSettings.SetPythonMode(PythonMode.Custom);
+            PythonSettings.SetCustomPythonPath(Environment.GetEnvironmentVariable("PATH").Split(':')
+                .Select(d => Path.Combine(d, "python3")).First(File.Exists));
+            return new PythonScriptJob(new PythonScript { Name = "s", Code = code }, null)
+            {
+                PythonSettings = new PythonSettings { PythonMode = PythonMode.Custom },
+                OutputCallback = line => { lock (output) output.Add(line); },
+            };
+        }
+
+        [Fact]
+        public void AScriptThatPrintsGivesItsOutputAndFinishes()
+        {
+            var output = new List<string>();
+            using var job = Job("print(6 * 7)", output);
+            Assert.Equal(Status.OK, job.Run());
+            Assert.Equal(Status.Finished, job.AnalysisProgress.Status);
+            Assert.Equal(["[PythonScript] 42"], output);
+        }
+
+        [Fact]
+        public void AnExceptionGivesAnErrorWithTheParsedLine()
+        {
+            using var job = Job("a = 1\nraise ValueError('bad')", new List<string>());
+            Assert.Equal(Status.Error, job.Run());
+            var error = Assert.Single(job.Script.LastExecutionError.CodeErrors);
+            Assert.Equal((2, "ValueError: bad"), (error.LineNumber, error.Message));
+            Assert.Equal(ErrorOrWarningCode.SignalCalculatorError, job.Script.LastExecutionError.Code);
+        }
+
+        [Fact]
+        public void StopEndsALongScript()
+        {
+            var output = new List<string>();
+            using var job = Job("import time\nprint('started', flush=True)\ntime.sleep(60)", output);
+            var run = Task.Run(job.Run);
+            Assert.True(SpinWait.SpinUntil(() => { lock (output) return output.Count > 0; }, 20000));
+            job.StopCalculation();
+            Assert.True(run.Wait(10000));
+            Assert.Equal(Status.OK, run.Result);
+        }
+
+        [Fact]
+        public async Task WithoutALicenceScriptsAreRefused()
+        {
+            using var job = Job("print(1)", new List<string>());
+            await License.ActivateUserAsync("RENBEVIA-KEY", null, false); // the licence server refuses
+            Assert.Equal(Status.Error, job.Run());
+            Assert.Equal(ErrorOrWarningCode.DemoModePythonScriptsNotAvailable, job.Script.LastExecutionError.Code);
+        }
 
         [Fact]
         public void TheBundleZipIsExtractedToTheApplicationDataFolderAsAnExecutable()

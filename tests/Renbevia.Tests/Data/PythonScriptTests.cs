@@ -11,12 +11,16 @@ namespace Renbevia.Tests.Data
     public class PythonScriptTests : IDisposable
     {
         // Settings and the extracted bundle go to a fresh application data folder per test.
-        readonly string _config = Directory.CreateTempSubdirectory().FullName;
+        readonly string _config = Directory.CreateTempSubdirectory().FullName, _saved = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
         static readonly string OsArch = "linux-" + RuntimeInformation.ProcessArchitecture.ToString().ToLowerInvariant();
 
         public PythonScriptTests() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _config);
 
-        public void Dispose() => Directory.Delete(_config, true);
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _saved);
+            Directory.Delete(_config, true);
+        }
 
         // Licensed, Custom mode with the machine's python3; output lines are collected.
         static PythonScriptJob Job(string code, List<string> output)

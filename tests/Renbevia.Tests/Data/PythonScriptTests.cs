@@ -25,7 +25,7 @@ namespace Renbevia.Tests.Data
         // Licensed, Custom mode with the machine's python3; output lines are collected.
         static PythonScriptJob Job(string code, List<string> output)
         {
-            License.ActivateForTesting();
+            License.SetActiveForTesting(true);
             PythonSettings.SetPythonMode(PythonMode.Custom);
             PythonSettings.SetCustomPythonPath(Environment.GetEnvironmentVariable("PATH").Split(':')
                 .Select(d => Path.Combine(d, "python3")).First(File.Exists));
@@ -69,10 +69,10 @@ namespace Renbevia.Tests.Data
         }
 
         [Fact]
-        public async Task WithoutALicenceScriptsAreRefused()
+        public void WithoutALicenceScriptsAreRefused()
         {
             using var job = Job("print(1)", new List<string>());
-            await License.ActivateUserAsync("RENBEVIA-KEY", null, false); // the licence server refuses
+            License.SetActiveForTesting(false);
             Assert.Equal(Status.Error, job.Run());
             Assert.Equal(ErrorOrWarningCode.DemoModePythonScriptsNotAvailable, job.Script.LastExecutionError.Code);
         }

@@ -2,7 +2,10 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Renbevia.Data.Migrations
 {
-    public partial class CircuitSchema : Migration
+    /// <summary>
+    /// The Down of the 2020.11.11 step (_20201111.cs): it drops the tables that step's Up creates.
+    /// </summary>
+    public partial class _20201111 : Migration
     {
         protected override void Down(MigrationBuilder migrationBuilder)
         {

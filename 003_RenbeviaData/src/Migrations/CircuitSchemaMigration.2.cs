@@ -14,7 +14,6 @@ using Renbevia.Data.Model.Electrical.Transformers;
 using Renbevia.Data.Model.Pins;
 using Renbevia.Data.Model.RotationalMechanical.Loads;
 using Renbevia.Data.Model.RotationalMechanical.Probes;
-using Renbevia.Data.Result;
 
 namespace Renbevia.Data.Migrations
 {

@@ -29,6 +29,11 @@ namespace Renbevia.Data.Thermal
         public double[,] EI { get => ei; set => SetProperty(ref ei, value); }
 
         /// <summary>
+        /// The points as stored, unsorted.
+        /// </summary>
+        public double[,] EIRaw => EI;
+
+        /// <summary>
         /// Number of characterization points
         /// </summary>
         public int NumberOfPoints
@@ -164,6 +169,11 @@ namespace Renbevia.Data.Thermal
         /// </summary>
         private double[,] iv;
         public double[,] IV { get => iv; set => SetProperty(ref iv, value); }
+
+        /// <summary>
+        /// The points as stored, unsorted.
+        /// </summary>
+        public double[,] IVRaw => IV;
 
         /// <summary>
         /// Number of characterization points

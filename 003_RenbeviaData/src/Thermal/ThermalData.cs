@@ -47,6 +47,11 @@ namespace Renbevia.Data.Thermal
             this.ConductionLosses = new System.Collections.ObjectModel.ObservableCollection<IV_T>();
             this.TurnOffLosses = new System.Collections.ObjectModel.ObservableCollection<EI_VT>();
             this.TurnOnLosses = new System.Collections.ObjectModel.ObservableCollection<EI_VT>();
+            CustomVariables = new List<ThermalDataVariable>();
+            Constants = new List<ThermalDataConstant>();
+            Custom1DTables = new List<Custom1DTable>();
+            Custom2DTables = new List<Custom2DTable>();
+            Custom3DTables = new List<Custom3DTable>();
 
             // Every instance, including copies, is added to the pool and never taken out, so the
             // pool holds a reference to each one for the life of the process.
@@ -61,6 +66,12 @@ namespace Renbevia.Data.Thermal
         
         private System.Collections.ObjectModel.ObservableCollection<EI_VT> switchingOffLosses;
         public System.Collections.ObjectModel.ObservableCollection<EI_VT> TurnOffLosses { get => switchingOffLosses; set => SetProperty(ref switchingOffLosses, value); }
+
+        public ICollection<ThermalDataVariable> CustomVariables { get; set; }
+        public ICollection<ThermalDataConstant> Constants { get; set; }
+        public ICollection<Custom1DTable> Custom1DTables { get; set; }
+        public ICollection<Custom2DTable> Custom2DTables { get; set; }
+        public ICollection<Custom3DTable> Custom3DTables { get; set; }
 
         public override string ToString()
         {

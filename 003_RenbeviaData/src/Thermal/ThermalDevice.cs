@@ -100,6 +100,14 @@ namespace Renbevia.Data.Thermal
         [NotMapped]
         public BoolParameter ShowJunctionTemperatureControlPin { get; set; } = false;
 
+        public ICollection<ThermalDataVariable> CustomVariables { get; set; } = new List<ThermalDataVariable>();
+
+        /// <summary>
+        /// Ids kept by a JSON project until its references are resolved on load; not stored in the database.
+        /// </summary>
+        [NotMapped]
+        public Dictionary<string, List<string>> Additional_Data { get; set; }
+
         protected ThermalDevice()
         {
         }

@@ -17,6 +17,11 @@ namespace Renbevia.Data
             Segments.CollectionChanged += OnSegmentsChanged;
         }
 
+        /// <summary>
+        /// For EF Core, which sets Circuit when it loads the connector.
+        /// </summary>
+        private Connector() : this(null) { }
+
         public Guid Id { get; set; } = Guid.NewGuid();
 
         public string Name { get; set; }

@@ -15,6 +15,12 @@ namespace Renbevia.Data
         public ObservableCollection<ILibraryItem> Childrens { get; } = new();
 
         /// <summary>
+        /// What a project file stores of a library: its devices and sub-libraries.
+        /// </summary>
+        public List<Device> Devices { get; set; } = new();
+        public List<Library> Libraries { get; set; } = new();
+
+        /// <summary>
         /// The catalogue tree of every registered device; deprecated devices only when asked.
         /// </summary>
         public static Library DefaultLibraries(bool includeDeprecated)

@@ -22,5 +22,12 @@ namespace Renbevia.Data
         /// Has a private setter, so only this class can assign it.
         /// </summary>
         public Guid Id { get; private set; }
+
+        /// <summary>
+        /// Ids of the design and devices kept by a JSON project until its references are resolved
+        /// on load; not stored in the database.
+        /// </summary>
+        [NotMapped]
+        public Dictionary<string, string> Json_persistance_helper { get; set; }
     }
 }

@@ -18,7 +18,7 @@ internal static class ThermalLossSolverData
         IEnumerable<IV_T> curves
     ) =>
         Prepare(
-            curves.Select(curve => new SourceCurve(curve.Temperature, 0, GetSortedDistinctPoints(curve.IV))),
+            curves.Select(curve => new SourceCurve(curve.Temperature, 0, GetSortedDistinctPoints(curve.IVRaw))),
             false
         );
 
@@ -30,7 +30,7 @@ internal static class ThermalLossSolverData
         IEnumerable<EI_VT> curves
     ) =>
         Prepare(
-            curves.Select(curve => new SourceCurve(curve.Temperature, curve.Voltage, GetSortedDistinctPoints(curve.EI))),
+            curves.Select(curve => new SourceCurve(curve.Temperature, curve.Voltage, GetSortedDistinctPoints(curve.EIRaw))),
             true
         );
 

@@ -1,6 +1,7 @@
 using Renbevia.Data;
 using Renbevia.Data.Analysis;
 
+namespace Renbevia.Data.Analysis;
 
 /// <summary>
 /// Drives a co-simulation model through the native solver: Initialization, then

@@ -48,7 +48,7 @@ void Dispose(void *p)
     if (!s) return;
     clear(&s->devices), clear(&s->params), clear(&s->connections), clear(&s->scopes), clear(&s->variables);
     for (int i = 0; i < s->nmem; i++) free(s->mem[i].id);
-    free(s->mem);
+    free(s->mem), free(s->in);
     free(s);
 }
 

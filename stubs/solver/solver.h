@@ -22,6 +22,7 @@ typedef struct solver {
     double param[P_COUNT];
     list devices, params, connections, scopes, variables;
     memory *mem; int nmem;
+    double t, *in; int nin, log;    /* FMI co-simulation (fmi.c): time, input values by index, debug logging */
 } solver;
 
 /* Appends one sample to a scope memory, growing it through its callback; returns a status. */

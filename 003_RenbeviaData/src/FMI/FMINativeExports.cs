@@ -180,11 +180,11 @@ public static unsafe class FMINativeExports
 
     // This function enables or disables debug logging in the C# FMI adapter
     [UnmanagedCallersOnly(EntryPoint = "SetDebugLogging", CallConvs = new[] { typeof(CallConvCdecl) })]
-    public static byte SetDebugLogging(bool enabled)
+    public static byte SetDebugLogging(byte enabled)
     {
         // The flag is set before the log call, so the log message appears only when logging is
         // being enabled.
-        is_log_enabled = enabled;
+        is_log_enabled = enabled != 0;
         Log("SetDebugLogging started");
         return 1;
     }
@@ -514,7 +514,7 @@ public static unsafe class FMINativeExports
             // variables share the name, only the first one is changed.
             if (circuit.Variables.FirstOrDefault(v => v.Name == name) is not null)
             {
-                circuit.Variables.First(v => v.Name == name).Value = value.ToString();
+                circuit.Variables.First(v => v.Name == name).Value = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 Log($"SetParameter: name={name}, value={value}");
                 return 1;
             }

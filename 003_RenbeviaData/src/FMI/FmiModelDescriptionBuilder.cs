@@ -192,7 +192,7 @@ public class FmiModelDescriptionBuilder
         var transientSolver = design?.TransientAnalysis;
         var endTimeParameter = transientSolver?.EndTime;
         if (endTimeParameter is not null &&
-            endTimeParameter.TryParseValue(out var parsedEndTime) &&
+            endTimeParameter is double parsedEndTime &&
             parsedEndTime > 0 &&
             !double.IsNaN(parsedEndTime) &&
             !double.IsInfinity(parsedEndTime))
@@ -202,7 +202,7 @@ public class FmiModelDescriptionBuilder
 
         var timeStepParameter = transientSolver?.TimeStep;
         if (timeStepParameter is not null &&
-            timeStepParameter.TryParseValue(out var parsedTimeStep) &&
+            timeStepParameter is double parsedTimeStep &&
             parsedTimeStep > 0 &&
             !double.IsNaN(parsedTimeStep) &&
             !double.IsInfinity(parsedTimeStep))

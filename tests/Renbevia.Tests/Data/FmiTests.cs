@@ -1,0 +1,77 @@
+using System.Runtime.InteropServices;
+using System.Xml.Linq;
+using Renbevia.Data;
+using Renbevia.Data.Analysis;
+using Renbevia.Data.FMI;
+using Renbevia.Data.Model.Control.FMI;
+using Renbevia.Data.Model.Electrical.Sources;
+using Renbevia.Data.Model.Utility;
+using Xunit;
+
+namespace Renbevia.Tests.Data
+{
+    [Collection("License")]
+    public unsafe class FmiTests
+    {
+        // An FMU export block whose input 1 is joined to its output 1 by the label "loop", a circuit
+        // variable, and a grounded DC source with its first scope on.
+        static (Design, FMUExport) FmuDesign()
+        {
+            var design = new Design();
+            var c = design.Circuit;
+            var fmu = (FMUExport)c.AddDevice(new FMUExport(), (40, 0), 0, true, false, false);
+            var output = c.AddDevice(new ControlOutConnectorLabel { Name = "loop" }, (30, 10), 0, false, false, false);
+            var input = c.AddDevice(new ControlInConnectorLabel { Name = "loop" }, (56, 10), 0, false, false, false);
+            Assert.NotNull(c.AddConnection(output.Pins[0], fmu.Pins[0]));
+            Assert.NotNull(c.AddConnection(fmu.Pins[1], input.Pins[0]));
+            var source = (DCVoltageSource)c.AddDevice(new DCVoltageSource(), (0, 0), 0, true, false, false);
+            var ground = (Ground)c.AddDevice(new Ground(), (9, 16), 0, true, false, false);
+            Assert.NotNull(c.AddConnection(source.N, ground.Pin));
+            source.Scopes[0].Enabled = true;
+            c.Variables.Add(new Variable { Name = "gain", Value = "2" });
+            design.TransientAnalysis.EndTime = 0.02;
+            design.TransientAnalysis.TimeStep = 1e-6;
+            return (design, fmu);
+        }
+
+        [Fact]
+        public void TheModelDescriptionListsThePinsTheVariablesAndTheDefaultExperiment()
+        {
+            var (design, fmu) = FmuDesign();
+            var root = FmiModelDescriptionBuilder.CreateFmiModelDescription(fmu, design).Root;
+            var variables = root.Element("ModelVariables").Elements().ToDictionary(e => (string)e.Attribute("name"), e => (string)e.Attribute("causality"));
+            Assert.Equal("output", variables["outputs[1]"]);
+            Assert.Equal("input", variables["inputs[1]"]);
+            Assert.Equal("parameter", variables["gain"]);
+            Assert.Equal("independent", variables["renbevia_time"]);
+            Assert.Equal("0", (string)root.Element("ModelStructure").Element("Output").Attribute("valueReference"));
+            var experiment = root.Element("DefaultExperiment");
+            Assert.Equal(("0.02", "1E-06"), ((string)experiment.Attribute("stopTime"), (string)experiment.Attribute("stepSize")));
+            var terminals = FmiModelDescriptionBuilder.CreateFmiTerminalsAndIconsDescription(fmu).Descendants("Terminal");
+            Assert.Equal(new[] { "inputs", "outputs" }, terminals.Select(t => (string)t.Attribute("name")));
+        }
+
+        [Fact]
+        public void EachStepAppendsOneSamplePerScope()
+        {
+            var (design, _) = FmuDesign();
+            var job = new FMIAnalysisJob(new TransientSolver(design) { TimeStep = 1e-5, EndTime = 1e-3, FixedTimeStep = true }, "fmi");
+            Assert.Equal(Status.OK, job.Initialization(false));
+            Assert.Equal(Status.OK, job.ExitInitializationMode());
+            for (int i = 0; i < 3; i++)
+                Assert.Equal(Status.OK, job.DoStep(1e-4));
+            Assert.Equal(new[] { 1e-4, 2e-4, 3e-4 }, job.TimePoints, (a, b) => Math.Abs(a - b) < 1e-12);
+            Assert.Equal(3, Assert.Single(job.Signals).DataPoints.Length);
+            Assert.Equal(Status.OK, job.Terminate());
+            job.Dispose();
+        }
+
+        [Fact]
+        public void FmuGenerationReportsThatItIsNotAvailable()
+        {
+            var job = new FMUGeneratorJob(new FMUExport(), "/tmp/model.fmu", new Design());
+            Assert.Equal(Status.Error, job.Run());
+            Assert.Equal(ErrorOrWarningCode.FMUGenerationError, Assert.Single(job.ErrorsAndWarnings).Code);
+        }
+    }
+}

@@ -142,6 +142,52 @@ namespace Renbevia.Data.Analysis
         private GetScopeDataDelegate GetScopeData;
 
         /// <summary>
+        /// The live memories of the y samples (only when they are read through the scope
+        /// delegate) and of the x axis (the job's time scope); null for stored arrays.
+        /// </summary>
+        private ScopeMemory YMemory => GetScopeData != null ? TransientAnalysisResults?.GetScopeMemory(ScopeId) : null;
+        private ScopeMemory XMemory => TransientAnalysisResults?.GetScopeMemory(Constants.TransientAnalysis_TimeScopeGuid);
+
+        /// <summary>
+        /// Time of the first sample of a fixed-rate scope, as the solver gave it; null otherwise.
+        /// </summary>
+        [NotMapped]
+        public double? FirstSampleTime => YMemory?.first_sample_time;
+
+        /// <summary>
+        /// The samples as a read-only list with the sampling time of a fixed-rate scope (null for
+        /// an explicit axis): a view of a live scope memory, else a copy of the stored data.
+        /// </summary>
+        public unsafe Status TryGetYReadOnlyData(out IReadOnlyList<double> data, out double? samplingTime) => ReadOnly(YMemory, Y_ptr, out data, out samplingTime);
+        public unsafe Status TryGetXReadOnlyData(out IReadOnlyList<double> data, out double? samplingTime) => ReadOnly(XMemory, X_ptr, out data, out samplingTime);
+
+        private static unsafe Status ReadOnly(ScopeMemory memory, GetTimeDataDelegate pointer, out IReadOnlyList<double> data, out double? samplingTime)
+        {
+            samplingTime = memory?.sampling_time;
+            data = memory != null ? new ScopeMemoryReadOnlyDoubleList(memory, Math.Min(memory.GetSize(), memory.allocated_size))
+                : pointer(out double* p, out int n) == Status.OK ? new ReadOnlySpan<double>(p, n).ToArray() : null;
+            return data != null ? Status.OK : Status.Error;
+        }
+
+        /// <summary>
+        /// Hands action the pointer, count and sampling time (null for an explicit axis) of the
+        /// samples; a live scope memory is read under its lock so the block cannot move meanwhile,
+        /// a stored array is pinned. Without data the action is not called.
+        /// </summary>
+        public unsafe void Get_Y_Pointer(Action<IntPtr, int, double?> action) => WithPointer(YMemory, _Y, Y_ptr, action);
+        public unsafe void Get_X_Pointer(Action<IntPtr, int, double?> action) => WithPointer(XMemory, _X, X_ptr, action);
+
+        private static unsafe void WithPointer(ScopeMemory memory, double[] array, GetTimeDataDelegate pointer, Action<IntPtr, int, double?> action)
+        {
+            if (memory != null)
+                memory.ExecuteInLock(() => action(memory.data_ptr, Math.Min(memory.GetSize(), memory.allocated_size), memory.sampling_time));
+            else
+                fixed (double* pinned = array)
+                    if (pointer(out double* p, out int n) == Status.OK)
+                        action((IntPtr)p, n, null);
+        }
+
+        /// <summary>
         /// Leaves Id as Guid.Empty and all data null, so DataPoints throws until data or a delegate
         /// is present.
         /// </summary>

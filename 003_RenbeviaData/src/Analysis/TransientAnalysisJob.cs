@@ -108,6 +108,12 @@ namespace Renbevia.Data.Analysis
             }
         }
 
+        /// <summary>
+        /// The live memory of a scope of this run; null without a bridge or for an unknown scope.
+        /// </summary>
+        internal ScopeMemory GetScopeMemory(string scopeId) =>
+            _nativeSolver != null && _nativeSolver.GetScopeData(scopeId, out ScopeMemory memory) == Status.OK ? memory : null;
+
         internal void SetScopeData(string ScopeID, string name, ref double[] data)
         {
             Signals.Add(new Signal(name, "", ScopeID, this, ref data));

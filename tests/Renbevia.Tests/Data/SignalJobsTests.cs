@@ -7,8 +7,11 @@ using Xunit;
 namespace Renbevia.Tests.Data
 {
     [Collection("License")]
-    public class SignalJobsTests
+    public class SignalJobsTests : IDisposable
     {
+        readonly string _dir = Directory.CreateTempSubdirectory("signals").FullName;
+        public void Dispose() => Directory.Delete(_dir, true);
+
         static Signal Sampled(string name, int n, double dt, Func<double, double> f)
         {
             var x = Enumerable.Range(0, n).Select(i => i * dt).ToArray();
@@ -90,9 +93,9 @@ namespace Renbevia.Tests.Data
             Assert.Equal(u.DataPoints.Select(v => v * 2), job.Signals[0].DataPoints);
         }
 
-        static ImportSignalFileJob Import(string csv, CSVFormat format, bool licensed = true)
+        ImportSignalFileJob Import(string csv, CSVFormat format, bool licensed = true)
         {
-            var path = Path.Combine(Path.GetTempPath(), $"signals_{Guid.NewGuid()}.csv");
+            var path = Path.Combine(_dir, "signals.csv");
             File.WriteAllText(path, csv);
             License.SetActiveForTesting(licensed);
             return new ImportSignalFileJob(path, format);

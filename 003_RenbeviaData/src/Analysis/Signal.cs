@@ -142,6 +142,63 @@ namespace Renbevia.Data.Analysis
         private GetScopeDataDelegate GetScopeData;
 
         /// <summary>
+        /// The live scope memory behind a signal of a run; null for stored data.
+        /// </summary>
+        private ScopeMemory Memory => TransientAnalysisResults != null && ScopeId != null && TransientAnalysisResults.TryGetScopeMemory(ScopeId, out var memory) ? memory : null;
+
+        /// <summary>
+        /// Time of the first sample of a fixed-rate scope; null for an explicit time axis.
+        /// </summary>
+        [NotMapped]
+        public double? FirstSampleTime => Memory?.first_sample_time;
+
+        /// <summary>
+        /// The y samples (a view over the live scope memory during a run) and, for a fixed-rate
+        /// scope, its sampling time.
+        /// </summary>
+        public Status TryGetYReadOnlyData(out IReadOnlyList<double> data, out double? samplingTime)
+        {
+            var memory = Memory;
+            samplingTime = memory?.sampling_time;
+            data = memory != null ? new ScopeMemoryReadOnlyDoubleList(memory, Math.Min(memory.GetSize(), memory.allocated_size)) : GetScopeData != null || _Y != null ? DataPoints : null;
+            return data != null ? Status.OK : Status.Error;
+        }
+
+        public unsafe Status TryGetXReadOnlyData(out IReadOnlyList<double> data, out double? samplingTime)
+        {
+            samplingTime = null;
+            data = _X;
+            if (TransientAnalysisResults == null)
+                return _X != null ? Status.OK : Status.Error;
+            var status = X_ptr(out double* x, out int size);
+            data = status == Status.OK ? new ReadOnlySpan<double>(x, size).ToArray() : null;
+            return status;
+        }
+
+        /// <summary>
+        /// Hands the action the y samples (pointer, count, sampling time); a live scope is held
+        /// locked against resizing meanwhile.
+        /// </summary>
+        public unsafe void Get_Y_Pointer(Action<IntPtr, int, double?> action)
+        {
+            var memory = Memory;
+            if (memory != null)
+                memory.ExecuteInLock(() => action(memory.data_ptr, Math.Min(memory.GetSize(), memory.allocated_size), memory.sampling_time));
+            else if ((GetScopeData != null || _Y != null) && DataPoints is var y)
+                fixed (double* p = y)
+                    action((IntPtr)p, y.Length, null);
+        }
+
+        public unsafe void Get_X_Pointer(Action<IntPtr, int, double?> action)
+        {
+            if (TransientAnalysisResults != null && X_ptr(out double* x, out int size) == Status.OK)
+                action((IntPtr)x, size, null);
+            else if (TransientAnalysisResults == null && _X != null)
+                fixed (double* p = _X)
+                    action((IntPtr)p, _X.Length, null);
+        }
+
+        /// <summary>
         /// Leaves Id as Guid.Empty and all data null, so DataPoints throws until data or a delegate
         /// is present.
         /// </summary>

@@ -205,6 +205,12 @@ namespace Renbevia.Data.Analysis
             return Status.Error;
         }
 
+        internal bool TryGetScopeMemory(string scopeId, out ScopeMemory memory)
+        {
+            memory = null;
+            return _nativeSolver?.GetScopeData(scopeId, out memory) == Status.OK;
+        }
+
         public Signal GetSignalByScopeID(string scopeGUID)
         {
             // Returns null when no signal matches.

@@ -227,7 +227,8 @@ namespace Renbevia.Data.Analysis
             // Throws before solving if the license is not valid.
             License.ThrowIfInvalidLicense();
             StartTime = DateTime.Now;
-            var status = _init();
+            // A job built around a given bridge (no TransientSolver) only solves.
+            var status = _solver != null ? _init() : Status.OK;
             if (status == Status.OK)
                 status = _nativeSolver.Solve();
             EndTime = DateTime.Now;

@@ -86,6 +86,21 @@ namespace Renbevia.Tests.Data
         }
 
         [Fact]
+        public void AScopeSharingTheTimeMemoryHandsTheSolverThatMemory()
+        {
+            var bridge = new SolverNativeBridge(SolverType.TransientAnalysisType);
+            bridge.SetAnalysisParameter(SolverParameter.baseTimeStepParameter, "1e-5");
+            bridge.SetAnalysisParameter(SolverParameter.endTimeParameter, "1e-3");
+            bridge.ConfigureScopeMemory(Constants.TransientAnalysis_TimeScopeGuid);
+            bridge.ConfigureScopeMemory("shared", unique_time_scope: true);
+            Assert.Equal(Status.OK, bridge.Solve());
+            bridge.GetScopeData("shared", out var memory);
+            Assert.Equal(101, memory.GetSize());
+            Assert.Equal(1e-3, memory.GetValue(100), 12);
+            ((IDisposable)bridge).Dispose();
+        }
+
+        [Fact]
         public async Task WithoutALicenceRunThrowsAndTheServerRefusesActivation()
         {
             var job = RcDesign().TransientAnalysis.NewJob();

@@ -142,49 +142,60 @@ namespace Renbevia.Data.Analysis
         private GetScopeDataDelegate GetScopeData;
 
         /// <summary>
-        /// The live memories of the y samples (only when they are read through the scope
-        /// delegate) and of the x axis (the job's time scope); null for stored arrays.
+        /// The live scope memory behind a signal of a run; null for stored data.
         /// </summary>
-        private ScopeMemory YMemory => GetScopeData != null ? TransientAnalysisResults?.GetScopeMemory(ScopeId) : null;
-        private ScopeMemory XMemory => TransientAnalysisResults?.GetScopeMemory(Constants.TransientAnalysis_TimeScopeGuid);
+        private ScopeMemory Memory => TransientAnalysisResults != null && ScopeId != null && TransientAnalysisResults.TryGetScopeMemory(ScopeId, out var memory) ? memory : null;
 
         /// <summary>
-        /// Time of the first sample of a fixed-rate scope, as the solver gave it; null otherwise.
+        /// Time of the first sample of a fixed-rate scope; null for an explicit time axis.
         /// </summary>
         [NotMapped]
-        public double? FirstSampleTime => YMemory?.first_sample_time;
+        public double? FirstSampleTime => Memory?.first_sample_time;
 
         /// <summary>
-        /// The samples as a read-only list with the sampling time of a fixed-rate scope (null for
-        /// an explicit axis): a view of a live scope memory, else a copy of the stored data.
+        /// The y samples (a view over the live scope memory during a run) and, for a fixed-rate
+        /// scope, its sampling time.
         /// </summary>
-        public unsafe Status TryGetYReadOnlyData(out IReadOnlyList<double> data, out double? samplingTime) => ReadOnly(YMemory, Y_ptr, out data, out samplingTime);
-        public unsafe Status TryGetXReadOnlyData(out IReadOnlyList<double> data, out double? samplingTime) => ReadOnly(XMemory, X_ptr, out data, out samplingTime);
-
-        private static unsafe Status ReadOnly(ScopeMemory memory, GetTimeDataDelegate pointer, out IReadOnlyList<double> data, out double? samplingTime)
+        public Status TryGetYReadOnlyData(out IReadOnlyList<double> data, out double? samplingTime)
         {
+            var memory = Memory;
             samplingTime = memory?.sampling_time;
-            data = memory != null ? new ScopeMemoryReadOnlyDoubleList(memory, Math.Min(memory.GetSize(), memory.allocated_size))
-                : pointer(out double* p, out int n) == Status.OK ? new ReadOnlySpan<double>(p, n).ToArray() : null;
+            data = memory != null ? new ScopeMemoryReadOnlyDoubleList(memory, Math.Min(memory.GetSize(), memory.allocated_size)) : GetScopeData != null || _Y != null ? DataPoints : null;
             return data != null ? Status.OK : Status.Error;
         }
 
-        /// <summary>
-        /// Hands action the pointer, count and sampling time (null for an explicit axis) of the
-        /// samples; a live scope memory is read under its lock so the block cannot move meanwhile,
-        /// a stored array is pinned. Without data the action is not called.
-        /// </summary>
-        public unsafe void Get_Y_Pointer(Action<IntPtr, int, double?> action) => WithPointer(YMemory, _Y, Y_ptr, action);
-        public unsafe void Get_X_Pointer(Action<IntPtr, int, double?> action) => WithPointer(XMemory, _X, X_ptr, action);
-
-        private static unsafe void WithPointer(ScopeMemory memory, double[] array, GetTimeDataDelegate pointer, Action<IntPtr, int, double?> action)
+        public unsafe Status TryGetXReadOnlyData(out IReadOnlyList<double> data, out double? samplingTime)
         {
+            samplingTime = null;
+            data = _X;
+            if (TransientAnalysisResults == null)
+                return _X != null ? Status.OK : Status.Error;
+            var status = X_ptr(out double* x, out int size);
+            data = status == Status.OK ? new ReadOnlySpan<double>(x, size).ToArray() : null;
+            return status;
+        }
+
+        /// <summary>
+        /// Hands the action the y samples (pointer, count, sampling time); a live scope is held
+        /// locked against resizing meanwhile.
+        /// </summary>
+        public unsafe void Get_Y_Pointer(Action<IntPtr, int, double?> action)
+        {
+            var memory = Memory;
             if (memory != null)
                 memory.ExecuteInLock(() => action(memory.data_ptr, Math.Min(memory.GetSize(), memory.allocated_size), memory.sampling_time));
-            else
-                fixed (double* pinned = array)
-                    if (pointer(out double* p, out int n) == Status.OK)
-                        action((IntPtr)p, n, null);
+            else if ((GetScopeData != null || _Y != null) && DataPoints is var y)
+                fixed (double* p = y)
+                    action((IntPtr)p, y.Length, null);
+        }
+
+        public unsafe void Get_X_Pointer(Action<IntPtr, int, double?> action)
+        {
+            if (TransientAnalysisResults != null && X_ptr(out double* x, out int size) == Status.OK)
+                action((IntPtr)x, size, null);
+            else if (TransientAnalysisResults == null && _X != null)
+                fixed (double* p = _X)
+                    action((IntPtr)p, _X.Length, null);
         }
 
         /// <summary>

@@ -108,12 +108,6 @@ namespace Renbevia.Data.Analysis
             }
         }
 
-        /// <summary>
-        /// The live memory of a scope of this run; null without a bridge or for an unknown scope.
-        /// </summary>
-        internal ScopeMemory GetScopeMemory(string scopeId) =>
-            _nativeSolver != null && _nativeSolver.GetScopeData(scopeId, out ScopeMemory memory) == Status.OK ? memory : null;
-
         internal void SetScopeData(string ScopeID, string name, ref double[] data)
         {
             Signals.Add(new Signal(name, "", ScopeID, this, ref data));
@@ -211,6 +205,12 @@ namespace Renbevia.Data.Analysis
             return Status.Error;
         }
 
+        internal bool TryGetScopeMemory(string scopeId, out ScopeMemory memory)
+        {
+            memory = null;
+            return _nativeSolver?.GetScopeData(scopeId, out memory) == Status.OK;
+        }
+
         public Signal GetSignalByScopeID(string scopeGUID)
         {
             // Returns null when no signal matches.
@@ -227,7 +227,8 @@ namespace Renbevia.Data.Analysis
             // Throws before solving if the license is not valid.
             License.ThrowIfInvalidLicense();
             StartTime = DateTime.Now;
-            var status = _init();
+            // A job built around a given bridge (no TransientSolver) only solves.
+            var status = _solver != null ? _init() : Status.OK;
             if (status == Status.OK)
                 status = _nativeSolver.Solve();
             EndTime = DateTime.Now;

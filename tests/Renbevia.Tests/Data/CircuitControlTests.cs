@@ -134,7 +134,7 @@ namespace Renbevia.Tests.Data
             canvas.Down(23, 0.4f);
             canvas.Move(24, 5.4f);
             Assert.Equal(Cursors.Arrow, cursor);
-            Assert.Contains(canvas.Shapes, s => s.Alpha == 0.5f);
+            Assert.Contains(canvas.Shapes.OfType<LineShape>(), l => l.Point0 == new PointF(21, 6) && l.Alpha == 0.5f);
             canvas.Up(24, 5.4f);
             var (command, param) = Assert.Single(executed);
             Assert.Equal("MoveCommand", command);
@@ -209,12 +209,21 @@ namespace Renbevia.Tests.Data
         [Fact]
         public void LabelOnAWireGivesTheLabelOfItsSignal()
         {
-            var wire = circuit.AddConnection(c1.N, c2.P);
+            circuit.AddConnection(c1.N, c2.P);
             canvas.Click(13, 1);
             Assert.Equal(new[] { "Cut", "Copy", "+", "Label", "Delete" }, ContextMenu());
             ClickMenu("Label", Renbevia.Data.Drawing.DefaultColors.ContextMenuStroke);
             Assert.Equal("AddLabelCommand", executed.Single().Command);
             Assert.IsType<ElectricalConnectorLabel>(Assert.Single(control.PendingElements));
+
+            // A control wire gets the label of the other direction.
+            var zoh1 = (ZeroOrderHold)circuit.AddDevice(new ZeroOrderHold(), (0, 10), 0, true, false, false);
+            var zoh2 = (ZeroOrderHold)circuit.AddDevice(new ZeroOrderHold(), (10, 10), 0, true, false, false);
+            circuit.AddConnection(zoh1.Out, zoh2.In);
+            control.CancelAction();
+            canvas.Click(7, 12);
+            control.AddLabel();
+            Assert.IsType<ControlInConnectorLabel>(Assert.Single(control.PendingElements));
         }
 
         [Fact]
@@ -271,9 +280,10 @@ namespace Renbevia.Tests.Data
         {
             control.PendingElements.Add(new Capacitor());
             canvas.Move(10, 10);
+            Assert.Contains(canvas.Shapes.OfType<LineShape>(), l => l.Point0 == new PointF(10, 11));
             control.CancelAction();
             Assert.Empty(control.PendingElements);
-            Assert.DoesNotContain(canvas.Shapes, s => s.Alpha == 0.5f);
+            Assert.DoesNotContain(canvas.Shapes.OfType<LineShape>(), l => l.Point0 == new PointF(10, 11));
 
             canvas.Move(6, 1);
             canvas.Down(6, 1);

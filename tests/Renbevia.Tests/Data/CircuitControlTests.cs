@@ -22,6 +22,7 @@ namespace Renbevia.Tests.Data
         public PointF? Mouse;
         public (float, float, float, float)? Fitted;
         public (float, float, float)? Zoomed;
+        public PointF? PannedTo;
         public SizeF GetSize() => new(800, 600);
         public void Clear() => Shapes.Clear();
         public void ClearHUD() => Hud.Clear();
@@ -32,7 +33,7 @@ namespace Renbevia.Tests.Data
         public void ZoomTo(float zoom, float x, float y) => Zoomed = (zoom, x, y);
         public void Fit(float minX, float minY, float maxX, float maxY) => Fitted = (minX, minY, maxX, maxY);
         public void StartPan(float x, float y) { }
-        public void PanTo(float x, float y) { }
+        public void PanTo(float x, float y) => PannedTo = new(x, y);
         public PointF? GetMousePositionInCanvasCoordinate() => Mouse;
         public event MouseClickHandler MouseLeftDown, MouseLeftUp, MouseMiddleUp, MouseMiddleDown;
         public event ResizedDelegate Resized;
@@ -50,6 +51,7 @@ namespace Renbevia.Tests.Data
         public void Up(float x, float y) { Left = false; MouseLeftUp?.Invoke(x, y); }
         public void Click(float x, float y) { Move(x, y); Down(x, y); Up(x, y); }
         public void Drag(float x0, float y0, float x1, float y1) { Move(x0, y0); Down(x0, y0); Move(x1, y1); Up(x1, y1); }
+        public void Middle(bool down, float x, float y) => (down ? MouseMiddleDown : MouseMiddleUp)?.Invoke(x, y);
         public void Wheel(float delta, float x, float y) => MouseWheel?.Invoke(delta, x, y);
         public void Resize() => Resized?.Invoke();
     }
@@ -264,12 +266,16 @@ namespace Renbevia.Tests.Data
         }
 
         [Fact]
-        public void WheelZoomsAroundTheMouseAndFitShowsTheCircuit()
+        public void WheelZoomsMiddleDragPansAndFitShowsTheCircuit()
         {
             Assert.Equal((0f, 0f, 26f, 2f), canvas.Fitted);
             canvas.Fitted = null;
             canvas.Wheel(120, 5, 6);
             Assert.Equal((1.12f, 5f, 6f), canvas.Zoomed);
+            canvas.Middle(true, 5, 6);
+            canvas.Move(8, 9);
+            Assert.Equal((new PointF(8, 9), Cursors.ScrollAll), (canvas.PannedTo, cursor));
+            canvas.Middle(false, 8, 9);
             ClickMenu("Fit", Renbevia.Data.Drawing.DefaultColors.ZoomMenuStroke);
             Assert.Equal("ZoomToFitCommand", executed.Single().Command);
             Assert.Equal((0f, 0f, 26f, 2f), canvas.Fitted);

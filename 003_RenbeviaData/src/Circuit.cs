@@ -346,8 +346,8 @@ namespace Renbevia.Data
 
         /// <summary>
         /// A routed wire from a to b that is not added to the circuit. previewDevices are
-        /// obstacles that are not in the circuit yet; movedDevices, and the wire runs that they
-        /// drag along, are not obstacles.
+        /// obstacles that are not in the circuit yet; movedDevices, the wire runs that they drag
+        /// along and the wires already on a or b are not obstacles.
         /// </summary>
         public Connector TemporaryConnector(PointI a, PointI b, List<Device> previewDevices = null, List<Device> movedDevices = null)
         {
@@ -355,6 +355,8 @@ namespace Renbevia.Data
                 .Concat(previewDevices?.Select(d => d.Footprint) ?? Enumerable.Empty<RectangleI>()).ToList();
             var dragged = movedDevices == null ? new List<ConnectorSegment>()
                 : GetModifiedPathsAfterItemMove(movedDevices.Cast<IMovable>().ToList(), false).SelectMany(p => p.path).ToList();
+            // The wires already on a or b are of the new wire's net: it may run along them.
+            dragged.AddRange(Connectors.Where(c => c.Segments.Any(s => Touches(s, a) || Touches(s, b))).SelectMany(c => c.Segments));
             if (a == b || obstacles.Any(f => IsInside(f, a) || IsInside(f, b)))
                 return null;
 

@@ -15,7 +15,7 @@ namespace Renbevia.Tests.Data
             var c2 = builder.AddDevice("Capacitor");
             var c3 = builder.AddDevice("Capacitor");
             builder.AddConnection(c1.Pins[1], c2.Pins[0]);
-            builder.AddConnection(new[] { c2.Pins[1], c3.Pins[0] });
+            builder.AddConnection(new[] { c2.Pins[1], c3.Pins[0], c1.Pins[0] });
 
             var circuit = builder.Build();
             Assert.Same(existing, circuit);
@@ -28,7 +28,7 @@ namespace Renbevia.Tests.Data
                         || a.Footprint.Bottom + 2 <= b.Footprint.Top || b.Footprint.Bottom + 2 <= a.Footprint.Top);
             }
             Assert.Equal(new[] { c2.Pins[0] }, circuit.GetPinsConnectedTo(c1.Pins[1]));
-            Assert.Equal(new[] { c3.Pins[0] }, circuit.GetPinsConnectedTo(c2.Pins[1]));
+            Assert.Equal(new[] { c3.Pins[0], c1.Pins[0] }, circuit.GetPinsConnectedTo(c2.Pins[1]).OrderBy(p => p == c1.Pins[0]));
         }
 
         [Fact]

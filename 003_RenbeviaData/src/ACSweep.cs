@@ -27,9 +27,6 @@ namespace Renbevia.Data
         public Device OutputDevice { get; set; }
         public Scope OutputScope { get; set; }
 
-        /// <summary>
-        /// The AC sweep job (ACSweepTestBenchJob) is not in the build yet (issue 17).
-        /// </summary>
-        public override Job NewJob(IProgress<AnalysisProgress> progress = null) => throw new NotSupportedException("The AC sweep job is not built yet.");
+        public override Job NewJob(IProgress<AnalysisProgress> progress = null) => new ACSweepTestBenchJob(Design.Name + " - " + Name, this, progress);
     }
 }

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Globalization;
+using System.Linq;
 using Renbevia.Data.Analysis;
 
 namespace Renbevia.Data
@@ -24,9 +28,48 @@ namespace Renbevia.Data
         public bool SaveAllSignals { get; set; }
         public bool LastSignalValueVersusParameterValue { get; set; }
 
+        [NotMapped]
+        public List<ParameterSweepTarget> Targets { get; set; } = new();
+        [NotMapped]
+        public List<ParameterSweepScopeFilter> ScopeFilters { get; set; } = new();
+
         /// <summary>
-        /// The parametric job (ParametricTestBenchJob) is not in the build yet (issue 17).
+        /// After a JSON load: each target's device is found in the design by its saved id.
         /// </summary>
-        public override Job NewJob(IProgress<AnalysisProgress> progress = null) => throw new NotSupportedException("The parameter sweep job is not built yet.");
+        public void ResolveReferencesFromDesign()
+        {
+            foreach (var target in Targets.Where(t => t.JsonDeviceId != null && Design != null))
+                target.Device = Design.Circuit.Devices.FirstOrDefault(d => d.InstanceID.ToString() == target.JsonDeviceId);
+        }
+
+        /// <summary>
+        /// One transient job per value, From to To in NumberOfPoints equal steps; the value goes to
+        /// the parameter ParameterName of Device, or to the circuit variable of that name when
+        /// Device is null.
+        /// </summary>
+        public override Job NewJob(IProgress<AnalysisProgress> progress = null)
+        {
+            var jobs = Enumerable.Range(0, NumberOfPoints).Select(i => NumberOfPoints == 1 ? From : From + (To - From) * i / (NumberOfPoints - 1))
+                .Select(v => (v, (TransientAnalysisJob)new ValueJob(this, v))).ToList();
+            return new ParametricTestBenchJob(Design.Name + " - " + Name, jobs, SaveAllSignals, ParameterName, LastSignalValueVersusParameterValue, progress);
+        }
+
+        /// <summary>
+        /// Runs the design with the swept value in place and puts the former one back afterwards.
+        /// </summary>
+        class ValueJob(ParameterSweep sweep, double value) : TransientAnalysisJob(sweep.Design.TransientAnalysis, sweep.Design.Name + " - " + sweep.Name, null)
+        {
+            public override Status Run()
+            {
+                ParameterBase parameter = sweep.Device != null ? DeviceRegistry.GetNamedParameters(sweep.Device)[sweep.ParameterName] : null;
+                Variable variable = parameter == null ? sweep.Design.Circuit.Variables.First(x => x.Name == sweep.ParameterName) : null;
+                string old = parameter != null ? parameter.UserValue : variable.Value;
+                Set(value.ToString(CultureInfo.InvariantCulture));
+                try { return base.Run(); }
+                finally { Set(old); }
+
+                void Set(string v) { if (parameter != null) parameter.UserValue = v; else variable.Value = v; }
+            }
+        }
     }
 }

@@ -38,8 +38,8 @@ namespace Renbevia.Data
         /// </summary>
         public void ResolveReferencesFromDesign()
         {
-            foreach (var target in Targets.Where(t => t.JsonDeviceId != null && Design != null))
-                target.Device = Design.Circuit.Devices.FirstOrDefault(d => d.InstanceID.ToString() == target.JsonDeviceId);
+            foreach (var target in Targets.Where(t => t.JsonDeviceId != null))
+                target.Device = Design?.Circuit.Devices.FirstOrDefault(d => d.InstanceID.ToString() == target.JsonDeviceId);
         }
 
         /// <summary>

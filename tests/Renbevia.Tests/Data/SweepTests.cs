@@ -110,5 +110,14 @@ namespace Renbevia.Tests.Data
             Assert.Empty(job.Signals);
             Assert.Equal(new[] { "1", "2" }, values);
         }
+
+        [Fact]
+        public void ResolvingReferencesFindsEachTargetDeviceByItsSavedId()
+        {
+            var (design, _, cap) = Rc(new DCVoltageSource());
+            var sweep = new ParameterSweep { Design = design, Targets = { new ParameterSweepTarget { JsonDeviceId = cap.InstanceID.ToString() }, new ParameterSweepTarget { ParameterName = "C" } } };
+            sweep.ResolveReferencesFromDesign();
+            Assert.Equal(new Device[] { cap, null }, sweep.Targets.Select(t => t.Device));
+        }
     }
 }

@@ -48,7 +48,7 @@ namespace Renbevia.Data
         /// </summary>
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
-            var types = typeof(Device).Assembly.GetTypes().Where(t => t.IsClass && !t.IsGenericTypeDefinition);
+            var types = typeof(Device).Assembly.GetExportedTypes().Where(t => t.IsClass && !t.IsGenericTypeDefinition);
             foreach (var type in types.Where(t => !t.IsSubclassOf(typeof(EntityBase)) || t.IsSubclassOf(typeof(ParameterBase)) && !t.Name.StartsWith("Named")))
                 modelBuilder.Ignore(type);
             foreach (var type in types.Where(t => t.IsSubclassOf(typeof(ParameterBase)) && t.Name.StartsWith("Named")))

@@ -1,6 +1,7 @@
 using Microsoft.EntityFrameworkCore;
 using Renbevia.Data;
 using Renbevia.Data.Model.Electrical.RLC;
+using Renbevia.Data.Thermal;
 using Xunit;
 
 namespace Renbevia.Tests.Data
@@ -49,6 +50,27 @@ namespace Renbevia.Tests.Data
             var wire = Assert.Single(loaded.Circuit.Connectors);
             Assert.Equal(design.Circuit.Connectors[0].Segments.Select(s => (s.Start, s.End)), wire.Segments.Select(s => (s.Start, s.End)));
             Assert.Equal(("k", "3"), (Assert.Single(loaded.Circuit.Variables).Name, loaded.Circuit.Variables[0].Value));
+        }
+
+        [Fact]
+        public void LossCurvesKeepTheirPointsAndTheirOwnList()
+        {
+            var path = Path.GetTempFileName();
+            var data = new ThermalData { Name = "IGBT" };
+            data.ConductionLosses.Add(new IV_T { Temperature = 25, IV = new double[,] { { 0, 0 }, { 1.5, 10 } } });
+            data.TurnOnLosses.Add(new EI_VT { Voltage = 600, EI = new double[,] { { 10, 0.002 } } });
+            using (var db = new ProjectDBContext(path))
+            {
+                db.Database.Migrate();
+                db.ThermalData.Add(data);
+                db.SaveChanges();
+            }
+
+            using var read = new ProjectDBContext(path);
+            var loaded = read.ThermalData.Include(t => t.ConductionLosses).Include(t => t.TurnOnLosses).Include(t => t.TurnOffLosses).Single();
+            Assert.Equal(new double[,] { { 0, 0 }, { 1.5, 10 } }, Assert.Single(loaded.ConductionLosses).IV);
+            Assert.Equal(600, Assert.Single(loaded.TurnOnLosses).Voltage);
+            Assert.Empty(loaded.TurnOffLosses);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.DataAnnotations.Schema;
 using Renbevia.Data.Analysis;
 
 namespace Renbevia.Data
@@ -23,6 +24,22 @@ namespace Renbevia.Data
         public string ParameterName { get; set; }
         public bool SaveAllSignals { get; set; }
         public bool LastSignalValueVersusParameterValue { get; set; }
+
+        /// <summary>
+        /// The axes of a multi-dimensional sweep; kept by JSON projects only.
+        /// </summary>
+        [NotMapped]
+        public List<ParameterSweepTarget> Targets { get; set; } = new();
+
+        /// <summary>
+        /// After a JSON load: gives each target the device of Design whose InstanceID it stored;
+        /// a target whose device is not found sweeps a circuit variable.
+        /// </summary>
+        public void ResolveReferencesFromDesign()
+        {
+            foreach (var target in Targets)
+                target.Device = Guid.TryParse(target.JsonDeviceId, out var id) ? Design?.Circuit.Devices.FirstOrDefault(d => d.InstanceID == id) : null;
+        }
 
         /// <summary>
         /// The parametric job (ParametricTestBenchJob) is not in the build yet (issue 17).

@@ -72,5 +72,16 @@ namespace Renbevia.Tests.Data
             Assert.Equal(600, Assert.Single(loaded.TurnOnLosses).Voltage);
             Assert.Empty(loaded.TurnOffLosses);
         }
+
+        [Fact]
+        public void ASweepTargetFindsItsDeviceInTheDesignAfterAJsonLoad()
+        {
+            var design = new Design();
+            var c = design.Circuit.AddDevice(new Capacitor(), (0, 0), 0, true, false, false);
+            var sweep = new ParameterSweep { Design = design, Targets = { new ParameterSweepTarget { JsonDeviceId = c.InstanceID.ToString() }, new ParameterSweepTarget() } };
+            sweep.ResolveReferencesFromDesign();
+            Assert.Same(c, sweep.Targets[0].Device);
+            Assert.True(sweep.Targets[1].IsCircuitVariable);
+        }
     }
 }

@@ -28,18 +28,22 @@ namespace Renbevia.Data
         public bool SaveAllSignals { get; set; }
         public bool LastSignalValueVersusParameterValue { get; set; }
 
+        /// <summary>
+        /// The axes of a multi-dimensional sweep; kept by JSON projects only.
+        /// </summary>
         [NotMapped]
         public List<ParameterSweepTarget> Targets { get; set; } = new();
         [NotMapped]
         public List<ParameterSweepScopeFilter> ScopeFilters { get; set; } = new();
 
         /// <summary>
-        /// After a JSON load: each target's device is found in the design by its saved id.
+        /// After a JSON load: gives each target the device of Design whose InstanceID it stored;
+        /// a target whose device is not found sweeps a circuit variable.
         /// </summary>
         public void ResolveReferencesFromDesign()
         {
-            foreach (var target in Targets.Where(t => t.JsonDeviceId != null))
-                target.Device = Design?.Circuit.Devices.FirstOrDefault(d => d.InstanceID.ToString() == target.JsonDeviceId);
+            foreach (var target in Targets)
+                target.Device = Guid.TryParse(target.JsonDeviceId, out var id) ? Design?.Circuit.Devices.FirstOrDefault(d => d.InstanceID == id) : null;
         }
 
         /// <summary>

@@ -33,7 +33,8 @@ namespace Renbevia.Data
         }
 
         /// <summary>
-        /// Arrays of doubles are stored as BLOBs: the row count, then the values row by row.
+        /// Arrays of doubles are stored as BLOBs: the row and column counts, then the values row
+        /// by row.
         /// </summary>
         protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
         {

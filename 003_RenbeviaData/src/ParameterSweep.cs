@@ -25,6 +25,12 @@ namespace Renbevia.Data
         public bool LastSignalValueVersusParameterValue { get; set; }
 
         /// <summary>
+        /// Points Device at the design's device with the same InstanceID (a loaded copy is not the
+        /// design's own object).
+        /// </summary>
+        public void ResolveReferencesFromDesign() => Device = Design?.Circuit.Devices.FirstOrDefault(d => d.InstanceID == Device?.InstanceID) ?? Device;
+
+        /// <summary>
         /// The parametric job (ParametricTestBenchJob) is not in the build yet (issue 17).
         /// </summary>
         public override Job NewJob(IProgress<AnalysisProgress> progress = null) => throw new NotSupportedException("The parameter sweep job is not built yet.");

@@ -38,7 +38,7 @@ namespace Renbevia.Data.Analysis
         /// <summary>
         /// Id of the Job
         /// </summary>
-        public Guid Id { get; private set; }
+        public Guid Id { get; internal set; }
 
         /// <summary>
         /// Name of the job

@@ -20,7 +20,7 @@ namespace Renbevia.Data.Analysis
         /// <summary>
         /// Id of the Signal.
         /// </summary>
-        public Guid Id { get; private set; }
+        public Guid Id { get; internal set; }
         /// <summary>
         /// Name of the Signal.
         /// </summary>
@@ -45,7 +45,7 @@ namespace Renbevia.Data.Analysis
         /// <summary>
         /// Scope Id.
         /// </summary>
-        public string ScopeId { get; private set; }
+        public string ScopeId { get; internal set; }
 
         /// <summary>
         /// Backing field of the property

@@ -19,7 +19,7 @@ public static unsafe class FMINativeExports
     static bool is_log_enabled = false;
 
     // These variables hold the objects built for the simulation and are used for simulation process
-    static ProjectRepository? repository;
+    static SQLiteProjectRepository? repository;
     static Design? design;
     static FMIAnalysisJob? job;
     
@@ -110,7 +110,7 @@ public static unsafe class FMINativeExports
             Log("Loading model from: " + path);
             // Loading replaces the previous repository and design but leaves any existing job in
             // place.
-            repository = new ProjectRepository(path);
+            repository = new SQLiteProjectRepository(path);
             // Only the first design in the project is used.
             design = repository.Project.Designs.FirstOrDefault();
 

@@ -346,7 +346,8 @@ namespace Renbevia.Data.Repository
         private void LoadResults(ProjectDBContext Context)
         {
             Context.Results.Include(r => r.Signals).Load();
-            Project.Results = Context.Results.ToList();
+            // OnProjectLoaded rebuilds Results from ProjectResults, so the stored jobs go there.
+            Project.ProjectResults = [.. Context.Results.AsEnumerable().Select(r => ProjectSavedResultFactory.Create(r, r.Signals, r.Name))];
         }
 
         void CalculateNamedParameters()

@@ -124,12 +124,12 @@ namespace Renbevia.Tests.Data
         }
 
         [Fact]
-        public void AFileThatIsNoProjectIsNotOpened()
+        public async Task AFileThatIsNoProjectIsNotOpened()
         {
             var repo = NewRepository();
             var path = DbFile();
             File.WriteAllText(path, "not a database, just some text that is long enough to fill a header");
-            Assert.False(repo.ReloadAsync(path).Result);
+            Assert.False(await repo.ReloadAsync(path));
         }
 
         [Fact]

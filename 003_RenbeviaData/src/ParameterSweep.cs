@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Globalization;
+using System.Linq;
 using Renbevia.Data.Analysis;
 
 namespace Renbevia.Data
@@ -25,14 +29,51 @@ namespace Renbevia.Data
         public bool LastSignalValueVersusParameterValue { get; set; }
 
         /// <summary>
-        /// Points Device at the design's device with the same InstanceID (a loaded copy is not the
-        /// design's own object).
+        /// The axes of a multi-dimensional sweep; kept by JSON projects only.
         /// </summary>
-        public void ResolveReferencesFromDesign() => Device = Design?.Circuit.Devices.FirstOrDefault(d => d.InstanceID == Device?.InstanceID) ?? Device;
+        [NotMapped]
+        public List<ParameterSweepTarget> Targets { get; set; } = new();
+        [NotMapped]
+        public List<ParameterSweepScopeFilter> ScopeFilters { get; set; } = new();
 
         /// <summary>
-        /// The parametric job (ParametricTestBenchJob) is not in the build yet (issue 17).
+        /// After a JSON load: gives each target the device of Design whose InstanceID it stored;
+        /// a target whose device is not found sweeps a circuit variable.
         /// </summary>
-        public override Job NewJob(IProgress<AnalysisProgress> progress = null) => throw new NotSupportedException("The parameter sweep job is not built yet.");
+        public void ResolveReferencesFromDesign()
+        {
+            foreach (var target in Targets)
+                target.Device = Guid.TryParse(target.JsonDeviceId, out var id) ? Design?.Circuit.Devices.FirstOrDefault(d => d.InstanceID == id) : null;
+        }
+
+        /// <summary>
+        /// One transient job per value, From to To in NumberOfPoints equal steps; the value goes to
+        /// the parameter ParameterName of Device, or to the circuit variable of that name when
+        /// Device is null.
+        /// </summary>
+        public override Job NewJob(IProgress<AnalysisProgress> progress = null)
+        {
+            var jobs = Enumerable.Range(0, NumberOfPoints).Select(i => NumberOfPoints == 1 ? From : From + (To - From) * i / (NumberOfPoints - 1))
+                .Select(v => (v, (TransientAnalysisJob)new ValueJob(this, v))).ToList();
+            return new ParametricTestBenchJob(Design.Name + " - " + Name, jobs, SaveAllSignals, ParameterName, LastSignalValueVersusParameterValue, progress);
+        }
+
+        /// <summary>
+        /// Runs the design with the swept value in place and puts the former one back afterwards.
+        /// </summary>
+        class ValueJob(ParameterSweep sweep, double value) : TransientAnalysisJob(sweep.Design.TransientAnalysis, sweep.Design.Name + " - " + sweep.Name, null)
+        {
+            public override Status Run()
+            {
+                ParameterBase parameter = sweep.Device != null ? DeviceRegistry.GetNamedParameters(sweep.Device)[sweep.ParameterName] : null;
+                Variable variable = parameter == null ? sweep.Design.Circuit.Variables.First(x => x.Name == sweep.ParameterName) : null;
+                string old = parameter != null ? parameter.UserValue : variable.Value;
+                Set(value.ToString(CultureInfo.InvariantCulture));
+                try { return base.Run(); }
+                finally { Set(old); }
+
+                void Set(string v) { if (parameter != null) parameter.UserValue = v; else variable.Value = v; }
+            }
+        }
     }
 }

@@ -584,9 +584,14 @@ namespace Renbevia.Data.Migrations
                     b.Property<double>("Temperature")
                         .HasColumnType("REAL");
 
+                    b.Property<long?>("ThermalDataEntityId")
+                        .HasColumnType("INTEGER");
+
                     b.HasKey("EntityId");
 
                     b.HasIndex("CondutionLosses");
+
+                    b.HasIndex("ThermalDataEntityId");
 
                     b.ToTable("IV_T");
                 });
@@ -621,8 +626,53 @@ namespace Renbevia.Data.Migrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("INTEGER");
 
+                    b.Property<string>("Comment")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("ConductionLossComputationFormula")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("ConductionLossComputationFormulaGateOff")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("ConductionLossComputationMethod")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<int>("ConductionLossComputationMethodGateOff")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("ConductionLossesGateDependency")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Manufacturer")
+                        .HasColumnType("TEXT");
+
                     b.Property<string>("Name")
                         .HasColumnType("TEXT");
+
+                    b.Property<string>("PartNumber")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("SemiconductorType")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<byte[]>("ThermalImpedanceData")
+                        .HasColumnType("BLOB");
+
+                    b.Property<int?>("ThermalImpedanceType")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("TurnOffLossComputationFormula")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("TurnOffLossComputationMethod")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("TurnOnLossComputationFormula")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("TurnOnLossComputationMethod")
+                        .HasColumnType("INTEGER");
 
                     b.HasKey("EntityId");
 
@@ -1963,6 +2013,10 @@ namespace Renbevia.Data.Migrations
                         .WithMany("ConductionLosses")
                         .HasForeignKey("CondutionLosses")
                         .OnDelete(DeleteBehavior.Cascade);
+
+                    b.HasOne("Renbevia.Data.Thermal.ThermalData", null)
+                        .WithMany("ConductionLossesGateOff")
+                        .HasForeignKey("ThermalDataEntityId");
                 });
 
             modelBuilder.Entity("Renbevia.Data.Thermal.NamedThermalDataParameter", b =>
@@ -2108,6 +2162,8 @@ namespace Renbevia.Data.Migrations
             modelBuilder.Entity("Renbevia.Data.Thermal.ThermalData", b =>
                 {
                     b.Navigation("ConductionLosses");
+
+                    b.Navigation("ConductionLossesGateOff");
 
                     b.Navigation("Constants");
 

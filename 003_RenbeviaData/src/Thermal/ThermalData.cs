@@ -37,6 +37,13 @@ namespace Renbevia.Data.Thermal
             {
                 TurnOnLosses.Add(new EI_VT(turnOnLossItem));
             }
+            foreach (IV_T gateOffItem in description.ConductionLossesGateOff) ConductionLossesGateOff.Add(new IV_T(gateOffItem));
+            Comment = description.Comment; Manufacturer = description.Manufacturer; PartNumber = description.PartNumber; SemiconductorType = description.SemiconductorType;
+            ConductionLossComputationMethod = description.ConductionLossComputationMethod; ConductionLossComputationMethodGateOff = description.ConductionLossComputationMethodGateOff;
+            TurnOnLossComputationMethod = description.TurnOnLossComputationMethod; TurnOffLossComputationMethod = description.TurnOffLossComputationMethod;
+            ConductionLossComputationFormula = description.ConductionLossComputationFormula; ConductionLossComputationFormulaGateOff = description.ConductionLossComputationFormulaGateOff;
+            TurnOnLossComputationFormula = description.TurnOnLossComputationFormula; TurnOffLossComputationFormula = description.TurnOffLossComputationFormula;
+            ConductionLossesGateDependency = description.ConductionLossesGateDependency; ThermalImpedanceData = (byte[])description.ThermalImpedanceData?.Clone(); ThermalImpedanceType = description.ThermalImpedanceType;
         }
 
         [NotMapped]
@@ -45,6 +52,7 @@ namespace Renbevia.Data.Thermal
         {
             this.Name = "Untitled";
             this.ConductionLosses = new System.Collections.ObjectModel.ObservableCollection<IV_T>();
+            this.ConductionLossesGateOff = new System.Collections.ObjectModel.ObservableCollection<IV_T>();
             this.TurnOffLosses = new System.Collections.ObjectModel.ObservableCollection<EI_VT>();
             this.TurnOnLosses = new System.Collections.ObjectModel.ObservableCollection<EI_VT>();
             CustomVariables = new List<ThermalDataVariable>();
@@ -66,6 +74,24 @@ namespace Renbevia.Data.Thermal
         
         private System.Collections.ObjectModel.ObservableCollection<EI_VT> switchingOffLosses;
         public System.Collections.ObjectModel.ObservableCollection<EI_VT> TurnOffLosses { get => switchingOffLosses; set => SetProperty(ref switchingOffLosses, value); }
+
+        // Columns and the gate-off curve link of the 2023.04.17 model (ThermalDataConstantsMigration).
+        public System.Collections.ObjectModel.ObservableCollection<IV_T> ConductionLossesGateOff { get; set; }
+        public string Comment { get; set; }
+        public string Manufacturer { get; set; }
+        public string PartNumber { get; set; }
+        public ThermalDataSemiconductorType SemiconductorType { get; set; }
+        public ThermalComputationMethodType ConductionLossComputationMethod { get; set; }
+        public ThermalComputationMethodType ConductionLossComputationMethodGateOff { get; set; }
+        public ThermalComputationMethodType TurnOnLossComputationMethod { get; set; }
+        public ThermalComputationMethodType TurnOffLossComputationMethod { get; set; }
+        public string ConductionLossComputationFormula { get; set; }
+        public string ConductionLossComputationFormulaGateOff { get; set; }
+        public string TurnOnLossComputationFormula { get; set; }
+        public string TurnOffLossComputationFormula { get; set; }
+        public bool ConductionLossesGateDependency { get; set; }
+        public byte[] ThermalImpedanceData { get; set; }
+        public int? ThermalImpedanceType { get; set; }
 
         public ICollection<ThermalDataVariable> CustomVariables { get; set; }
         public ICollection<ThermalDataConstant> Constants { get; set; }

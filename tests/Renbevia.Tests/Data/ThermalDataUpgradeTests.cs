@@ -15,9 +15,10 @@ namespace Renbevia.Tests.Data
             using (var db = new ProjectDBContext(path))
             {
                 db.GetService<IMigrator>().Migrate("20230418004420_2023.04.17");
-                db.Database.ExecuteSqlRaw("INSERT INTO ThermalData (EntityId, Name, PartNumber, SemiconductorType, ConductionLossComputationMethod, ConductionLossComputationMethodGateOff, TurnOnLossComputationMethod, TurnOffLossComputationMethod, ConductionLossesGateDependency, ThermalImpedanceType) VALUES (1, 'x', 'P1', 2, 1, 1, 0, 0, 1, 3)");
-                db.Database.ExecuteSqlRaw("INSERT INTO IV_T (EntityId, IV, NumberOfPoints, Temperature, CondutionLosses) VALUES (1, X'0000000002000000', 0, 25, 1)");
-                db.Database.ExecuteSqlRaw("INSERT INTO IV_T (EntityId, IV, NumberOfPoints, Temperature, ThermalDataEntityId) VALUES (2, X'0000000002000000', 0, 125, 1)");
+                db.Database.ExecuteSqlRaw("INSERT INTO ThermalData (EntityId, Name, PartNumber, SemiconductorType, ConductionLossComputationMethod, ConductionLossComputationMethodGateOff, TurnOnLossComputationMethod, TurnOffLossComputationMethod, ConductionLossesGateDependency, ThermalImpedanceType) VALUES (1, {0}, {1}, 2, 1, 1, 0, 0, 1, 3)", "x", "P1");
+                var emptyMatrix = new byte[] { 0, 0, 0, 0, 2, 0, 0, 0 };
+                db.Database.ExecuteSqlRaw("INSERT INTO IV_T (EntityId, IV, NumberOfPoints, Temperature, CondutionLosses) VALUES (1, {0}, 0, {1}, 1)", emptyMatrix, 25.0);
+                db.Database.ExecuteSqlRaw("INSERT INTO IV_T (EntityId, IV, NumberOfPoints, Temperature, ThermalDataEntityId) VALUES (2, {0}, 0, {1}, 1)", emptyMatrix, 125.0);
                 db.Database.Migrate();
             }
             using var read = new ProjectDBContext(path);

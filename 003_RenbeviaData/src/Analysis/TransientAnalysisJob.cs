@@ -205,6 +205,12 @@ namespace Renbevia.Data.Analysis
             return Status.Error;
         }
 
+        internal bool TryGetScopeMemory(string scopeId, out ScopeMemory memory)
+        {
+            memory = null;
+            return _nativeSolver?.GetScopeData(scopeId, out memory) == Status.OK;
+        }
+
         public Signal GetSignalByScopeID(string scopeGUID)
         {
             // Returns null when no signal matches.
@@ -221,7 +227,8 @@ namespace Renbevia.Data.Analysis
             // Throws before solving if the license is not valid.
             License.ThrowIfInvalidLicense();
             StartTime = DateTime.Now;
-            var status = _init();
+            // A job built around a given bridge (no TransientSolver) only solves.
+            var status = _solver != null ? _init() : Status.OK;
             if (status == Status.OK)
                 status = _nativeSolver.Solve();
             EndTime = DateTime.Now;

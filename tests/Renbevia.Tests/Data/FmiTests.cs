@@ -67,6 +67,21 @@ namespace Renbevia.Tests.Data
         }
 
         [Fact]
+        public void ActivateLicenseFromAOTIsRefusedWithTheReasonInTheLastError()
+        {
+            delegate* unmanaged[Cdecl]<nint, byte> activate = &FMINativeExports.ActivateLicenseFromAOT;
+            delegate* unmanaged[Cdecl]<nint> lastError = &FMINativeExports.GetLastErrorFMI;
+            delegate* unmanaged[Cdecl]<nint, void> free = &FMINativeExports.FreeMem;
+            var key = Marshal.StringToCoTaskMemUTF8("RENBEVIA-KEY");
+            Assert.Equal(0, activate(key));
+            Marshal.FreeCoTaskMem(key);
+            var error = lastError();
+            Assert.Equal("License activation failed (InvalidLicence)", Marshal.PtrToStringUTF8(error));
+            free(error);
+            Assert.True(License.IsDemoModeActive);
+        }
+
+        [Fact]
         public void FmuGenerationReportsThatItIsNotAvailable()
         {
             var job = new FMUGeneratorJob(new FMUExport(), "/tmp/model.fmu", new Design());

@@ -59,6 +59,9 @@ namespace Renbevia.Data
             modelBuilder.Entity<Device>(b =>
             {
                 b.Property(d => d.Name).HasConversion(v => v.UserValue, v => new StringParameter(v));
+                // The geometry is set through its properties, so a loaded device moves its pins and shapes to the stored place.
+                foreach (var name in new[] { nameof(Device.UnrotatedLeft), nameof(Device.UnrotatedTop), nameof(Device.RotationAngle), nameof(Device.HorizontallyFlipped), nameof(Device.VerticallyFlipped) })
+                    b.Property(name).UsePropertyAccessMode(PropertyAccessMode.Property);
                 b.HasMany(d => d.NamedDoubleParameters).WithOne().OnDelete(DeleteBehavior.Cascade);
                 b.HasMany(d => d.NamedIntParameters).WithOne().OnDelete(DeleteBehavior.Cascade);
                 b.HasMany(d => d.NamedStringParameters).WithOne().OnDelete(DeleteBehavior.Cascade);

@@ -6,6 +6,7 @@ using Renbevia.Data.FMI;
 using Renbevia.Data.Model.Control.FMI;
 using Renbevia.Data.Model.Electrical.Sources;
 using Renbevia.Data.Model.Utility;
+using Renbevia.Data.Repository;
 using Xunit;
 
 namespace Renbevia.Tests.Data
@@ -64,6 +65,49 @@ namespace Renbevia.Tests.Data
             Assert.Equal(3, Assert.Single(job.Signals).DataPoints.Length);
             Assert.Equal(Status.OK, job.Terminate());
             job.Dispose();
+        }
+
+        [Fact]
+        public void ASavedProjectRunsThroughTheEntriesFromLoadToDispose()
+        {
+            var (design, _) = FmuDesign();
+            License.SetActiveForTesting(true);
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".rbv");
+            var repository = new SQLiteProjectRepository();
+            repository.RemoveDesign(repository.GetDesigns()[0]); // the empty design of a new project
+            repository.AddDesign(design);
+            repository.SaveAs(path);
+            delegate* unmanaged[Cdecl]<nint, byte> load = &FMINativeExports.LoadModelFromFile;
+            delegate* unmanaged[Cdecl]<int*, int*, int*, int> modelIO = &FMINativeExports.GetModelIO;
+            delegate* unmanaged[Cdecl]<nint, double, byte> setParameter = &FMINativeExports.SetParameter;
+            delegate* unmanaged[Cdecl]<double, byte> enter = &FMINativeExports.EnterInitializationMode;
+            delegate* unmanaged[Cdecl]<byte> exit = &FMINativeExports.ExitInitializationMode, terminate = &FMINativeExports.Terminate;
+            delegate* unmanaged[Cdecl]<nuint*, double*, nuint, byte> setInputs = &FMINativeExports.SetInputs, getOutputs = &FMINativeExports.GetOutputs;
+            delegate* unmanaged[Cdecl]<double, double, byte> doStep = &FMINativeExports.DoStep;
+            delegate* unmanaged[Cdecl]<void> dispose = &FMINativeExports.DisposeModel;
+            delegate* unmanaged[Cdecl]<byte, byte> debugLogging = &FMINativeExports.SetDebugLogging;
+            nint file = Marshal.StringToCoTaskMemUTF8(path), gain = Marshal.StringToCoTaskMemUTF8("gain");
+            int inputs, outputs, parameters;
+            nuint input = 1, output = 0;
+            double value = 2.5, result = 0;
+            Assert.Equal(1, debugLogging(1));
+            Assert.Equal(1, load(file));
+            Assert.Equal(1, modelIO(&inputs, &outputs, &parameters));
+            Assert.Equal((1, 1, 1), (inputs, outputs, parameters));
+            Assert.Equal(1, setParameter(gain, 0.5));
+            Assert.Equal(1, enter(0.01));
+            Assert.Equal(1, exit());
+            Assert.Equal(1, setInputs(&input, &value, 1));
+            Assert.Equal(1, doStep(0, 1e-4));
+            Assert.Equal(1, getOutputs(&output, &result, 1));
+            Assert.Equal(2.5, result);
+            Assert.Equal(1, terminate());
+            dispose();
+            Assert.Equal(1, debugLogging(0));
+            Marshal.FreeCoTaskMem(file);
+            Marshal.FreeCoTaskMem(gain);
+            License.SetActiveForTesting(false);
+            File.Delete(path);
         }
 
         [Fact]

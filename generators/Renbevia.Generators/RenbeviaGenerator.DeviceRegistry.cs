@@ -130,9 +130,12 @@ namespace Renbevia.Generators
             return false;
         }
 
+        /// <summary>CommunityToolkit's attribute; its fields get their properties the same way.</summary>
+        private const string ObservablePropertyAttributeName = "CommunityToolkit.Mvvm.ComponentModel.ObservablePropertyAttribute";
+
         /// <summary>
         /// The public parameter properties with a public setter, Name aside, from the type and
-        /// its bases, with the properties that [ObservableParameter] fields will get.
+        /// its bases, with the properties that [ObservableParameter] (or [ObservableProperty]) fields will get.
         /// </summary>
         private static IEnumerable<string> WritableParameters(INamedTypeSymbol type, INamedTypeSymbol parameter)
         {
@@ -147,7 +150,7 @@ namespace Renbevia.Generators
                             && p.GetMethod is not null && p.SetMethod?.DeclaredAccessibility == Accessibility.Public
                             && DerivesFrom(p.Type, parameter) => p.Name,
                         IFieldSymbol f when !f.IsStatic && DerivesFrom(f.Type, parameter)
-                            && f.GetAttributes().Any(a => a.AttributeClass?.ToDisplayString() == ObservableParameterAttributeName)
+                            && f.GetAttributes().Any(a => a.AttributeClass?.ToDisplayString() is ObservableParameterAttributeName or ObservablePropertyAttributeName)
                             && !t.GetMembers(PropertyNameOf(f.Name)).Any(m => m is not IPropertySymbol) => PropertyNameOf(f.Name),
                         _ => null
                     };

@@ -14,13 +14,13 @@ namespace Renbevia.Tests.Data
     [Collection("License")]
     public unsafe class FmiTests
     {
-        // An FMU export block whose input 1 is joined to its output 1 by the label "loop", a circuit
+        // An FMU export block with two inputs, whose input 1 is joined to its output 1 by the label "loop", a circuit
         // variable, and a grounded DC source with its first scope on.
         static (Design, FMUExport) FmuDesign()
         {
             var design = new Design();
             var c = design.Circuit;
-            var fmu = (FMUExport)c.AddDevice(new FMUExport(), (40, 0), 0, true, false, false);
+            var fmu = (FMUExport)c.AddDevice(new FMUExport { NumberOfFMUInputs = 2 }, (40, 0), 0, true, false, false);
             var output = c.AddDevice(new ControlOutConnectorLabel { Name = "loop" }, (30, 10), 0, false, false, false);
             var input = c.AddDevice(new ControlInConnectorLabel { Name = "loop" }, (56, 10), 0, false, false, false);
             Assert.NotNull(c.AddConnection(output.Pins[0], fmu.Pins[0]));
@@ -93,7 +93,7 @@ namespace Renbevia.Tests.Data
             Assert.Equal(1, debugLogging(1));
             Assert.Equal(1, load(file));
             Assert.Equal(1, modelIO(&inputs, &outputs, &parameters));
-            Assert.Equal((1, 1, 1), (inputs, outputs, parameters));
+            Assert.Equal((2, 1, 1), (inputs, outputs, parameters));
             Assert.Equal(1, setParameter(gain, 0.5));
             Assert.Equal(1, enter(0.01));
             Assert.Equal(1, exit());

@@ -67,10 +67,9 @@ namespace Renbevia.Tests.Data
             job.Dispose();
         }
 
-        [Fact]
-        public void ASavedProjectRunsThroughTheEntriesFromLoadToDispose()
+        // Saves the design as the only one of a project and loads that file through the entry.
+        static byte Load(Design design)
         {
-            var (design, _) = FmuDesign();
             License.SetActiveForTesting(true);
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".rbv");
             var repository = new SQLiteProjectRepository();
@@ -78,6 +77,27 @@ namespace Renbevia.Tests.Data
             repository.AddDesign(design);
             repository.SaveAs(path);
             delegate* unmanaged[Cdecl]<nint, byte> load = &FMINativeExports.LoadModelFromFile;
+            nint file = Marshal.StringToCoTaskMemUTF8(path);
+            var loaded = load(file);
+            Marshal.FreeCoTaskMem(file);
+            File.Delete(path);
+            License.SetActiveForTesting(false);
+            return loaded;
+        }
+
+        static string LastError()
+        {
+            delegate* unmanaged[Cdecl]<nint> lastError = &FMINativeExports.GetLastErrorFMI;
+            delegate* unmanaged[Cdecl]<nint, void> free = &FMINativeExports.FreeMem;
+            var error = lastError();
+            var text = Marshal.PtrToStringUTF8(error);
+            free(error);
+            return text;
+        }
+
+        [Fact]
+        public void ASavedProjectRunsThroughTheEntriesFromLoadToDispose()
+        {
             delegate* unmanaged[Cdecl]<int*, int*, int*, int> modelIO = &FMINativeExports.GetModelIO;
             delegate* unmanaged[Cdecl]<nint, double, byte> setParameter = &FMINativeExports.SetParameter;
             delegate* unmanaged[Cdecl]<double, byte> enter = &FMINativeExports.EnterInitializationMode;
@@ -86,12 +106,12 @@ namespace Renbevia.Tests.Data
             delegate* unmanaged[Cdecl]<double, double, byte> doStep = &FMINativeExports.DoStep;
             delegate* unmanaged[Cdecl]<void> dispose = &FMINativeExports.DisposeModel;
             delegate* unmanaged[Cdecl]<byte, byte> debugLogging = &FMINativeExports.SetDebugLogging;
-            nint file = Marshal.StringToCoTaskMemUTF8(path), gain = Marshal.StringToCoTaskMemUTF8("gain");
+            nint gain = Marshal.StringToCoTaskMemUTF8("gain");
             int inputs, outputs, parameters;
             nuint input = 1, output = 0;
             double value = 2.5, result = 0;
             Assert.Equal(1, debugLogging(1));
-            Assert.Equal(1, load(file));
+            Assert.Equal(1, Load(FmuDesign().Item1));
             Assert.Equal(1, modelIO(&inputs, &outputs, &parameters));
             Assert.Equal((2, 1, 1), (inputs, outputs, parameters));
             Assert.Equal(1, setParameter(gain, 0.5));
@@ -104,24 +124,32 @@ namespace Renbevia.Tests.Data
             Assert.Equal(1, terminate());
             dispose();
             Assert.Equal(1, debugLogging(0));
-            Marshal.FreeCoTaskMem(file);
             Marshal.FreeCoTaskMem(gain);
-            License.SetActiveForTesting(false);
-            File.Delete(path);
+        }
+
+        [Fact]
+        public void AnEmptyDesignHasNoModelIOAndDoesNotInitialize()
+        {
+            delegate* unmanaged[Cdecl]<int*, int*, int*, int> modelIO = &FMINativeExports.GetModelIO;
+            delegate* unmanaged[Cdecl]<double, byte> enter = &FMINativeExports.EnterInitializationMode;
+            delegate* unmanaged[Cdecl]<void> dispose = &FMINativeExports.DisposeModel;
+            int count;
+            Assert.Equal(1, Load(new Design()));
+            Assert.Equal(0, modelIO(&count, &count, &count));
+            Assert.Equal("FMU export device not found in circuit", LastError());
+            Assert.Equal(0, enter(0.01));
+            Assert.Contains("Code: EmptyDesign", LastError());
+            dispose();
         }
 
         [Fact]
         public void ActivateLicenseFromAOTIsRefusedWithTheReasonInTheLastError()
         {
             delegate* unmanaged[Cdecl]<nint, byte> activate = &FMINativeExports.ActivateLicenseFromAOT;
-            delegate* unmanaged[Cdecl]<nint> lastError = &FMINativeExports.GetLastErrorFMI;
-            delegate* unmanaged[Cdecl]<nint, void> free = &FMINativeExports.FreeMem;
             var key = Marshal.StringToCoTaskMemUTF8("RENBEVIA-KEY");
             Assert.Equal(0, activate(key));
             Marshal.FreeCoTaskMem(key);
-            var error = lastError();
-            Assert.Equal("License activation failed (InvalidLicence)", Marshal.PtrToStringUTF8(error));
-            free(error);
+            Assert.Equal("License activation failed (InvalidLicence)", LastError());
             Assert.True(License.IsDemoModeActive);
         }
 

@@ -14,8 +14,8 @@ namespace Renbevia.Tests.Data
     [Collection("License")]
     public unsafe class FmiTests
     {
-        // An FMU export block with two inputs, whose input 1 is joined to its output 1 by the label "loop", a circuit
-        // variable, and a grounded DC source with its first scope on.
+        // An FMU export block with two inputs, its input 1 joined to its output 1 by the label
+        // "loop", a circuit variable, and a grounded DC source with its first scope on.
         static (Design, FMUExport) FmuDesign()
         {
             var design = new Design();

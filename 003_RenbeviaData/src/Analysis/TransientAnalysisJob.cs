@@ -174,7 +174,12 @@ namespace Renbevia.Data.Analysis
                 foreach (var parameter in DeviceRegistry.GetNamedParameters(device))
                     status = status == Status.OK ? _nativeSolver.SetDeviceParameter(ID(device), parameter.Key, parameter.Value.UserValue) : status;
                 foreach (var pin in device.Pins)
-                    status = status == Status.OK ? _nativeSolver.SetConnection(ID(device), pin.Name, SingleConnectionID(circuit, pin, circuit.GetPinsConnectedTo(pin).OfType<DevicePin>().ToList())) : status;
+                {
+                    // SingleConnectionID names a net by its first pin and the rest in order: every pin
+                    // of the net passes them in one fixed order, so all get the same node.
+                    var net = circuit.GetPinsConnectedTo(pin).OfType<DevicePin>().Append(pin).OrderBy(p => ID(p.Device)).ThenBy(p => p.Name).ToList();
+                    status = status == Status.OK ? _nativeSolver.SetConnection(ID(device), pin.Name, SingleConnectionID(circuit, net[0], net.Skip(1).ToList())) : status;
+                }
                 if (status == Status.OK && device is Model.Control.Sources.ACSweepPerturbation perturbation)
                     status = _sendACSweepPerturbationDeviceDataToNativeSolver(perturbation);
                 if (status != Status.OK)

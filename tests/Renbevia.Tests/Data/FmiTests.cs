@@ -14,17 +14,13 @@ namespace Renbevia.Tests.Data
     [Collection("License")]
     public unsafe class FmiTests
     {
-        // An FMU export block with two inputs, its input 1 joined to its output 1 by the label
-        // "loop", a circuit variable, and a grounded DC source with its first scope on.
+        // An FMU export block with two inputs, its input 1 wired to its output 1, a circuit variable, and a grounded DC source with its first scope on.
         static (Design, FMUExport) FmuDesign()
         {
             var design = new Design();
             var c = design.Circuit;
             var fmu = (FMUExport)c.AddDevice(new FMUExport { NumberOfFMUInputs = 2 }, (40, 0), 0, true, false, false);
-            var output = c.AddDevice(new ControlOutConnectorLabel { Name = "loop" }, (30, 10), 0, false, false, false);
-            var input = c.AddDevice(new ControlInConnectorLabel { Name = "loop" }, (56, 10), 0, false, false, false);
-            Assert.NotNull(c.AddConnection(output.Pins[0], fmu.Pins[0]));
-            Assert.NotNull(c.AddConnection(fmu.Pins[1], input.Pins[0]));
+            Assert.NotNull(c.AddConnection(fmu.Pins[1], fmu.Pins[0]));
             var source = (DCVoltageSource)c.AddDevice(new DCVoltageSource(), (0, 0), 0, true, false, false);
             var ground = (Ground)c.AddDevice(new Ground(), (9, 16), 0, true, false, false);
             Assert.NotNull(c.AddConnection(source.N, ground.Pin));

@@ -96,6 +96,8 @@ namespace Renbevia.Data
                 b.ToTable("TransientAnalysisSetting");
                 b.WithOwner(s => s.Design).HasForeignKey("DesignEntityId");
                 b.HasKey(s => s.EntityId);
+                // Set through its properties, so a loaded setting also reaches the solver parameters.
+                b.UsePropertyAccessMode(PropertyAccessMode.Property);
             });
             modelBuilder.Entity<Analysis.TransientAnalysisJob>().ToTable("Results");
             modelBuilder.Entity<IV_T>().HasOne<ThermalData>().WithMany(t => t.ConductionLosses).HasForeignKey("CondutionLosses").OnDelete(DeleteBehavior.Cascade);

@@ -4,6 +4,7 @@ using Renbevia.Data.Model.Electrical.Probes;
 using Renbevia.Data.Model.Electrical.RLC;
 using Renbevia.Data.Model.Electrical.Sources;
 using Renbevia.Data.Repository;
+using Renbevia.Data.Thermal;
 using Xunit;
 
 namespace Renbevia.Tests.Data
@@ -114,6 +115,17 @@ namespace Renbevia.Tests.Data
             Assert.Equal(101, memory.GetSize());
             Assert.Equal(1e-3, memory.GetValue(100), 12);
             ((IDisposable)bridge).Dispose();
+        }
+
+        // The thermal loss curves are resampled on the current axis of the longest one.
+        [Fact]
+        public void ThermalCurvesShareTheCurrentAxisOfTheLongestCurve()
+        {
+            var curves = ThermalLossSolverData.Prepare(new[] {
+                new IV_T { Temperature = 25, IV = new double[,] { { 0, 0 }, { 10, 1 } } },
+                new IV_T { Temperature = 125, IV = new double[,] { { 10, 1.5 }, { 0, 0 }, { 5, 0.5 } } } });
+            Assert.All(curves, c => Assert.Equal(new double[] { 0, 5, 10 }, c.Currents));
+            Assert.Equal(new[] { (25.0, new double[] { 0, 0.5, 1 }), (125.0, new double[] { 0, 0.5, 1.5 }) }, curves.Select(c => (c.Temperature, c.Values)));
         }
 
         [Fact]

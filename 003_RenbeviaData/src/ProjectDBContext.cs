@@ -62,6 +62,8 @@ namespace Renbevia.Data
                 // The geometry is set through its properties, so a loaded device moves its pins and shapes to the stored place.
                 foreach (var name in new[] { nameof(Device.UnrotatedLeft), nameof(Device.UnrotatedTop), nameof(Device.RotationAngle), nameof(Device.HorizontallyFlipped), nameof(Device.VerticallyFlipped) })
                     b.Property(name).UsePropertyAccessMode(PropertyAccessMode.Property);
+                // Devices override Scopes with their own backing field: read and set it through the property.
+                b.Navigation(d => d.Scopes).UsePropertyAccessMode(PropertyAccessMode.Property);
                 b.HasMany(d => d.NamedDoubleParameters).WithOne().OnDelete(DeleteBehavior.Cascade);
                 b.HasMany(d => d.NamedIntParameters).WithOne().OnDelete(DeleteBehavior.Cascade);
                 b.HasMany(d => d.NamedStringParameters).WithOne().OnDelete(DeleteBehavior.Cascade);

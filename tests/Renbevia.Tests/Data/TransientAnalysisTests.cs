@@ -61,7 +61,7 @@ namespace Renbevia.Tests.Data
         }
 
         [Fact]
-        public void ASavedDesignRunsWithItsSavedEndTimeAndStep()
+        public void ASavedDesignRunsWithItsSavedEndTimeStepAndScopes()
         {
             var design = RcDesign();
             var repository = new SQLiteProjectRepository();
@@ -72,6 +72,7 @@ namespace Renbevia.Tests.Data
             using var job = (TransientAnalysisJob)Assert.Single(new SQLiteProjectRepository(path).GetDesigns()).TransientAnalysis.NewJob();
             Assert.Equal(Status.OK, job.Run());
             Assert.Equal(101, job.TimePoints.Length);
+            Assert.Equal(2, job.Signals.Count);
             File.Delete(path);
         }
 

@@ -510,7 +510,7 @@ public static unsafe class FMINativeExports
                 return 0;
             }
 
-            // The value is stored as text using the current culture's formatting; when several
+            // The value is stored as text in the invariant culture; when several
             // variables share the name, only the first one is changed.
             if (circuit.Variables.FirstOrDefault(v => v.Name == name) is not null)
             {

@@ -373,6 +373,10 @@ namespace Renbevia.Data
             NamedStringParameters.Clear();
             NamedDoubleArrayParameters.Clear();
             NamedDoubleMatrixParameters.Clear();
+            // A thermal device's thermal data is kept as a reference to the stored thermal data.
+            NamedThermalDataCollection.Clear();
+            if (this is ThermalDevice { ThermalData: { } data })
+                NamedThermalDataCollection.Add(new(nameof(ThermalDevice.ThermalData), data));
             foreach (var (name, parameter) in GetNamedParameters())
             {
                 switch (parameter)
@@ -400,6 +404,8 @@ namespace Renbevia.Data
             foreach (var (name, value) in saved)
                 if (parameters.TryGetValue(name, out var parameter))
                     parameter.UserValue = value.UserValue;
+            if (this is ThermalDevice thermal)
+                thermal.ThermalData = NamedThermalDataCollection.FirstOrDefault()?.thermalData;
         }
 
         #endregion

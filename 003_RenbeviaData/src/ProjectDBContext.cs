@@ -62,6 +62,8 @@ namespace Renbevia.Data
                 // The geometry is set through its properties, so a loaded device moves its pins and shapes to the stored place.
                 foreach (var name in new[] { nameof(Device.UnrotatedLeft), nameof(Device.UnrotatedTop), nameof(Device.RotationAngle), nameof(Device.HorizontallyFlipped), nameof(Device.VerticallyFlipped) })
                     b.Property(name).UsePropertyAccessMode(PropertyAccessMode.Property);
+                // Devices override Scopes: through the property their own list is saved and filled.
+                b.Navigation(d => d.Scopes).UsePropertyAccessMode(PropertyAccessMode.Property);
                 b.HasMany(d => d.NamedDoubleParameters).WithOne().OnDelete(DeleteBehavior.Cascade);
                 b.HasMany(d => d.NamedIntParameters).WithOne().OnDelete(DeleteBehavior.Cascade);
                 b.HasMany(d => d.NamedStringParameters).WithOne().OnDelete(DeleteBehavior.Cascade);
@@ -96,6 +98,8 @@ namespace Renbevia.Data
                 b.ToTable("TransientAnalysisSetting");
                 b.WithOwner(s => s.Design).HasForeignKey("DesignEntityId");
                 b.HasKey(s => s.EntityId);
+                // Through the setters, which also hand the values to the solver.
+                b.UsePropertyAccessMode(PropertyAccessMode.Property);
             });
             modelBuilder.Entity<Analysis.TransientAnalysisJob>().ToTable("Results");
             modelBuilder.Entity<IV_T>().HasOne<ThermalData>().WithMany(t => t.ConductionLosses).HasForeignKey("CondutionLosses").OnDelete(DeleteBehavior.Cascade);

@@ -1,6 +1,8 @@
 using Renbevia.Data;
 using Renbevia.Data.Analysis;
 using Renbevia.Data.Model.Electrical.RLC;
+using Renbevia.Data.Model.Electrical.Semiconductors;
+using Renbevia.Data.Model.Electrical.Sources;
 using Renbevia.Data.Model.Pins;
 using Renbevia.Data.Repository;
 using Renbevia.Data.Thermal;
@@ -83,6 +85,33 @@ namespace Renbevia.Tests.Data
             Assert.Equal(result.Signals.Select(s => (s.Id, s.Name, s.ScopeId)), job.Signals.Select(s => (s.Id, s.Name, s.ScopeId)));
             Assert.Equal(new double[] { 4, 5, 6 }, job.Signals[1].DataPoints);
             Assert.Equal(new double[] { 0, 1, 2 }, job.TimePoints);
+        }
+
+        [Fact]
+        public void ALoadedDesignRunsLikeTheSavedOne()
+        {
+            var repo = NewRepository();
+            var design = repo.GetDesigns()[0];
+            var c = design.Circuit;
+            var source = (DCVoltageSource)c.AddDevice(new DCVoltageSource(), (0, 0), 0, true, false, false);
+            var cap = (Capacitor)c.AddDevice(new Capacitor { Vinit = 3 }, (20, 0), 0, true, false, false);
+            var ground = (Ground)c.AddDevice(new Ground(), (29, 6), 0, true, false, false);
+            c.AddConnection(source.P, cap.P);
+            c.AddConnection(cap.N, ground.Pin);
+            var mosfet = (IdealMOSFET)c.AddDevice(new IdealMOSFET { ThermalData = new ThermalData { Name = "M" } }, (0, 20), 0, true, false, false);
+            cap.Scopes[0].Enabled = true;
+            design.TransientAnalysis.TimeStep = 1e-4;
+            design.TransientAnalysis.EndTime = 1e-3;
+            var path = DbFile();
+            repo.SaveAs(path);
+
+            var loaded = NewRepository(path).GetDesigns()[0];
+            var (job, saved) = ((TransientAnalysisJob)loaded.TransientAnalysis.NewJob(), (TransientAnalysisJob)design.TransientAnalysis.NewJob());
+            Assert.Equal((Status.OK, Status.OK), (job.Run(), saved.Run()));
+            Assert.Equal(saved.TimePoints, job.TimePoints);
+            Assert.Equal(saved.Signals.Select(s => (s.Name, s.DataPoints.Last())), job.Signals.Select(s => (s.Name, s.DataPoints.Last())));
+            var m = loaded.Circuit.Devices.OfType<IdealMOSFET>().Single();
+            Assert.Equal(("M", mosfet.Pins.Count), (m.ThermalData?.Name, m.Pins.Count));
         }
 
         [Fact]

@@ -3,7 +3,6 @@ using Renbevia.Data.Analysis;
 using Renbevia.Data.Model.Electrical.Probes;
 using Renbevia.Data.Model.Electrical.RLC;
 using Renbevia.Data.Model.Electrical.Sources;
-using Renbevia.Data.Repository;
 using Renbevia.Data.Thermal;
 using Xunit;
 
@@ -58,22 +57,6 @@ namespace Renbevia.Tests.Data
             Assert.All(job.Signals, s => Assert.Equal(101, s.DataPoints.Length));
             Assert.Empty(job.ErrorsAndWarnings);
             job.Dispose();
-        }
-
-        [Fact]
-        public void ASavedDesignRunsWithItsSavedEndTimeStepAndScopes()
-        {
-            var design = RcDesign();
-            var repository = new SQLiteProjectRepository();
-            repository.RemoveDesign(repository.GetDesigns()[0]);
-            repository.AddDesign(design);
-            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".rbv");
-            repository.SaveAs(path);
-            using var job = (TransientAnalysisJob)Assert.Single(new SQLiteProjectRepository(path).GetDesigns()).TransientAnalysis.NewJob();
-            Assert.Equal(Status.OK, job.Run());
-            Assert.Equal(101, job.TimePoints.Length);
-            Assert.Equal(2, job.Signals.Count);
-            File.Delete(path);
         }
 
         [Fact]

@@ -69,9 +69,10 @@ namespace Renbevia.Data
             Circuit == null ? new List<DevicePin>() : Ends().SelectMany(Circuit.GetDevicePinsAt).ToList();
 
         /// <summary>
-        /// The signal type of the first device pin it connects; None when it connects none.
+        /// The signal type of the first device pin it connects, a control output before inputs
+        /// (the wire is driven); None when it connects none.
         /// </summary>
-        public SignalType Type() => GetConnectedDevicePins().Select(p => p.Type).DefaultIfEmpty(SignalType.None).First();
+        public SignalType Type() => GetConnectedDevicePins().Select(p => p.Type).OrderBy(t => t != SignalType.ControlOut).DefaultIfEmpty(SignalType.None).First();
 
         /// <summary>
         /// True when every device it connects is disabled.

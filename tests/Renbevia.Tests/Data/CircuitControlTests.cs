@@ -218,10 +218,10 @@ namespace Renbevia.Tests.Data
             Assert.Equal("AddLabelCommand", executed.Single().Command);
             Assert.IsType<ElectricalConnectorLabel>(Assert.Single(control.PendingElements));
 
-            // A control wire gets the label of the other direction.
+            // A driven control wire gets an input label, whichever end it was drawn from.
             var zoh1 = (ZeroOrderHold)circuit.AddDevice(new ZeroOrderHold(), (0, 10), 0, true, false, false);
             var zoh2 = (ZeroOrderHold)circuit.AddDevice(new ZeroOrderHold(), (10, 10), 0, true, false, false);
-            circuit.AddConnection(zoh1.Out, zoh2.In);
+            circuit.AddConnection(zoh2.In, zoh1.Out);
             control.CancelAction();
             canvas.Click(7, 12);
             control.AddLabel();

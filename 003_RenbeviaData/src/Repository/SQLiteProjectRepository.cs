@@ -252,6 +252,9 @@ namespace Renbevia.Data.Repository
             // Named parameters are applied back to the device's properties only after all their
             // collections, including custom variables of thermal devices, are loaded.
             device.UpdateNamedParameters();
+            // An annotation's size is saved only in its PersistentWidth and PersistentHeight.
+            if (device is Annotation annotation)
+                annotation.Resize(annotation.UnrotatedLeft, annotation.UnrotatedTop, annotation.PersistentWidth, annotation.PersistentHeight);
 
             if(!(device is Thermal.ThermalDevice))
             {

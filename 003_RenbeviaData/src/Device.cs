@@ -267,6 +267,9 @@ namespace Renbevia.Data
             if (Shapes != null)
                 foreach (var shape in Shapes)
                     shape.UpdateCircuitCoordinates();
+            // The labels' cached footprints follow the device.
+            foreach (var parameter in LabelledParameters())
+                parameter.Footprint = null;
             if (Circuit != null && Circuit.Devices.Contains(this))
                 Circuit.OnDeviceFootprintChanged(this, oldFootprint);
             OnPropertyChanged(nameof(Footprint));

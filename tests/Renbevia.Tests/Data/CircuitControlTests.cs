@@ -130,6 +130,17 @@ namespace Renbevia.Tests.Data
         }
 
         [Fact]
+        public void AVisibleLabelIsHitWhereItsMovedDeviceDrawsIt()
+        {
+            c1.Name.DisplayAttributes.IsVisible = true;
+            canvas.Click(2, 2.6f);
+            c1.Move((0, 10));
+            canvas.Click(2, 12.6f);
+            Assert.Equal(new IMovable[] { c1.Name }, control.SelectedElements);
+            Assert.Equal(new[] { "Hide" }, ContextMenu());
+        }
+
+        [Fact]
         public void DraggingADeviceSendsMoveWithItemsAndDelta()
         {
             canvas.Move(23, 0.4f);

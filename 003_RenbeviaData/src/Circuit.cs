@@ -398,16 +398,15 @@ namespace Renbevia.Data
 
         /// <summary>
         /// For each wire that ends on a moved device, or on a moved segment, the run of segments
-        /// from there to the next junction, pin or loose end: the segments, the fixed far end and
-        /// the end that moves.
+        /// from there to the next junction, pin or loose end (with neighborsMovedWithItems only
+        /// the segment next to it): the segments, the fixed far end and the end that moves.
         /// </summary>
         public List<(List<ConnectorSegment> path, PointI start, PointI end)> GetModifiedPathsAfterItemMove(List<IMovable> moved, bool neighborsMovedWithItems)
         {
             var paths = new List<(List<ConnectorSegment>, PointI, PointI)>();
             var movedSegments = moved.OfType<ConnectorSegment>().ToList();
             var ends = moved.OfType<Device>().SelectMany(d => d.Pins).Select(pin => pin.Position).ToList();
-            if (!neighborsMovedWithItems)
-                ends.AddRange(movedSegments.SelectMany(s => new[] { s.Start, s.End }));
+            ends.AddRange(movedSegments.SelectMany(s => new[] { s.Start, s.End }));
             foreach (var end in ends.Distinct())
             {
                 foreach (var first in _map.GetSelectableItemAt(end).OfType<ConnectorSegment>().Where(s => (s.Start == end || s.End == end) && !movedSegments.Contains(s)).ToList())
@@ -423,7 +422,7 @@ namespace Renbevia.Data
                         p = segment.Start == p ? segment.End : segment.Start;
                         var at = p;
                         var next = segment.Connector.Segments.Where(s => s != segment && (s.Start == at || s.End == at)).ToList();
-                        segment = next.Count == 1 && GetDevicePinsAt(at).Count == 0 && !movedSegments.Contains(next[0]) ? next[0] : null;
+                        segment = !neighborsMovedWithItems && next.Count == 1 && GetDevicePinsAt(at).Count == 0 && !movedSegments.Contains(next[0]) ? next[0] : null;
                     }
                     paths.Add((path, p, end));
                 }

@@ -172,6 +172,19 @@ namespace Renbevia.Tests.Data
         }
 
         [Fact]
+        public void ADraggedWireSegmentTakesItsNeighboursAlongInThePreview()
+        {
+            c2.Move((0, 10));
+            circuit.AddConnection(c1.N, c2.P);
+            canvas.Move(19, 6);
+            canvas.Down(19, 6);
+            canvas.Move(15, 6);
+            var lines = canvas.Shapes.OfType<LineShape>().Select(l => (l.Point0, l.Point1)).ToList();
+            Assert.Contains((new PointF(6, 1), new PointF(15, 1)), lines);
+            Assert.Contains((new PointF(20, 11), new PointF(15, 11)), lines);
+        }
+
+        [Fact]
         public void AWireIsDrawnFromPinToPinOrFromAClickedSegment()
         {
             canvas.Move(6, 1);

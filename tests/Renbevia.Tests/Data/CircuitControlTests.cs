@@ -141,6 +141,15 @@ namespace Renbevia.Tests.Data
         }
 
         [Fact]
+        public void HoveringMarksTheElementAndThePinUnderTheMouse()
+        {
+            canvas.Move(3, 1);
+            Assert.Equal((c1, (Pin)null), (control.CircuitDrawer.MouseOverElement, control.CircuitDrawer.MouseOverPin));
+            canvas.Move(6.2f, 1);
+            Assert.Same(c1.N, control.CircuitDrawer.MouseOverPin);
+        }
+
+        [Fact]
         public void DraggingADeviceSendsMoveWithItemsAndDelta()
         {
             canvas.Move(23, 0.4f);

@@ -329,12 +329,12 @@ namespace Renbevia.Data
         #endregion
 
         /// <summary>
-        /// A new device of the same type with the same name and parameter values, at the default
-        /// place.
+        /// A new device of the same type (a subcircuit of the same definition) with the same name
+        /// and parameter values, at the default place.
         /// </summary>
         public object Copy()
         {
-            var copy = (Device)Activator.CreateInstance(GetType());
+            var copy = this is Subcircuit subcircuit ? new Subcircuit(subcircuit.Definition) : (Device)Activator.CreateInstance(GetType());
             foreach (var (source, target) in LabelledParameters().Zip(copy.LabelledParameters()))
             {
                 target.UserValue = source.UserValue;

@@ -145,6 +145,7 @@ namespace Renbevia.Tests.Data
             c1.Value.UserValue = "22u";
             var c2 = Place(20, 0, 90);
             var wire = circuit.AddConnection(c1.N, c2.P);
+            var sub = (Subcircuit)circuit.AddDevice(new Subcircuit(new Circuit { Name = "Cell" }), (0, 20), 0, true, false, false);
 
             var snapshot = new CircuitSnapshot(circuit);
             var restored = snapshot.Devices[c2.UndoTrackingId].Element();
@@ -158,6 +159,7 @@ namespace Renbevia.Tests.Data
 
             var copied = new Circuit(circuit);
             Assert.Equal(circuit.Devices.Select(d => d.Footprint), copied.Devices.Select(d => d.Footprint));
+            Assert.Same(sub.Definition, ((Subcircuit)copied.Devices[2]).Definition);
             Assert.Equal(copied.Devices[1].Pins[0], Assert.Single(copied.GetPinsConnectedTo(copied.Devices[0].Pins[1])));
         }
     }

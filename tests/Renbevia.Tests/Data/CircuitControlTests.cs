@@ -130,6 +130,26 @@ namespace Renbevia.Tests.Data
         }
 
         [Fact]
+        public void AVisibleLabelIsHitWhereItsMovedDeviceDrawsIt()
+        {
+            c1.Name.DisplayAttributes.IsVisible = true;
+            canvas.Click(2, 2.6f);
+            c1.Move((0, 10));
+            canvas.Click(2, 12.6f);
+            Assert.Equal(new IMovable[] { c1.Name }, control.SelectedElements);
+            Assert.Equal(new[] { "Hide" }, ContextMenu());
+        }
+
+        [Fact]
+        public void HoveringMarksTheElementAndThePinUnderTheMouse()
+        {
+            canvas.Move(3, 1);
+            Assert.Equal((c1, (Pin)null), (control.CircuitDrawer.MouseOverElement, control.CircuitDrawer.MouseOverPin));
+            canvas.Move(6.2f, 1);
+            Assert.Same(c1.N, control.CircuitDrawer.MouseOverPin);
+        }
+
+        [Fact]
         public void DraggingADeviceSendsMoveWithItemsAndDelta()
         {
             canvas.Move(23, 0.4f);
@@ -158,6 +178,19 @@ namespace Renbevia.Tests.Data
             canvas.Down(23, 0.5f);
             canvas.Move(5, 0.5f);
             Assert.Equal(Cursors.No, cursor);
+        }
+
+        [Fact]
+        public void ADraggedWireSegmentTakesItsNeighboursAlongInThePreview()
+        {
+            c2.Move((0, 10));
+            circuit.AddConnection(c1.N, c2.P);
+            canvas.Move(19, 6);
+            canvas.Down(19, 6);
+            canvas.Move(15, 6);
+            var lines = canvas.Shapes.OfType<LineShape>().Select(l => (l.Point0, l.Point1)).ToList();
+            Assert.Contains((new PointF(6, 1), new PointF(15, 1)), lines);
+            Assert.Contains((new PointF(20, 11), new PointF(15, 11)), lines);
         }
 
         [Fact]
@@ -218,10 +251,10 @@ namespace Renbevia.Tests.Data
             Assert.Equal("AddLabelCommand", executed.Single().Command);
             Assert.IsType<ElectricalConnectorLabel>(Assert.Single(control.PendingElements));
 
-            // A control wire gets the label of the other direction.
+            // A driven control wire gets an input label, whichever end it was drawn from.
             var zoh1 = (ZeroOrderHold)circuit.AddDevice(new ZeroOrderHold(), (0, 10), 0, true, false, false);
             var zoh2 = (ZeroOrderHold)circuit.AddDevice(new ZeroOrderHold(), (10, 10), 0, true, false, false);
-            circuit.AddConnection(zoh1.Out, zoh2.In);
+            circuit.AddConnection(zoh2.In, zoh1.Out);
             control.CancelAction();
             canvas.Click(7, 12);
             control.AddLabel();

@@ -1,5 +1,6 @@
 using Renbevia.Data;
 using Renbevia.Data.Model.Electrical.RLC;
+using Renbevia.Data.Model.Electrical.Semiconductors;
 using Renbevia.Data.Model.Electrical.Sources;
 using Xunit;
 
@@ -27,6 +28,9 @@ namespace Renbevia.Tests.Data
             Assert.Equal("Diode", Device.CreateDeviceFromName("Diode").LibraryItemName);
             Assert.Equal("Ideal MOSFET with Diode", Device.CreateDeviceFromName("MOSFET with Diode").LibraryItemName);
             Assert.IsType<Capacitor>(Device.CreateDeviceFromName("Capacitor"));
+            // The current MOSFET, not its deprecated twin of the same name, and listed.
+            Assert.IsType<IdealMOSFET>(Device.CreateDeviceFromName("MOSFET"));
+            Assert.Contains("MOSFET", DeviceRegistry.GetAllDeviceNames());
         }
 
         [Fact]

@@ -59,12 +59,13 @@ namespace Renbevia.Generators
             code.AppendLine();
             code.AppendLine("    /// <summary>");
             code.AppendLine("    /// The name and the deprecated flag are read from one device that the factory builds; a");
-            code.AppendLine("    /// device without a name of its own (a subcircuit) is listed under its type name.");
+            code.AppendLine("    /// device without a name of its own (a subcircuit) is listed under its type name. Every");
+            code.AppendLine("    /// described type, registered by name or not, has its parameters known by type, so they are saved.");
             code.AppendLine("    /// </summary>");
             code.AppendLine("    private static DeviceDescriptor Describe(Func<Device> factory, params DeviceParameterDescriptor[] parameters)");
             code.AppendLine("    {");
             code.AppendLine("        var prototype = factory();");
-            code.AppendLine("        return new DeviceDescriptor(prototype.LibraryItemName ?? prototype.GetType().Name, prototype.GetType(), prototype.Deprecated, factory, parameters);");
+            code.AppendLine("        return _deviceDescriptorsByType[prototype.GetType()] = new DeviceDescriptor(prototype.LibraryItemName ?? prototype.GetType().Name, prototype.GetType(), prototype.Deprecated, factory, parameters);");
             code.AppendLine("    }");
 
             foreach (INamedTypeSymbol type in AllTypes(compilation.Assembly.GlobalNamespace).Where(t => IsConcreteDevice(t, device)).OrderBy(t => t.ToDisplayString()))

@@ -71,11 +71,12 @@ namespace Renbevia.Data
             // A valid root viewBox takes priority over the picture's cull rect for the source
             // area.
             SKRect cullRect = svg.Picture.CullRect;
-            // Svg.Skia already maps the viewBox origin to (0,0), so only its size is taken.
+            // Svg.Skia already maps the viewBox onto the viewport at (0,0) (the root's width and
+            // height, else the viewBox size), the cull rect's size.
             float sourceX = viewBox != null ? 0f : cullRect.Left;
             float sourceY = viewBox != null ? 0f : cullRect.Top;
-            float sourceRight = viewBox != null ? viewBox.Value.Width : cullRect.Right;
-            float sourceBottom = viewBox != null ? viewBox.Value.Height : cullRect.Bottom;
+            float sourceRight = viewBox != null ? cullRect.Width : cullRect.Right;
+            float sourceBottom = viewBox != null ? cullRect.Height : cullRect.Bottom;
 
             // Widths are clamped to at least 1 so a degenerate source cannot cause a division by
             // zero in the scale.

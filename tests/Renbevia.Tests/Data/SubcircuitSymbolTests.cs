@@ -123,11 +123,15 @@ namespace Renbevia.Tests.Data
             var canvas = new SvgCanvasClass();
             canvas.AddShape(new RectangleShape(-20, 20, -10, 30, Color.Red, 1f, 1f, Color.Red));
             string svg = TempFile(".svg"), png = TempFile(".png");
-            File.WriteAllText(svg, canvas.ToSvgString(-20, 20, 0, 40));
-            SkiaSvgRasterizer.RenderSvgFileToPngFile(svg, png, 20, 20);
-            using var bitmap = SKBitmap.Decode(png);
-            Assert.Equal(SKColors.Red, bitmap.GetPixel(5, 5));
-            Assert.Equal(0, bitmap.GetPixel(15, 15).Alpha);
+            // Also with a root size twice the viewBox's: the drawing is the same.
+            foreach (string size in new[] { "", "width=\"40\" height=\"40\" " })
+            {
+                File.WriteAllText(svg, canvas.ToSvgString(-20, 20, 0, 40).Replace("<svg ", "<svg " + size));
+                SkiaSvgRasterizer.RenderSvgFileToPngFile(svg, png, 20, 20);
+                using var bitmap = SKBitmap.Decode(png);
+                Assert.Equal(SKColors.Red, bitmap.GetPixel(5, 5));
+                Assert.Equal(0, bitmap.GetPixel(15, 15).Alpha);
+            }
         }
     }
 }

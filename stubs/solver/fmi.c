@@ -7,7 +7,6 @@
 #include <stdlib.h>
 #include <string.h>
 
-#define TIME_SCOPE "7a9726dd-4390-403c-98c6-e1cb8f9d5f9d"
 #define FMU_EXPORT_TYPE 98 /* ModelType.FMUExportType */
 
 /* The node of the FMU export block's pin number index (pins are connected in their order). */
@@ -40,14 +39,7 @@ int CallDoStep(solver *s, double stepSize)
 {
     if (stepSize <= 0 || s->stop) return ST_ERROR;
     s->t += stepSize;
-    for (int k = 0; k < s->nmem; k++)
-    {
-        memory *m = &s->mem[k];
-        int shared = 0;
-        for (int j = 0; j < k; j++) shared |= s->mem[j].count == m->count;
-        if (!shared && append_sample(m, strcmp(m->id, TIME_SCOPE) == 0 ? s->t : scope_value(s, m->id)) != ST_OK) return ST_ERROR;
-    }
-    return ST_OK;
+    return append_samples(s, TIME_SCOPE, s->t);
 }
 
 int CallTerminate(solver *s) { s->stop = 1; return ST_OK; }

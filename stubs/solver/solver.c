@@ -7,7 +7,6 @@
 #include <stdlib.h>
 #include <string.h>
 
-#define TIME_SCOPE "7a9726dd-4390-403c-98c6-e1cb8f9d5f9d"
 #define FREQUENCY_SCOPE "dc7c58e4-6548-479b-9cf2-f6ea99cb7c9e"
 
 static char *dup(const char *s) { return s ? strdup(s) : NULL; }
@@ -100,7 +99,8 @@ int CallSetScopeMemoryAdress(solver *s, const char *scopeGuid, double *data, int
     return ST_OK;
 }
 
-int append_sample(memory *m, double value)
+/* Appends one sample to a scope memory, growing it through its callback; returns a status. */
+static int append_sample(memory *m, double value)
 {
     if (*m->count >= m->cap)
     {
@@ -114,7 +114,8 @@ int append_sample(memory *m, double value)
     return ST_OK;
 }
 
-double scope_value(solver *s, const char *scopeGuid)
+/* The plain value of a scope: the first parameter of its device that is a plain number, else 0. */
+static double scope_value(solver *s, const char *scopeGuid)
 {
     entry *scope = find(&s->scopes, scopeGuid);
     for (int i = 0; scope && i < s->params.n; i++)
@@ -124,6 +125,19 @@ double scope_value(solver *s, const char *scopeGuid)
         if (same(s->params.v[i].a, scope->b) && expr && end != expr && !*end) return value;
     }
     return 0;
+}
+
+int append_samples(solver *s, const char *axis, double x)
+{
+    for (int k = 0; k < s->nmem; k++)
+    {
+        memory *m = &s->mem[k];
+        int shared = 0;
+        for (int j = 0; j < k; j++) shared |= s->mem[j].count == m->count;
+        if (!shared && append_sample(m, same(m->id, axis) ? x : scope_value(s, m->id)) != ST_OK)
+            return ST_ERROR;
+    }
+    return ST_OK;
 }
 
 /* An empty design or one without a ground node is reported and refused. */
@@ -151,14 +165,8 @@ int CallSolve(solver *s)
     for (i = 0; i <= n && !s->stop; i++)
     {
         double x = !ac ? i * step : n == 0 ? f0 : s->param[12] == 1 ? f0 * pow(f1 / f0, (double)i / n) : f0 + (f1 - f0) * i / n;
-        for (int k = 0; k < s->nmem; k++)
-        {
-            memory *m = &s->mem[k];
-            int shared = 0;
-            for (int j = 0; j < k; j++) shared |= s->mem[j].count == m->count;
-            if (!shared && append_sample(m, same(m->id, ac ? FREQUENCY_SCOPE : TIME_SCOPE) ? x : scope_value(s, m->id)) != ST_OK)
-                return ST_ERROR;
-        }
+        if (append_samples(s, ac ? FREQUENCY_SCOPE : TIME_SCOPE, x) != ST_OK)
+            return ST_ERROR;
         if (s->report && i % 100 == 0) s->report(ST_RUNNING, (double)i / (n + 1), 0, NULL, 0, NULL, NULL);
     }
     if (s->report) s->report(ST_FINISHED, (double)i / (n + 1), 0, NULL, 0, NULL, NULL);

@@ -25,9 +25,10 @@ typedef struct solver {
     double t, *in; int nin, log;    /* FMI co-simulation (fmi.c): time, input values by index, debug logging */
 } solver;
 
-/* Appends one sample to a scope memory, growing it through its callback; returns a status. */
-int append_sample(memory *m, double value);
-/* The plain value of a scope: the first parameter of its device that is a plain number, else 0. */
-double scope_value(solver *s, const char *scopeGuid);
+#define TIME_SCOPE "7a9726dd-4390-403c-98c6-e1cb8f9d5f9d"
+
+/* Appends one sample to every scope memory (once to a memory shared by several scopes): x to
+   the axis scope, its plain value to each other scope; returns a status. */
+int append_samples(solver *s, const char *axis, double x);
 
 #endif

@@ -149,11 +149,8 @@ public static partial class DeviceRegistry
 
     private static void AddDeviceDescriptor(DeviceDescriptor descriptor)
     {
-        // This map is keyed by Type rather than by name. If one type is registered under two
-        // names, only the descriptor registered last is kept here, while both names stay in the
-        // name-keyed maps.
-        _deviceDescriptorsByType[descriptor.DeviceType] = descriptor;
-        // A deprecated twin registered later does not take its name from the current device.
+        // A deprecated twin registered later does not take its name from the current device (its
+        // type is known by type already: Describe records every descriptor).
         if (descriptor.IsDeprecated && _deviceDescriptors.TryGetValue(descriptor.LibraryItemName, out var current) && !current.IsDeprecated)
             return;
         // The four maps must stay in step for every name. GetDevicesInNamespace takes its keys
@@ -162,6 +159,10 @@ public static partial class DeviceRegistry
         _deviceTypes[descriptor.LibraryItemName] = descriptor.DeviceType;
         _deviceFactories[descriptor.LibraryItemName] = descriptor.Factory;
         _deviceDescriptors[descriptor.LibraryItemName] = descriptor;
+        // This map is keyed by Type rather than by name. If one type is registered under two
+        // names, only the descriptor registered last is kept here, while both names stay in the
+        // name-keyed maps.
+        _deviceDescriptorsByType[descriptor.DeviceType] = descriptor;
     }
 
     public static string UpdateLegacyItemName(string item_name)

@@ -243,7 +243,7 @@ namespace Renbevia.SvgCanvas
             XNamespace svgNs = "http://www.w3.org/2000/svg";
             // The viewBox maps the requested region. "meet" keeps its aspect ratio and fits it
             // wholly inside the viewport.
-            string viewBox = $"{minX} {minY} {maxX - minX} {maxY - minY}";
+            string viewBox = string.Create(CultureInfo.InvariantCulture, $"{minX} {minY} {maxX - minX} {maxY - minY}");
             var rootElement = new XElement(svgNs + "svg",
                 new XAttribute("version", "1.1"),
                 new XAttribute("viewBox", viewBox),

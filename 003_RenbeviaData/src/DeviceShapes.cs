@@ -117,7 +117,7 @@ namespace Renbevia.Data
         public PointF end_device_coordinates;
 
         public DeviceArrowShape(PointF start, PointF end, Device device)
-            : base(start.X, start.Y, end.X, end.Y, Color.Black)
+            : base(start.X, start.Y, end.X, end.Y, Color.Black, 0.12f)
         {
             start_device_coordinates = start;
             end_device_coordinates = end;

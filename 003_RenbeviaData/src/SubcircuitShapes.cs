@@ -109,7 +109,7 @@ namespace Renbevia.Data
 
         public DeviceEllipseShape(
             float centerX, float centerY, float radiusX, float radiusY, Device device)
-            : base(centerX, centerY, radiusX, radiusY, strokeColor: Color.Black)
+            : base(centerX, centerY, radiusX, radiusY, strokeColor: Color.Black, strokeWidth: 0.12f)
         {
             _center = new PointF() { X = centerX, Y = centerY };
             _radius = new PointF() { X = radiusX, Y = radiusY };
@@ -169,7 +169,7 @@ namespace Renbevia.Data
         private PointF _bottomRight;
 
         public DeviceRectangleShape(float left, float top, float right, float bottom, Device device = null)
-            : base(left, top, right, bottom, strokeColor: Color.Black)
+            : base(left, top, right, bottom, strokeColor: Color.Black, strokeWidth: 0.12f)
         {
             _topLeft = new PointF(left, top);
             _bottomRight = new PointF(right, bottom);
@@ -247,7 +247,7 @@ namespace Renbevia.Data
         /// them in that order.
         /// </summary>
         public DeviceSegmentShape(float x1, float x2, float y1, float y2, Device device)
-            : base(x1, y1, x2, y2, Color.Black)
+            : base(x1, y1, x2, y2, Color.Black, 0.12f)
         {
             _start = new PointF(x1, y1);
             _end = new PointF(x2, y2);
@@ -303,7 +303,7 @@ namespace Renbevia.Data
         private PointF B;
         private PointF C;
         public DeviceTriangleShape(PointF P1, PointF P2, PointF P3, Device device)
-            : base(P1.X, P1.Y, P2.X, P2.Y, P3.X, P3.Y, strokeColor: Color.Black)
+            : base(P1.X, P1.Y, P2.X, P2.Y, P3.X, P3.Y, strokeColor: Color.Black, strokeWidth: 0.12f)
         {
             A = P1;
             B = P2;

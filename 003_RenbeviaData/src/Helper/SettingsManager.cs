@@ -10,7 +10,7 @@ namespace Renbevia.Data
     public static class SettingsManager
     {
         public static string GetApplicationDataFolder() =>
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Renbevia");
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "Renbevia");
 
         private static string SettingsFile => Path.Combine(GetApplicationDataFolder(), "settings.json");
 

@@ -102,15 +102,12 @@ namespace Renbevia.Data.Repository
             }
             else
             {
-                ProjectPath = path;
-
                 using (var Context = new ProjectDBContext(path))
                 {
                     try
                     {
-                        // A file that cannot be migrated makes this return false. ProjectPath has
-                        // already been changed to the new path by then, while Project still holds
-                        // what was loaded before.
+                        // A file that cannot be migrated makes this return false, leaving the
+                        // open project and its path as they were.
                         await Context.Database.MigrateAsync();
                     }
                     catch (Exception)
@@ -119,6 +116,7 @@ namespace Renbevia.Data.Repository
                         return false;
                     }
 
+                    ProjectPath = path;
                     LoadAll(Context);
                 }
             }

@@ -222,13 +222,11 @@ namespace Renbevia.Data.Repository
 			if (removal == null || !removal.HasValue || removal.Result == null)
 				return;
 
-			// When the signal removal also removed the result, restoring the result is enough: its
-			// signal lists were captured after the signals were removed, so only the result itself
-			// is put back here.
+			// When the signal removal also removed the result, the result is put back first; its
+			// signal lists were captured after the signals were removed, so the signals follow below.
 			if (removal.RemovedResult?.HasValue == true)
 			{
 				RestoreProjectResult(removal.RemovedResult);
-				return;
 			}
 
 			// Reinsert in ascending original index so each earlier insert restores the positions

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Globalization;
 using Renbevia.Data;
 using Renbevia.Data.CircuitControl;
 using Renbevia.Data.Model.Annotation;
@@ -342,6 +343,12 @@ namespace Renbevia.Tests.Data
             Assert.Contains(">C2</tspan>", svg);
             Assert.Contains("<line x1=\"6\" y1=\"1\" x2=\"20\" y2=\"1\"", svg);
             Assert.Contains("viewBox=\"-0.2 0 26.4 4.9\"", svg);
+            // Device outlines are drawn as thin as the wires, and the viewBox is the same in any culture.
+            Assert.Contains("<line x1=\"2.4\" y1=\"0\" x2=\"2.4\" y2=\"2\" fill=\"none\" stroke=\"#0081BC\" stroke-width=\"0.12\"", svg);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { Assert.Contains("viewBox=\"-0.2 0 26.4 4.9\"", circuit.ExportSvgMarkup()); }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact]

@@ -141,6 +141,8 @@ namespace Renbevia.Tests.Data
             Assert.Equal([second], project.Results);
             project.RestoreProjectResultSignals(all);
             Assert.Equal([first, second], project.Results);
+            Assert.Equal(["A", "B"], first.Signals.Select(s => s.Name));
+            Assert.Equal(["A", "B"], project.ProjectResults[0].Signals.Select(s => s.Name));
         }
 
         [Fact]
@@ -156,9 +158,15 @@ namespace Renbevia.Tests.Data
         public async Task AFileThatIsNoProjectIsNotOpened()
         {
             var repo = NewRepository();
-            var path = DbFile();
-            File.WriteAllText(path, "not a database, just some text that is long enough to fill a header");
+            var (project, path) = (DbFile(), DbFile());
+            repo.SaveAs(project);
+            const string text = "not a database, just some text that is long enough to fill a header";
+            File.WriteAllText(path, text);
             Assert.False(await repo.ReloadAsync(path));
+            // The open project keeps its path, so saving it leaves the text file alone.
+            Assert.Equal(project, repo.ProjectPath);
+            repo.Save();
+            Assert.Equal(text, File.ReadAllText(path));
         }
 
         [Fact]

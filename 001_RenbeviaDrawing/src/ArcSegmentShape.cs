@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 
 namespace Renbevia.Drawing
@@ -194,14 +195,18 @@ namespace Renbevia.Drawing
 
         private void CalculateFootprint()
         {
-            Footprint = new RectangleF(Start.X, Start.Y, End.X - Start.X, End.Y - Start.Y);
+            Footprint = new RectangleF(Math.Min(Start.X, End.X), Math.Min(Start.Y, End.Y),
+                                       Math.Abs(End.X - Start.X), Math.Abs(End.Y - Start.Y));
         }
 
         public override Shape Clone()
         {
-            return new ArcSegmentShape(Start.X, Start.Y, End.X, End.Y,
+            var clone = new ArcSegmentShape(Start.X, Start.Y, End.X, End.Y,
                                        RadiusX, RadiusY, Color, RotationAngle,
                                        StrokeWidth, Alpha);
+            clone.SweepDirection = SweepDirection;
+            clone.ArcSize = ArcSize;
+            return clone;
         }
     }
 }

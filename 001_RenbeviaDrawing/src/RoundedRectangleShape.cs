@@ -74,21 +74,20 @@ namespace Renbevia.Drawing
 	    }
 
         /// <summary>
-        /// The backing field is a non-nullable Color, so a fill can never be removed once it is
-        /// set. Until one is set, it reads as default(Color).
+        /// The backing field is a nullable Color, so a fill can be removed by setting null.
+        /// Until one is set, it reads as null.
         /// </summary>
-        Color _fillColor;
+        Color? _fillColor;
 
         public Color? FillColor
 	    {
 	        get => _fillColor;
 	        set
 	        {
-                // A null value is ignored. The getter therefore never returns null, even when null
-                // was passed to the constructor.
-                if ((Color?)_fillColor != value && value.HasValue)
+                // A null value removes the fill.
+                if (_fillColor != value)
 	            {
-	                _fillColor = value.Value;
+	                _fillColor = value;
 	                RenderingData?.UpdateRenderingData(this);
                 }
 	        }

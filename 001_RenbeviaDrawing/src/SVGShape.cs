@@ -181,9 +181,9 @@ namespace Renbevia.Drawing
         public SizeF Size { get { return new SizeF(Right - Left, Bottom - Top); } }
         public override Shape Clone()
         {
-            // StrokeColor is read through the getter, so cloning a disabled shape with a stroke
-            // copies the grey colour.
-            return new SVGShape(Point0.X, Point0.Y, Point1.X, Point1.Y, SVG_width, SVG_height, SVG_d, StrokeColor, StrokeWidth, Alpha, FillColor, SVG_markup);
+            // The stored stroke colour is copied, so cloning a disabled shape keeps its real
+            // stroke colour.
+            return new SVGShape(Point0.X, Point0.Y, Point1.X, Point1.Y, SVG_width, SVG_height, SVG_d, _strokeColor, StrokeWidth, Alpha, FillColor, SVG_markup);
         }
     }
 }

@@ -28,8 +28,8 @@ namespace Renbevia.SvgCanvas
             // The head length is a fraction of the shaft. Example: a Ratio of 0.2 on a 100px arrow
             // gives a 20px head.
             float arrowLength = a.Ratio * length;
-            float baseX = x2 - arrowLength * ux;
-            float baseY = y2 - arrowLength * uy;
+            float baseX = x2 - arrowLength * MathF.Cos(a.Angle) * ux;
+            float baseY = y2 - arrowLength * MathF.Cos(a.Angle) * uy;
 
             // Rotate ±angle around tip
             float cos = MathF.Cos(a.Angle);

@@ -1,3 +1,4 @@
+using System;
 using System.Xml.Linq;
 using Renbevia.Drawing;
 
@@ -9,11 +10,13 @@ namespace Renbevia.SvgCanvas
         {
             if (s is not EllipseShape e) return null;
 
-            // Only the centre is transformed; rx and ry stay in canvas units, unlike the rounded
-            // rectangle's radii.
+            // The centre is transformed, and rx and ry are mapped to display units through the
+            // same transform, like the rounded rectangle's radii.
             var (cx, cy) = CanvasToDisplay(e.Center.X, e.Center.Y);
-            float rx = e.RadiusX;
-            float ry = e.RadiusY;
+            var (rxEndX, _) = CanvasToDisplay(e.Center.X + e.RadiusX, e.Center.Y);
+            var (_, ryEndY) = CanvasToDisplay(e.Center.X, e.Center.Y + e.RadiusY);
+            float rx = Math.Abs(rxEndX - cx);
+            float ry = Math.Abs(ryEndY - cy);
 
             var ellipse = new XElement(SvgNamespace + "ellipse",
                 new XAttribute("cx", cx),

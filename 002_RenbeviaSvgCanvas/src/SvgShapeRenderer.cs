@@ -49,12 +49,12 @@ namespace Renbevia.SvgCanvas
                     out var vbX, out var vbY, out var sourceWidth, out var sourceHeight))
                     return false;
 
-                // Unlike the other renderers, the target box is not passed through
-                // CanvasToDisplay, so it stays in canvas units.
-                var targetLeft = svg.Left;
-                var targetTop = svg.Top;
-                var targetWidth = Math.Max(0, svg.Right - svg.Left);
-                var targetHeight = Math.Max(0, svg.Bottom - svg.Top);
+                // Like the other renderers, the target box is passed through CanvasToDisplay,
+                // so it is in display units.
+                var (targetLeft, targetTop) = CanvasToDisplay(svg.Left, svg.Top);
+                var (targetRight, targetBottom) = CanvasToDisplay(svg.Right, svg.Bottom);
+                var targetWidth = Math.Max(0, targetRight - targetLeft);
+                var targetHeight = Math.Max(0, targetBottom - targetTop);
                 if (targetWidth <= 0 || targetHeight <= 0)
                     return false;
 
@@ -97,16 +97,18 @@ namespace Renbevia.SvgCanvas
             // calculation stays finite.
             float width = svg.SVG_width > 0 ? svg.SVG_width : 1f;
             float height = svg.SVG_height > 0 ? svg.SVG_height : 1f;
-            float targetWidth = Math.Max(0, svg.Right - svg.Left);
-            float targetHeight = Math.Max(0, svg.Bottom - svg.Top);
+            var (targetLeft, targetTop) = CanvasToDisplay(svg.Left, svg.Top);
+            var (targetRight, targetBottom) = CanvasToDisplay(svg.Right, svg.Bottom);
+            float targetWidth = Math.Max(0, targetRight - targetLeft);
+            float targetHeight = Math.Max(0, targetBottom - targetTop);
             if (targetWidth <= 0 || targetHeight <= 0)
                 return null;
 
             // The translate and scale go on a wrapping group, so the path data is emitted
             // unchanged in its own coordinates.
             float scale = Math.Min(targetWidth / width, targetHeight / height);
-            float offsetX = svg.Left + (targetWidth - width * scale) / 2f;
-            float offsetY = svg.Top + (targetHeight - height * scale) / 2f;
+            float offsetX = targetLeft + (targetWidth - width * scale) / 2f;
+            float offsetY = targetTop + (targetHeight - height * scale) / 2f;
 
             var path = new XElement(SvgNamespace + "path",
                 new XAttribute("d", svg.SVG_d));

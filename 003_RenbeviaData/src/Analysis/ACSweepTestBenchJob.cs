@@ -7,6 +7,8 @@ namespace Renbevia.Data.Analysis
 {
     private double[] _frequencyPoints;
 
+    private GCHandle _frequencyPointsHandle;
+
     private ACSweep TestBench { get; set; }
 
         protected override Status _sendACSweepPerturbationDeviceDataToNativeSolver(Model.Control.Sources.ACSweepPerturbation pert)
@@ -100,14 +102,11 @@ namespace Renbevia.Data.Analysis
         }
         if (_frequencyPoints != null)
         {
-            // The pointer outlives the fixed block, so the array can move under the garbage
-            // collector after return. It also throws on an empty array.
-            fixed (double* ptr = &_frequencyPoints[0])
-            {
-                data = ptr;
-                size = _frequencyPoints.Length;
-                return Status.OK;
-            }
+            // The array stays pinned until it is replaced or the job is disposed, so the pointer
+            // stays valid after return.
+            data = Pin(ref _frequencyPointsHandle, _frequencyPoints);
+            size = _frequencyPoints.Length;
+            return Status.OK;
         }
         data = null;
         size = 0;
@@ -207,6 +206,8 @@ namespace Renbevia.Data.Analysis
         base.Dispose();
         // This drops the cached copy so that FrequencyPoints and GetXPointsPtr stop returning
         // stale data after disposal.
+        if (_frequencyPointsHandle.IsAllocated)
+            _frequencyPointsHandle.Free();
         _frequencyPoints = null;
     }
 }

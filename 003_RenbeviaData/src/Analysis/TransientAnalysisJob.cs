@@ -13,6 +13,7 @@ namespace Renbevia.Data.Analysis
     public unsafe class TransientAnalysisJob : Job
     {
         private double[] _timePoints;
+        private GCHandle _timePointsHandle;
 
         private GetTimeDataDelegate GetTimeDataDelegate;
         protected ISolverNativeBridge _nativeSolver;
@@ -82,8 +83,8 @@ namespace Renbevia.Data.Analysis
             OperatingSystem.IsLinux() ? new SolverNativeBridge(solverType, updateProgress) : null;
 
         /// <summary>
-        /// A pointer into the managed array is not pinned after return. An empty array throws at
-        /// [0].
+        /// A stored array stays pinned until it is replaced or the job is disposed, so the pointer
+        /// stays valid after return.
         /// </summary>
         internal virtual Status GetXPointsPtr(out double* data, out int size)
         {
@@ -93,12 +94,9 @@ namespace Renbevia.Data.Analysis
             }
             else if(_timePoints != null)
             {
-                fixed (double* ptr = &_timePoints[0])
-                {
-                    data = ptr;
-                    size = _timePoints.Length;
-                    return Status.OK;
-                }
+                data = Pin(ref _timePointsHandle, _timePoints);
+                size = _timePoints.Length;
+                return Status.OK;
             }
             else
             {
@@ -242,10 +240,25 @@ namespace Renbevia.Data.Analysis
             return status;
         }
 
+        /// <summary>
+        /// Keeps the array pinned in the handle, freeing an earlier array held there, and returns
+        /// its address.
+        /// </summary>
+        internal static double* Pin(ref GCHandle handle, double[] array)
+        {
+            if (handle.IsAllocated && handle.Target != array)
+                handle.Free();
+            if (!handle.IsAllocated)
+                handle = GCHandle.Alloc(array, GCHandleType.Pinned);
+            return (double*)handle.AddrOfPinnedObject();
+        }
+
         public override void Dispose()
         {
             _nativeSolver?.Dispose();
             _nativeSolver = null;
+            if (_timePointsHandle.IsAllocated)
+                _timePointsHandle.Free();
         }
     }
 

@@ -166,10 +166,10 @@ namespace Renbevia.Data.Analysis
                 {
                     for (int i = 0; i < signalNumber / 2; i++)
                     {
-                        double[] values = signalsInArrays[2 * i];
-                        double[] valuesY = signalsInArrays[2 * i + 1];
+                        double[] values = signalsInArrays[2 * i + 1];
+                        double[] valuesY = signalsInArrays[2 * i];
 
-                        Signals.Add(new Signal(header[2 * i], "s", header[2 * i + 1], "?", ref values, ref valuesY));
+                        Signals.Add(new Signal(header[2 * i + 1], "s", header[2 * i], "?", ref values, ref valuesY));
 
                         // For 3 pairs this gives 0.5, 0.667, 0.833; the final 1.0 comes from the
                         // Finished update.

@@ -115,7 +115,7 @@ namespace Renbevia.Tests.Data
         [Fact]
         public void MultiColumnImportReadsColumnPairsOfTheirOwnLength()
         {
-            var job = Import("t1,u,t2,i\n0,1,0,5\n1,2,,\n2,3,,\n", CSVFormat.MultiColumn);
+            var job = Import("u,t1,i,t2\n1,0,5,0\n2,1,,\n3,2,,\n", CSVFormat.MultiColumn);
             Assert.Equal(Status.OK, job.Run());
             Assert.Equal(["u", "i"], job.Signals.Select(s => s.Name));
             Assert.Equal(new double[] { 0, 1, 2 }, job.Signals[0].X_Data());

@@ -87,9 +87,9 @@ namespace Renbevia.Data.Analysis
         public TransientAnalysisJob TransientAnalysisResults { get; private set; }
 
         /// <summary>
-        /// Prefers the live scope buffer and otherwise points at the stored array. An empty _Y
-        /// makes &amp;_Y[0] throw IndexOutOfRangeException. With neither source it returns Error, a
-        /// null pointer and size 0.
+        /// Prefers the live scope buffer and otherwise points at the stored array, which stays
+        /// pinned while this signal holds it. With neither source it returns Error, a null pointer
+        /// and size 0.
         /// </summary>
         public unsafe Status Y_ptr(out double* data, out int size)
         {
@@ -100,12 +100,9 @@ namespace Renbevia.Data.Analysis
 
             if (_Y != null)
             {
-                fixed (double* pdata = &_Y[0])
-                {
-                    data = pdata;
-                    size = _Y.Length;
-                    return Status.OK;
-                }
+                data = TransientAnalysisJob.Pin(ref _yHandle, _Y);
+                size = _Y.Length;
+                return Status.OK;
             }
             data = null;
             size = 0;
@@ -125,12 +122,9 @@ namespace Renbevia.Data.Analysis
 
             if (_X != null)
             {
-                fixed (double* pdata = &_X[0])
-                {
-                    data = pdata;
-                    size = _X.Length;
-                    return Status.OK;
-                }
+                data = TransientAnalysisJob.Pin(ref _xHandle, _X);
+                size = _X.Length;
+                return Status.OK;
             }
             data = null;
             size = 0;
@@ -140,6 +134,16 @@ namespace Renbevia.Data.Analysis
 
         private double[] _X;
         private GetScopeDataDelegate GetScopeData;
+        private GCHandle _yHandle;
+        private GCHandle _xHandle;
+
+        ~Signal()
+        {
+            if (_yHandle.IsAllocated)
+                _yHandle.Free();
+            if (_xHandle.IsAllocated)
+                _xHandle.Free();
+        }
 
         /// <summary>
         /// The live scope memory behind a signal of a run; null for stored data.

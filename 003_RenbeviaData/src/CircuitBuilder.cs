@@ -731,10 +731,10 @@ namespace Renbevia.Data
                 PointI pv = new ((int) s.Value (ux[i]), (int) s.Value (uy[i]));
                 d.Move (pv - d.PositionUnrotated);
 
-                // Sampling started from the device's current flip state, and a flip value of 1
-                // toggles it.
-                if (s.Value (hFlip[i]) == 1) d.HorizontalFlip ();
-                if (s.Value (vFlip[i]) == 1) d.VerticalFlip ();
+                // Sampling set each flip to an absolute state, so a flip value of 1 means flipped
+                // and the device is flipped only when its current state differs.
+                if (d.HorizontallyFlipped != (s.Value (hFlip[i]) == 1)) d.HorizontalFlip ();
+                if (d.VerticallyFlipped   != (s.Value (vFlip[i]) == 1)) d.VerticalFlip ();
             }
 
             

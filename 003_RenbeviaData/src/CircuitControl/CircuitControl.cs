@@ -105,11 +105,11 @@ namespace Renbevia.Data.CircuitControl
         }
 
         /// <summary>
-        /// Starts as true because the constructor leaves the drawer inside a BeginUpdate/EndUpdate
-        /// pair. Only a change of value calls the drawer, so setting the same value twice never
+        /// Starts as false because the constructor closes its BeginUpdate/EndUpdate pair, leaving
+        /// drawing running. Only a change of value calls the drawer, so setting the same value twice never
         /// nests update calls.
         /// </summary>
-        private bool _canvasDrawingUpdatePaused = true;
+        private bool _canvasDrawingUpdatePaused = false;
         public bool CanvasDrawingUpdatePaused
         {
             get

@@ -131,6 +131,7 @@ namespace Renbevia.Data.CircuitControl
 			ContextMenuShapes.Clear();
 			_visible = true;
 			_position = location;
+			_footprint = null;
 
 			// With no commands the menu counts as visible but _footprint stays null, so no shapes
 			// are drawn and no clicks are taken.

@@ -11,14 +11,14 @@ namespace Renbevia.Data.CodeEditor
 		// Pattern to match GCC/Clang error format with line:column
 		// Example: test_code.c:15:12: error: expected ';' after expression
 		private static readonly Regex ErrorPattern = new Regex(
-			@"(\d+):(\d+):\s*(error|warning|note):\s*(.+)",
+			@"(\d+):(\d+):\s*(?:fatal\s+)?(error|warning|note):\s*(.+)",
 			RegexOptions.Multiline | RegexOptions.Compiled
 		);
 
 		// Alternative pattern for errors without column information
 		// Example: test_code.c:15: error: message
 		private static readonly Regex SimpleErrorPattern = new Regex(
-			@"(\d+):\s*(error|warning|note):\s*(.+)",
+			@"(\d+):\s*(?:fatal\s+)?(error|warning|note):\s*(.+)",
 			RegexOptions.Multiline | RegexOptions.Compiled
 		);
 

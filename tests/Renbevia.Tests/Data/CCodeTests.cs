@@ -51,8 +51,8 @@ namespace Renbevia.Tests.Data
         [Fact]
         public void GccOutputGivesErrorsAndWarningsWithLineAndColumn()
         {
-            var errors = new GccErrorParser().ParseErrors("a.c:15:12: error: expected ';'\na.c:3:1: warning: unused variable 'x'\na.c:3:1: note: declared here");
-            Assert.Equal(new[] { (15, 12, ErrorSeverity.Error), (3, 1, ErrorSeverity.Warning), (3, 1, ErrorSeverity.Info) },
+            var errors = new GccErrorParser().ParseErrors("a.c:15:12: error: expected ';'\na.c:3:1: warning: unused variable 'x'\na.c:3:1: note: declared here\na.c:1:10: fatal error: b.h: No such file or directory");
+            Assert.Equal(new[] { (15, 12, ErrorSeverity.Error), (3, 1, ErrorSeverity.Warning), (3, 1, ErrorSeverity.Info), (1, 10, ErrorSeverity.Error) },
                 errors.Select(e => (e.LineNumber, e.ColumnStart.Value, e.Severity)));
             Assert.Equal("expected ';'", errors[0].Message);
         }

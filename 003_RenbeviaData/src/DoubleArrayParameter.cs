@@ -1,5 +1,6 @@
 using org.mariuszgromada.math.mxparser;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Globalization;
 using System.Linq;
 
 namespace Renbevia.Data
@@ -36,7 +37,7 @@ namespace Renbevia.Data
             // is removed.
             var newValue = "[";
             foreach (var number in value)
-                newValue += number.ToString() + " ";
+                newValue += number.ToString(CultureInfo.InvariantCulture) + " ";
             if (newValue.EndsWith(" "))
                 newValue = newValue.Remove(newValue.Length - 1, 1);
             newValue += "]";
@@ -68,7 +69,7 @@ namespace Renbevia.Data
             // Text that fails to parse never compares equal, even to an empty array.
             if (!p1.TryParseValue(out var value))
                 return false;
-            return value.SequenceEqual(p2);
+            return p2 != null && value.SequenceEqual(p2);
         }
 
         public static bool operator !=(DoubleArrayParameter p1, double[] p2)

@@ -2,6 +2,7 @@ using org.mariuszgromada.math.mxparser;
 using System;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -160,7 +161,7 @@ namespace Renbevia.Data
                 for (var j = 0; j < columns; j++)
                 {
                     var number = value[i, j];
-                    newValue += number.ToString();
+                    newValue += number.ToString(CultureInfo.InvariantCulture);
                     if (j < columns - 1)
                         newValue += " ";
                 }
@@ -199,6 +200,8 @@ namespace Renbevia.Data
 
         public static bool operator ==(DoubleMatrixParameter p1, double[,] p2)
         {
+            if (ReferenceEquals(p1, null) || ReferenceEquals(p2, null))
+                return ReferenceEquals(p1, null) && ReferenceEquals(p2, null);
             // Text that fails to parse never compares equal.
             if (!p1.TryParseValue(out double[,] value))
                 return false;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Renbevia.Data;
 using Renbevia.Data.Model.Electrical.RLC;
 using Renbevia.Data.Model.Electrical.Sources;
@@ -82,6 +83,16 @@ namespace Renbevia.Tests.Data
             Assert.Equal(new double[,] { { 1, 2 }, { 3, 4 } }, (double[,])square);
             square.UserValue = "[1 2; 3]";
             Assert.False(square.TryParseValue(out double[,] _));
+
+            // Numbers are written with a decimal point in any culture.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("[1.5 2]", new DoubleArrayParameter(new[] { 1.5, 2 }).UserValue);
+                Assert.Equal("[1.5 2; 3 4]", new DoubleMatrixParameter(new[,] { { 1.5, 2 }, { 3, 4 } }).UserValue);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact]

@@ -113,7 +113,7 @@ public class FmiModelDescriptionBuilder
 
         // The timestamp is written in UTC with a literal Z suffix, for example
         // 2024-01-31T08:05:09Z.
-        var generationDateAndTime = DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
+        var generationDateAndTime = DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
         var xml = new XDocument(new XDeclaration("1.0", "UTF-8", "yes"));
 
         // The same identifier is used as the model name, and the instantiation token below is

@@ -322,8 +322,10 @@ public class ArrowAnnotation : Data.Annotation
         if (other is ArrowAnnotation other_arrow)
         {
             Direction.UserValue = other_arrow.Direction.UserValue;
-            // Copies the drawn colour and width straight onto the shape; the Color and Width
-            // parameters of this item are left as they were.
+            Color.UserValue = other_arrow.Color.UserValue;
+            Width.UserValue = other_arrow.Width.UserValue;
+            // Copies the Color and Width parameters, then the drawn colour and width straight
+            // onto the shape.
             if (Shapes[0] is DeviceArrowShape shape0 &&
                 other_arrow.Shapes[0] is DeviceArrowShape other_shape0)
             {

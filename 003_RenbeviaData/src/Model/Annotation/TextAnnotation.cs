@@ -415,8 +415,8 @@ public class TextAnnotation : Data.Annotation
     private bool __observableParameter_TextColorSubscribed;
 
     /// <summary>
-    /// Copies bounds, text and the drawn style from another text box. Style is set on the shapes
-    /// only, so the FontSize, colour and border parameters of this item are not changed.
+    /// Copies bounds, text and the drawn style from another text box. Style is copied into the
+    /// FontSize, colour and border parameters of this item as well as onto its shapes.
     /// </summary>
     public override void DuplicateSymbol(Data.Annotation other)
     {
@@ -424,6 +424,10 @@ public class TextAnnotation : Data.Annotation
         if (other is TextAnnotation other_text)
         {
             Text.UserValue = (string)other_text.Text;
+            FontSize.UserValue = other_text.FontSize.UserValue;
+            TextColor.UserValue = other_text.TextColor.UserValue;
+            BorderWidth.UserValue = other_text.BorderWidth.UserValue;
+            BorderColor.UserValue = other_text.BorderColor.UserValue;
             // Both items need their text and border shapes before indexing them.
             if (Shapes.Count >= 2 && other_text.Shapes.Count >= 2)
             {

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using Renbevia.Data;
 using Renbevia.Data.Model.Control.Discrete;
+using Renbevia.Data.Model.Control.FMI;
 using Xunit;
 
 namespace Renbevia.Tests.Data
@@ -48,6 +49,21 @@ namespace Renbevia.Tests.Data
             Assert.True(pid.Kb.Editable);
             pid.IntegrationMethod = new PIDIntegrationMethodParameter((int)PIDIntegrationMethodType.NoAntiWindup);
             Assert.False(pid.Kb.Editable);
+        }
+
+        [Fact]
+        public void ACopyTakesThePinCountsAndKeepsItsOwnParameters()
+        {
+            var original = new FMUExport();
+            original.NumberOfFMUInputs.UserValue = "3";
+            var copy = new FMUExport();
+            copy.SetSameNumberOfPins(original);
+            int pins = original.Pins.Count;
+            Assert.Equal(pins, copy.Pins.Count);
+
+            copy.NumberOfFMUInputs.UserValue = "1";
+            Assert.Equal("3", original.NumberOfFMUInputs.UserValue);
+            Assert.Equal(pins, original.Pins.Count);
         }
     }
 }

@@ -56,7 +56,7 @@ namespace Renbevia.Data.Model.Control.FMI
             Scopes = new List<Scope>();
             IsBeta = true;
 
-            // When a parameter property is assigned a new object, as SetSameNumberOfPins does, the
+            // When a parameter property is assigned a new object, the
             // layout is rebuilt. A UserValue listener is also attached to the new object, so later
             // edits to it still resize the block.
             PropertyChanged += (s, e) =>
@@ -215,15 +215,15 @@ namespace Renbevia.Data.Model.Control.FMI
         }
 
         /// <summary>
-        /// Only another FMUExport supplies counts. Any other device is ignored. The assignments
-        /// raise PropertyChanged, which rebuilds the pins.
+        /// Only another FMUExport supplies counts. Any other device is ignored. The copied values
+        /// raise PropertyChanged on this block's parameters, which rebuilds the pins.
         /// </summary>
         public void SetSameNumberOfPins(IDeviceWithVariablePinNumbers obj)
         {
             if (obj is FMUExport fmu)
             {
-                NumberOfFMUInputs = fmu.NumberOfFMUInputs;
-                NumberOfFMUOutputs = fmu.NumberOfFMUOutputs;
+                NumberOfFMUInputs.UserValue = fmu.NumberOfFMUInputs.UserValue;
+                NumberOfFMUOutputs.UserValue = fmu.NumberOfFMUOutputs.UserValue;
             }
         }
     }

@@ -123,7 +123,7 @@ namespace Renbevia.Data.Model.Electrical.Motors
 			Pins = new List<DevicePin>()
 			{
 					new DevicePin ( 0                , 2 , SignalType.Electrical        ,"A", Direction.West , this ),
-					new DevicePin ( 0                , 4 , SignalType.Electrical        ,"B", Direction.East , this ),
+					new DevicePin ( 0                , 4 , SignalType.Electrical        ,"B", Direction.West , this ),
 					new DevicePin ( 0                , 6 , SignalType.Electrical        ,"C", Direction.West , this ),
 					new DevicePin ( UnrotatedWidth   , 4 , SignalType.RotationalMechanical ,"R", Direction.East , this ),
 					new DevicePin ( UnrotatedWidth   , 6 , SignalType.ControlOut        ,"Angle", Direction.East , this )

@@ -802,6 +802,12 @@ public class WFSM : Device
         // base shapes and 6 base pins.
         if (ExposeNeutralPoint.Get())
         {
+            // Neutral shapes and pin are already present; nothing to add.
+            if (Pins.Count > 6)
+            {
+                return;
+            }
+
             // Add Neutral Point
             Shapes.Add(new DeviceTextShape((0.85, 0.25), 0.5f, "n", this, 0.65f));
             Shapes.Add(new DeviceSegmentShape(0.90, 1, 0.25, 0.25, this));

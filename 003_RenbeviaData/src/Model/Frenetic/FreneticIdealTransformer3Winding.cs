@@ -98,10 +98,10 @@ public class FreneticIdealTransformer3Winding : FreneticDevice
         {
             new DevicePin(0,4,SignalType.Electrical,"W1P",Direction.West,this),
             new DevicePin(0,8,SignalType.Electrical,"W1N",Direction.West,this),
-            new DevicePin(UnrotatedWidth,1,SignalType.Electrical,"W2P",Direction.West,this),
-            new DevicePin(UnrotatedWidth,5,SignalType.Electrical,"W2N",Direction.West,this),
-            new DevicePin(UnrotatedWidth,7,SignalType.Electrical,"W3P",Direction.West,this),
-            new DevicePin(UnrotatedWidth,11,SignalType.Electrical,"W3N",Direction.West,this),
+            new DevicePin(UnrotatedWidth,1,SignalType.Electrical,"W2P",Direction.East,this),
+            new DevicePin(UnrotatedWidth,5,SignalType.Electrical,"W2N",Direction.East,this),
+            new DevicePin(UnrotatedWidth,7,SignalType.Electrical,"W3P",Direction.East,this),
+            new DevicePin(UnrotatedWidth,11,SignalType.Electrical,"W3N",Direction.East,this),
         };
 
         SetColors(SignalType.Electrical);

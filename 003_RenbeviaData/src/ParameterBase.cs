@@ -5,6 +5,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Drawing;
 using System.Linq;
 using System.Numerics;
+using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Windows.Controls.WpfPropertyGrid;
 using Renbevia.Drawing;
@@ -42,9 +43,14 @@ namespace Renbevia.Data
 
         public object Clone()
         {
-            // Shallow copy, so the clone shares DisplayAttributes and Device with the original;
-            // changing the clone's label attributes also changes the original's label.
-            return this.MemberwiseClone();
+            // Shallow copy, so the clone shares Device with the original; the label attributes
+            // are copied so the clone's label changes independently of the original's label.
+            var clone = (ParameterBase)this.MemberwiseClone();
+            clone._footprint = null;
+            clone.displayAttributes = JsonSerializer.Deserialize<ParameterDisplayAttributes>(
+                JsonSerializer.Serialize(displayAttributes)) ?? new ParameterDisplayAttributes();
+            clone.displayAttributes.PropertyChanged += clone.DisplayAttributes_PropertyChanged;
+            return clone;
         }
 
         public override string ToString()

@@ -493,7 +493,7 @@ namespace Renbevia.Data.PsimImport
                             else
                             {
                                 // Too complexe, PSIM context is also needed
-                                break;
+                                return false;
                             }
                         }
 
@@ -818,7 +818,7 @@ namespace Renbevia.Data.PsimImport
                         }
 
                         // Don't compute here, just add the user value
-                        variables.Add(variableName, variableValue);
+                        variables[variableName] = variableValue;
                     }
                 }
             }

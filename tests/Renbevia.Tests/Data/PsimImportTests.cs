@@ -126,7 +126,7 @@ namespace Renbevia.Tests.Data
         }
 
         [Fact]
-        public void AParameterFileGivesVariablesAndReportsADuplicate()
+        public void AParameterFileGivesVariablesAndARepeatedNameTakesItsLastValue()
         {
             File.WriteAllText(Path.Combine(dir, "params.txt"), "Vin = 48 // input\nL0\nVin = 12\n");
             string path = Save("<Component Type=\".FILE\" Name=\"F1\" File=\"params.txt\"/>" +
@@ -135,11 +135,11 @@ namespace Renbevia.Tests.Data
             Circuit circuit = PsimImporter.ImportPsimSchematic(path, out var errors);
 
             var variable = Assert.Single(circuit.Variables);
-            Assert.Equal(("Vin", "48"), (variable.Name, variable.Value));
+            Assert.Equal(("Vin", "12"), (variable.Name, variable.Value));
             Assert.Equal("Vin", Get<DCVoltageSource>(circuit, "V1").Voltage.UserValue);
-            Assert.Equal(new[] { "Line L0: = character is not found. This line is ignored.", "Format is not readable by Renbevia. Please simplify using only: name = value." },
-                errors.Select(e => e.CompilationError));
-            Assert.All(errors, e => Assert.Equal(ErrorOrWarningCode.PsimImportParameterFileIssue, e.Code));
+            var error = Assert.Single(errors);
+            Assert.Equal("Line L0: = character is not found. This line is ignored.", error.CompilationError);
+            Assert.Equal(ErrorOrWarningCode.PsimImportParameterFileIssue, error.Code);
         }
     }
 }

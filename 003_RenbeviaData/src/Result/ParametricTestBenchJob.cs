@@ -13,6 +13,7 @@ namespace Renbevia.Data.Result
         public List<(double, TransientAnalysisJob)> Jobs { get; set; }
         private readonly bool _saveAllSignals;
         private readonly bool _lastValueVsParameterValue;
+        private readonly string _parameterName;
 
         public Dictionary<string, (double[], double[])> versusSignalsData = new Dictionary<string, (double[], double[])>();
 
@@ -24,6 +25,7 @@ namespace Renbevia.Data.Result
             Jobs = jobs;
             _saveAllSignals = saveAllSignals;
             _lastValueVsParameterValue = lastValueVsParameterValue;
+            _parameterName = parameterName;
 
             // Every sub-job reports to its own handler, and each report recomputes the combined
             // progress of all jobs.
@@ -57,7 +59,7 @@ namespace Renbevia.Data.Result
                 if (jobs.Count > 0)
                 {
                     // Names are read after any renaming above, so with saveAllSignals they carry
-                    // the first job's suffix, and Run will not find them in later jobs.
+                    // the first job's suffix, which Run swaps for each job's own suffix.
                     foreach (Signal exampleSignal in jobs.First().Item2.Signals)
                     {
                         double[] dataPoints = new double[jobs.Count];
@@ -139,7 +141,12 @@ namespace Renbevia.Data.Result
                     foreach (var kv in versusSignalsData)
                     {
                         // First throws if this job has no signal with that name.
-                        Signal sig = job.Signals.Where(s => s.Name == kv.Key).First();
+                        string name = kv.Key;
+                        if (_saveAllSignals)
+                        {
+                            name = name.Substring(0, name.Length - $" ({_parameterName}={Jobs[0].Item1})".Length) + $" ({_parameterName}={testVariable})";
+                        }
+                        Signal sig = job.Signals.Where(s => s.Name == name).First();
                         kv.Value.Item1[testNumber] = testVariable;
                         unsafe
                         {

@@ -13,6 +13,8 @@ namespace Renbevia.Data.Result
     {
         private double[] _Y;
         private double[] _X;
+        private GCHandle _YHandle;
+        private GCHandle _XHandle;
         private readonly Analysis.GetScopeDataDelegate GetScopeData;
 
         [System.ComponentModel.DataAnnotations.Key]
@@ -97,14 +99,19 @@ namespace Renbevia.Data.Result
             }
             else if (_Y != null)
             {
-                // The pointer stays valid only inside the fixed block, so after return the array
-                // can move. Indexing [0] throws on an empty array.
-                fixed (double* signal_ptr = &_Y[0])
+                // The stored array is kept pinned, so the pointer stays valid after return
+                // until the stored array is replaced or this signal is collected.
+                if (!_YHandle.IsAllocated || _YHandle.Target != _Y)
                 {
-                    data = signal_ptr;
-                    size = _Y.Length;
-                    return Analysis.Status.OK;
+                    if (_YHandle.IsAllocated)
+                    {
+                        _YHandle.Free();
+                    }
+                    _YHandle = GCHandle.Alloc(_Y, GCHandleType.Pinned);
                 }
+                data = (double*)_YHandle.AddrOfPinnedObject();
+                size = _Y.Length;
+                return Analysis.Status.OK;
             }
             else
             {
@@ -125,12 +132,18 @@ namespace Renbevia.Data.Result
             }
             else if(_X != null)
             {
-                fixed (double* x_ptr = &_X[0])
+                // Pinned like the stored y array.
+                if (!_XHandle.IsAllocated || _XHandle.Target != _X)
                 {
-                    data = x_ptr;
-                    size = _X.Length;
-                    return Analysis.Status.OK;
+                    if (_XHandle.IsAllocated)
+                    {
+                        _XHandle.Free();
+                    }
+                    _XHandle = GCHandle.Alloc(_X, GCHandleType.Pinned);
                 }
+                data = (double*)_XHandle.AddrOfPinnedObject();
+                size = _X.Length;
+                return Analysis.Status.OK;
             }
             else
             {
@@ -143,6 +156,18 @@ namespace Renbevia.Data.Result
         public override string ToString()
         {
             return Name;
+        }
+
+        ~Signal()
+        {
+            if (_YHandle.IsAllocated)
+            {
+                _YHandle.Free();
+            }
+            if (_XHandle.IsAllocated)
+            {
+                _XHandle.Free();
+            }
         }
     }
 }

@@ -135,13 +135,12 @@ namespace Renbevia.Drawing
         }
 
         /// <summary>
-        /// Angle and Ratio are not passed, so a clone gets the defaults instead of this arrow's
-        /// head shape. Color is read through the getter, so cloning a disabled arrow bakes in the
-        /// grey.
+        /// Angle and Ratio are set after construction, so a clone keeps this arrow's head shape.
+        /// The stored colour is copied, so cloning a disabled arrow keeps its real colour.
         /// </summary>
         public override Shape Clone()
         {
-            return new ArrowShape(Start.X, Start.Y, End.X, End.Y, Color, Width, Alpha);
+            return new ArrowShape(Start.X, Start.Y, End.X, End.Y, _color, Width, Alpha) { Angle = Angle, Ratio = Ratio };
         }
     }
 }

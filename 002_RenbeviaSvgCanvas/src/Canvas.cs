@@ -412,9 +412,10 @@ namespace Renbevia.SvgCanvas
                         }
                         float ux = dx / L, uy = dy / L;
                         // The head length is a fraction of the whole arrow. With start (0,0), end
-                        // (10,0) and Ratio 0.2, hx = 2, so the shaft stops at the head base (8,0).
+                        // (10,0) and Ratio 0.2, hx = 2, so the shaft stops at the head base, hx * cos(Angle)
+                        // back from the tip.
                         float hx = a.Ratio * L;
-                        float hbx = ex - hx * ux, hby = ey - hx * uy;
+                        float hbx = ex - hx * MathF.Cos(a.Angle) * ux, hby = ey - hx * MathF.Cos(a.Angle) * uy;
                         float c = MathF.Cos(a.Angle), sn = MathF.Sin(a.Angle);
                         float wx = c * ux + sn * uy, wy = -sn * ux + c * uy;
                         float v2x = ex - hx * wx, v2y = ey - hx * wy;

@@ -61,6 +61,8 @@ namespace Renbevia.Tests.Drawing
             Assert.Equal(new[] { "50", "50", "5", "4" }, new[] { "cx", "cy", "rx", "ry" }.Select(a => (string)children[3].Attribute(a)));
             Assert.Equal("#808080", (string)children[4].Attribute("fill"));
             Assert.Equal(new[] { "line", "polygon" }, children[5].Elements().Select(e => e.Name.LocalName));
+            // The shaft meets the base of the head.
+            Assert.Equal((string)children[5].Elements().First().Attribute("x2"), ((string)children[5].Elements().Last().Attribute("points")).Split(' ', ',')[2]);
             Assert.Equal("M 0 90 A 5 5 0 0 1 10 90", (string)children[6].Attribute("d"));
             Assert.Equal("M 0 0 L 10 10", (string)children[7].Element(Svg + "path")!.Attribute("d"));
         }
@@ -76,6 +78,7 @@ namespace Renbevia.Tests.Drawing
             Assert.Equal("#7FFF0000", (string)children[0].Attribute("Stroke"));
             Assert.Equal("#FFFF00", (string)children[1].Attribute("Fill"));
             Assert.Equal("10", (string)children[1].Attribute("Width"));
+            Assert.Equal((string)children[5].Elements().First().Attribute("X2"), ((string)children[5].Elements().Last().Attribute("Points")).Split(' ', ',')[2]);
             Assert.Equal("M 0 90 A 5 5 0 0 1 10 90", (string)children[6].Attribute("Data"));
             Assert.Equal("M 0 0 L 10 10", (string)children[7].Attribute("Data"));
             Assert.Equal("C1\n1µF", (string)children[8].Element(Pres + "TextBlock")!.Attribute("Text"));

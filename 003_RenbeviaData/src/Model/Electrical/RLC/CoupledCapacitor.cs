@@ -192,12 +192,11 @@ namespace Renbevia.Data.Model.Electrical.RLC
 
         public void SetSameNumberOfPins(IDeviceWithVariablePinNumbers obj)
         {
-            // Only the count is copied, and only from another CoupledCapacitor. The same parameter
-            // object then belongs to both devices, so a later edit through either one reaches
-            // both.
+            // Only the count is copied, and only from another CoupledCapacitor. Each device keeps
+            // its own parameter object, so a later edit through one does not reach the other.
             if (obj is CoupledCapacitor reactor)
             {
-                NumberOfCapacitors = reactor.NumberOfCapacitors;
+                NumberOfCapacitors.UserValue = reactor.NumberOfCapacitors.UserValue;
             }
         }
 

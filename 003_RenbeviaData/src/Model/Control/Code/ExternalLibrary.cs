@@ -218,8 +218,8 @@ namespace Renbevia.Data.Model.Control.Code
         {
             if (obj is ExternalLibrary ext)
             {
-                this.NumberOfInputs = ext.NumberOfInputs;
-                this.NumberOfOutputs = ext.NumberOfOutputs;
+                this.NumberOfInputs.UserValue = ext.NumberOfInputs.UserValue;
+                this.NumberOfOutputs.UserValue = ext.NumberOfOutputs.UserValue;
             }
         }
 

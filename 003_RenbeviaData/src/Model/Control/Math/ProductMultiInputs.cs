@@ -231,12 +231,12 @@ namespace Renbevia.Data.Model.Control.Math
 
         /// <summary>
         /// Copies the input count only between products. For other device types this does nothing.
-        /// Assigning through the setter rebuilds pins and scopes.
+        /// The copied value rebuilds pins and scopes.
         /// </summary>
         public void SetSameNumberOfPins(IDeviceWithVariablePinNumbers obj)
         {
             if (obj is ProductMultiInputs other)
-                NumberOfInputs = other.NumberOfInputs;
+                NumberOfInputs.UserValue = other.NumberOfInputs.UserValue;
         }
 
 

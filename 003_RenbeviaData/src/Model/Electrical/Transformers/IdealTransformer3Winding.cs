@@ -102,10 +102,10 @@ namespace Renbevia.Data.Model.Electrical.Transformers
             Pins = new List<DevicePin>() {
                 new DevicePin(left: 0, top: 4, SignalType.Electrical, "W1P", Direction.West, this),
                 new DevicePin(left: 0, top: 8, SignalType.Electrical, "W1N", Direction.West, this),
-                new DevicePin(left: UnrotatedWidth, top: 1, SignalType.Electrical, "W2P", Direction.West, this),
-                new DevicePin(left: UnrotatedWidth, top: 5, SignalType.Electrical, "W2N", Direction.West, this),
-                new DevicePin(left: UnrotatedWidth, top: 7, SignalType.Electrical, "W3P", Direction.West, this),
-                new DevicePin(left: UnrotatedWidth, top: 11, SignalType.Electrical, "W3N", Direction.West, this)
+                new DevicePin(left: UnrotatedWidth, top: 1, SignalType.Electrical, "W2P", Direction.East, this),
+                new DevicePin(left: UnrotatedWidth, top: 5, SignalType.Electrical, "W2N", Direction.East, this),
+                new DevicePin(left: UnrotatedWidth, top: 7, SignalType.Electrical, "W3P", Direction.East, this),
+                new DevicePin(left: UnrotatedWidth, top: 11, SignalType.Electrical, "W3N", Direction.East, this)
             };
 
             // Runs after Shapes and Pins are assigned, so the colors can apply to the finished

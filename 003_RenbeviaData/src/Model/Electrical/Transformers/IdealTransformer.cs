@@ -75,10 +75,10 @@ namespace Renbevia.Data.Model.Electrical.Transformers
             // Pin y values 1 and 3 on a height of 4 match the winding leads at 0.25 and 0.75.
             Pins = new List<DevicePin>
             {
-                new DevicePin(UnrotatedWidth, 1, SignalType.Electrical, "W1P", Direction.West, this, 1),
-                new DevicePin(0, 1, SignalType.Electrical, "W1N", Direction.East, this, 1),
-                new DevicePin(UnrotatedWidth, 3, SignalType.Electrical, "W2P", Direction.West, this, 1),
-                new DevicePin(0, 3, SignalType.Electrical, "W2N", Direction.East, this, 1),
+                new DevicePin(UnrotatedWidth, 1, SignalType.Electrical, "W1P", Direction.East, this, 1),
+                new DevicePin(0, 1, SignalType.Electrical, "W1N", Direction.West, this, 1),
+                new DevicePin(UnrotatedWidth, 3, SignalType.Electrical, "W2P", Direction.East, this, 1),
+                new DevicePin(0, 3, SignalType.Electrical, "W2N", Direction.West, this, 1),
             };
 
             // Runs after the hatch bars are added, so they take the electrical colour too.

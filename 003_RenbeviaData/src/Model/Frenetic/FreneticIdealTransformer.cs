@@ -81,10 +81,10 @@ public class FreneticIdealTransformer : FreneticDevice
         // Pins
         Pins = new List<DevicePin>()
         {
-            new DevicePin(UnrotatedWidth,1,SignalType.Electrical,"W1P",Direction.West,this),
-            new DevicePin(0,1,SignalType.Electrical,"W1N",Direction.East,this),
-            new DevicePin(UnrotatedWidth,3,SignalType.Electrical,"W2P",Direction.West,this),
-            new DevicePin(0,3,SignalType.Electrical,"W2N",Direction.East,this)
+            new DevicePin(UnrotatedWidth,1,SignalType.Electrical,"W1P",Direction.East,this),
+            new DevicePin(0,1,SignalType.Electrical,"W1N",Direction.West,this),
+            new DevicePin(UnrotatedWidth,3,SignalType.Electrical,"W2P",Direction.East,this),
+            new DevicePin(0,3,SignalType.Electrical,"W2N",Direction.West,this)
         };
 
         // Called after Pins is assigned, since the colors are set for the electrical pins.

@@ -253,9 +253,12 @@ namespace Renbevia.Data.Model.Electrical.Motors
             // the constructor.
             if (ExposeNeutralPoint.Get())
             {
-                // The show branch has no matching guard, so each true notification appends another
-                // label, segment and pin; it relies on being called only when the value actually
-                // flips.
+                // Neutral shapes and pin are already present; nothing to add.
+                if (Pins.Count > 5)
+                {
+                    return;
+                }
+
                 Shapes.Add(new DeviceTextShape((0.85, 0.25), 0.5f, "n", this, 0.65f));
                 Shapes.Add(new DeviceSegmentShape(0.9, 1, 0.25, 0.25, this));
                 Pins.Add(new DevicePin(UnrotatedWidth, 2, SignalType.Electrical, "N", Direction.East, this));

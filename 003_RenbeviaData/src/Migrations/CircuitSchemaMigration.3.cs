@@ -1,8 +1,0 @@
-using Microsoft.EntityFrameworkCore.Migrations;
-
-namespace Renbevia.Data.Migrations
-{
-    public partial class CircuitSchemaMigration : Migration
-    {
-    }
-}

@@ -27,9 +27,9 @@ namespace Renbevia.SvgCanvas
 
             // The head length is a fraction of the shaft. Example: a Ratio of 0.2 on a 100px arrow
             // gives a 20px head.
-            float arrowLength = a.Ratio * length;
-            float baseX = x2 - arrowLength * MathF.Cos(a.Angle) * ux;
-            float baseY = y2 - arrowLength * MathF.Cos(a.Angle) * uy;
+            float headLength = a.Ratio * length;
+            float baseX = x2 - headLength * MathF.Cos(a.Angle) * ux;
+            float baseY = y2 - headLength * MathF.Cos(a.Angle) * uy;
 
             // Rotate ±angle around tip
             float cos = MathF.Cos(a.Angle);
@@ -41,10 +41,10 @@ namespace Renbevia.SvgCanvas
             var rightX = ux * cos + uy * sin;
             var rightY = -ux * sin + uy * cos;
 
-            float px1 = x2 - arrowLength * leftX;
-            float py1 = y2 - arrowLength * leftY;
-            float px2 = x2 - arrowLength * rightX;
-            float py2 = y2 - arrowLength * rightY;
+            float px1 = x2 - headLength * leftX;
+            float py1 = y2 - headLength * leftY;
+            float px2 = x2 - headLength * rightX;
+            float py2 = y2 - headLength * rightY;
 
             // The shaft stops at the head's base so the round cap does not poke through the tip.
             var line = new XElement(SvgNamespace + "line",

@@ -193,7 +193,7 @@ namespace Renbevia.SvgCanvas
         /// <summary>
         /// Only SVG and XAML exports exist, so every call throws.
         /// </summary>
-        public bool SaveAsPNG(Stream s, float a, float b, float c, float d, int w, int h) =>
+        public bool SaveAsPNG(Stream stream, float minX, float minY, float maxX, float maxY, int width, int height) =>
             throw new NotSupportedException("SvgCanvas exports SVG only.");
 
         public bool SaveAsXaml(Stream stream, float minX, float minY, float maxX, float maxY)
@@ -239,7 +239,6 @@ namespace Renbevia.SvgCanvas
 
         private XDocument CreateSvgDocument(float minX, float minY, float maxX, float maxY)
         {
-            XNamespace xamlNs = "http://www.w3.org/2000/svg";
             XNamespace svgNs = "http://www.w3.org/2000/svg";
             // The viewBox maps the requested region. "meet" keeps its aspect ratio and fits it
             // wholly inside the viewport.
@@ -257,7 +256,7 @@ namespace Renbevia.SvgCanvas
                 {
                     continue;
                 }
-                renderer.SvgNamespace = xamlNs;
+                renderer.SvgNamespace = svgNs;
                 // Each renderer receives the matrix set by Fit. Until Fit succeeds, that matrix is
                 // identity.
                 renderer.TransformMatrix = _matrix;
@@ -412,17 +411,17 @@ namespace Renbevia.SvgCanvas
                         }
                         float ux = dx / L, uy = dy / L;
                         // The head length is a fraction of the whole arrow. With start (0,0), end
-                        // (10,0) and Ratio 0.2, hx = 2, so the shaft stops at the head base, hx * cos(Angle)
+                        // (10,0) and Ratio 0.2, headLength = 2, so the shaft stops at the head base, headLength * cos(Angle)
                         // back from the tip.
-                        float hx = a.Ratio * L;
-                        float hbx = ex - hx * MathF.Cos(a.Angle) * ux, hby = ey - hx * MathF.Cos(a.Angle) * uy;
+                        float headLength = a.Ratio * L;
+                        float hbx = ex - headLength * MathF.Cos(a.Angle) * ux, hby = ey - headLength * MathF.Cos(a.Angle) * uy;
                         float c = MathF.Cos(a.Angle), sn = MathF.Sin(a.Angle);
                         float wx = c * ux + sn * uy, wy = -sn * ux + c * uy;
-                        float v2x = ex - hx * wx, v2y = ey - hx * wy;
+                        float v2x = ex - headLength * wx, v2y = ey - headLength * wy;
                         // v1 and v2 are the head length stepped back from the tip along the shaft
                         // direction turned by +Angle and -Angle. Angle is in radians. The two
                         // points are the barbs of the head.
-                        float v1x = ex - hx * (c * ux - sn * uy), v1y = ey - hx * (sn * ux + c * uy);
+                        float v1x = ex - headLength * (c * ux - sn * uy), v1y = ey - headLength * (sn * ux + c * uy);
                         var line = new XElement(xaml + "Line",
                             new XAttribute("X1", sx), new XAttribute("Y1", sy),
                             new XAttribute("X2", hbx), new XAttribute("Y2", hby),

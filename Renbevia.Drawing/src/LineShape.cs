@@ -92,12 +92,12 @@ namespace Renbevia.Drawing
         private void CalculateFootprint()
         {
             var left = Math.Min(Point0.X, Point1.X);
-            var bottom = Math.Min(Point0.Y, Point1.Y);
+            var top = Math.Min(Point0.Y, Point1.Y);
             var right = Math.Max(Point0.X, Point1.X);
-            var top = Math.Max(Point0.Y, Point1.Y);
+            var bottom = Math.Max(Point0.Y, Point1.Y);
             var width = right - left;
-            var height = top - bottom;
-            Footprint = new RectangleF(left, bottom, width, height);
+            var height = bottom - top;
+            Footprint = new RectangleF(left, top, width, height);
         }
 
         public override Shape Clone()

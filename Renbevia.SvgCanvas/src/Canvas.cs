@@ -268,8 +268,7 @@ namespace Renbevia.SvgCanvas
             }
 
             XDeclaration decl = new XDeclaration("1.0", "utf-8", "yes");
-            var xDoc = new XDocument(decl, rootElement);
-            return xDoc;
+            return new XDocument(decl, rootElement);
         }
 
         // ---- XAML export helpers ------------
@@ -446,12 +445,11 @@ namespace Renbevia.SvgCanvas
                         int sweep = seg.SweepDirection == ArcSegmentShape.Direction.ClockWise ? 1 : 0;
                         string d = string.Create(CultureInfo.InvariantCulture,
                             $"M {sx} {sy} A {seg.RadiusX} {seg.RadiusY} {seg.RotationAngle} {largeArc} {sweep} {ex} {ey}");
-                        var path = new XElement(xaml + "Path",
+                        return new XElement(xaml + "Path",
                             new XAttribute("Data", d),
                             new XAttribute("Fill", "Transparent"),
                             new XAttribute("Stroke", ColorToXaml(seg.Color, seg.Alpha)),
                             new XAttribute("StrokeThickness", seg.StrokeWidth));
-                        return path;
                     }
                 case SVGShape vp:
                     {

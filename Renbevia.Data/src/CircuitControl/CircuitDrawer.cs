@@ -521,13 +521,13 @@ namespace Renbevia.Data.CircuitControl
             var shapes = new List<Shape>();
 
             // Connector
-            Data.Drawing.DefaultColors.SetColors(connector.Type(), out var fillColor, out var strokeColor);
+            Data.Drawing.DefaultColors.SetColors(connector.Type(), out var strokeColor, out var fillColor);
             // Highlighting replaces only the colour of the connector type. The disabled colour
             // below still takes precedence.
             if (_samplingTimeHighlightEnabled && GetSamplingTimeHighlightColor(connector) is Color highlightColor)
-                fillColor = highlightColor;
+                strokeColor = highlightColor;
 
-            var finalColor = connector.IsDisabled() ? Shape.DisabledStrokeColor : fillColor;
+            var finalColor = connector.IsDisabled() ? Shape.DisabledStrokeColor : strokeColor;
             foreach (var segment in connector.Segments)
                 shapes.Add(ConnectorSegmentShape(segment, finalColor));
 

@@ -1581,10 +1581,10 @@ namespace Renbevia.Data.CircuitControl
                     else
                     {
                         const double hitFootprint = 1.0;
-                        List<IMovable> unused_mouseOverElement = this.Circuit.GetSelectableItemAt(mousePosition, hitFootprint);
+                        List<IMovable> itemsNearClick = this.Circuit.GetSelectableItemAt(mousePosition, hitFootprint);
                         // With nothing selected, the empty-location menu opens only when nothing
                         // lies within 1.0 of the click.
-                        if (unused_mouseOverElement.FirstOrDefault() == null)
+                        if (itemsNearClick.FirstOrDefault() == null)
                         {
                             this.ContextMenuDrawer.Show(ContextMenuDrawer.Location(mousePosition));
                         }

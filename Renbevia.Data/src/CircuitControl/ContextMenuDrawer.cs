@@ -173,7 +173,7 @@ namespace Renbevia.Data.CircuitControl
 				// Same size rule as CalculateButtonWidth; if one changes without the other, labels
 				// no longer fit their computed widths.
 				var fontSize = commandName.Length == 1 ? 13 : 10;
-				var location1 = new PointF(currentX, commandLocation.Y);
+				var buttonLocation = new PointF(currentX, commandLocation.Y);
 				var sizef = new SizeF(buttonWidth, _CommandIconHeight);
 
 				// Draw key cap for this command
@@ -198,7 +198,7 @@ namespace Renbevia.Data.CircuitControl
 				}
 
 				var fontWeigth = i == _mouseClickCommand ? Renbevia.Drawing.TextShape.FontWeight.Bold : Renbevia.Drawing.TextShape.FontWeight.Normal;
-				var alphabetAndSymbols = new TextShape(commandName, new RectangleF(location1, sizef),
+				var alphabetAndSymbols = new TextShape(commandName, new RectangleF(buttonLocation, sizef),
 						"Arial",
 						fontSize,
 						DefaultColors.ContextMenuStroke,
@@ -261,20 +261,20 @@ namespace Renbevia.Data.CircuitControl
 				bottom = Math.Max((float)item.Footprint.Bottom, bottom);
 			}
 
-			var ItemLodaction = new PointF
+			var itemLocation = new PointF
 			{
 				X = (left + right) / 2,
 				Y = bottom
 			};
 
-			var Location = Canvas.CanvasToWindowCoordinatesConverter(ItemLodaction.X, ItemLodaction.Y);
+			var Location = Canvas.CanvasToWindowCoordinatesConverter(itemLocation.X, itemLocation.Y);
 			Location.Item2 += _DistanceMenuElement;
 			return new PointF(Location.Item1, Location.Item2);
 		}
 
-		public PointF Location(PointF ItemLodaction)
+		public PointF Location(PointF itemLocation)
 		{
-			var Location = Canvas.CanvasToWindowCoordinatesConverter(ItemLodaction.X, ItemLodaction.Y);
+			var Location = Canvas.CanvasToWindowCoordinatesConverter(itemLocation.X, itemLocation.Y);
 			Location.Item2 += _DistanceMenuElement;
 			return new PointF(Location.Item1, Location.Item2);
 		}

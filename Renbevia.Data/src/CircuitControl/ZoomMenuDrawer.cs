@@ -99,7 +99,7 @@ namespace Renbevia.Data.CircuitControl
 			{
 				var commandName = commandKv.Key;
 				var fontSize = commandName.Length == 1 ? 13 : 10;
-				var location1 = new PointF(commandLocation.X + i * _CommandIconWidth, commandLocation.Y);
+				var buttonLocation = new PointF(commandLocation.X + i * _CommandIconWidth, commandLocation.Y);
 				var sizef = new SizeF(_CommandIconWidth, _CommandIconHeight);
 
 				// Draw key cap for this command.
@@ -125,7 +125,7 @@ namespace Renbevia.Data.CircuitControl
 				}
 
 				var fontWeigth = i == _mouseClickCommand ? Renbevia.Drawing.TextShape.FontWeight.Bold : Renbevia.Drawing.TextShape.FontWeight.Normal;
-				var alphabetAndSymbols = new TextShape(commandName, new RectangleF(location1, sizef),
+				var alphabetAndSymbols = new TextShape(commandName, new RectangleF(buttonLocation, sizef),
 						"Arial",
 						fontSize,
 						DefaultColors.ZoomMenuStroke,

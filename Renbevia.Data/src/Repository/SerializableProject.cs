@@ -505,7 +505,7 @@ namespace Renbevia.Data.Repository
 			{
 				Designs.ForEach(d =>
 				{ 
-					searchthroug(d.Circuit);
+					ResolveThermalDeviceReferences(d.Circuit);
 				});
 			}
 
@@ -515,7 +515,7 @@ namespace Renbevia.Data.Repository
 			SuppressChangeTracking = false;
 		}
 
-		private void searchthroug(Circuit c)
+		private void ResolveThermalDeviceReferences(Circuit c)
 		{
 			if (c != null)
 			{
@@ -523,7 +523,7 @@ namespace Renbevia.Data.Repository
 				{
 					// Recurse first so thermal devices nested in subcircuit definitions get their
 					// references resolved too.
-					searchthroug(device.Definition);
+					ResolveThermalDeviceReferences(device.Definition);
 				}
 
 				// iterate over every thermal device and search if there is ThermalDataID element in Additional_data

@@ -111,7 +111,7 @@ namespace Renbevia.Data.Thermal
             // order.
             Array.Sort(indices, (a, b) => comparer.Compare(ret[a, 0], ret[b, 0]));
 
-            var flag = new T[ret.GetLength(1)];
+            var savedRow = new T[ret.GetLength(1)];
 
             for (int i = 0; i < indices.Length; i++)
             {
@@ -119,8 +119,8 @@ namespace Renbevia.Data.Thermal
                 // as done, so each cycle is moved once.
                 if (indices[i] != i)
                 {
-                    for (int j = 0; j < flag.Length; j++)
-                        flag[j] = ret[i, j];
+                    for (int j = 0; j < savedRow.Length; j++)
+                        savedRow[j] = ret[i, j];
                     var index = i;
                     // Walks one cycle: each slot takes the row its index points at until the walk
                     // returns to i. Example: indices {2,0,1} makes row 0 take row 2 and row 2 take
@@ -131,13 +131,13 @@ namespace Renbevia.Data.Thermal
                         indices[index] = index;
                         if (newIndex == i)
                             break;
-                        for (int j = 0; j < flag.Length; j++)
+                        for (int j = 0; j < savedRow.Length; j++)
                             ret[index, j] = ret[newIndex, j];
                         index = newIndex;
                     }
                     // The row saved from slot i goes into the last slot of the cycle.
-                    for (int j = 0; j < flag.Length; j++)
-                        ret[index, j] = flag[j];
+                    for (int j = 0; j < savedRow.Length; j++)
+                        ret[index, j] = savedRow[j];
                 }
             }
 
@@ -236,14 +236,14 @@ namespace Renbevia.Data.Thermal
 
             Array.Sort(indices, (a, b) => comparer.Compare(ret[a, 0], ret[b, 0]));
 
-            var flag = new T[ret.GetLength(1)];
+            var savedRow = new T[ret.GetLength(1)];
 
             for (int i = 0; i < indices.Length; i++)
             {
                 if (indices[i] != i)
                 {
-                    for (int j = 0; j < flag.Length; j++)
-                        flag[j] = ret[i, j];
+                    for (int j = 0; j < savedRow.Length; j++)
+                        savedRow[j] = ret[i, j];
                     var index = i;
                     while (true)
                     {
@@ -251,12 +251,12 @@ namespace Renbevia.Data.Thermal
                         indices[index] = index;
                         if (newIndex == i)
                             break;
-                        for (int j = 0; j < flag.Length; j++)
+                        for (int j = 0; j < savedRow.Length; j++)
                             ret[index, j] = ret[newIndex, j];
                         index = newIndex;
                     }
-                    for (int j = 0; j < flag.Length; j++)
-                        ret[index, j] = flag[j];
+                    for (int j = 0; j < savedRow.Length; j++)
+                        ret[index, j] = savedRow[j];
                 }
             }
 

@@ -557,13 +557,13 @@ namespace Renbevia.Data.CircuitControl
 
             // Keeps the zoom menu 55 units from the right edge and 20 from the top. The same
             // handler recomputes this on every canvas resize.
-            PointF location = new System.Drawing.PointF((float)Canvas.GetSize().Width - 55, 20);
+            PointF location = new System.Drawing.PointF(Canvas.GetSize().Width - 55, 20);
             ZoomMenuDrawer.UpdateZoomMenu(location);
             // Subscribed once for each call. Calling PlaceZoomMenu more than once would add more
             // handlers.
             Canvas.Resized += () =>
             {
-                PointF location = new System.Drawing.PointF((float)Canvas.GetSize().Width - 55, 20);
+                PointF location = new System.Drawing.PointF(Canvas.GetSize().Width - 55, 20);
                 ZoomMenuDrawer.UpdateZoomMenu(location);
             };
 
@@ -1095,7 +1095,7 @@ namespace Renbevia.Data.CircuitControl
                 {
                     ResizingDirection = adorner_directon;
                     this.LastResizingPosition = null;
-                    this.SetCursor((Cursors)ResizingCursor((AdornerDirection)ResizingDirection));
+                    this.SetCursor(ResizingCursor((AdornerDirection)ResizingDirection));
                     return;
                 }
             }

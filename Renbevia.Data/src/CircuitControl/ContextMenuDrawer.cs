@@ -334,8 +334,7 @@ namespace Renbevia.Data.CircuitControl
 
 			if (!_footprint.HasValue || !_footprint.Value.Contains(mousePosition))
 				return false;
-			var command = GetMenuCommand(mousePosition, _footprint.Value);
-			_mouseClickCommand = command;
+			_mouseClickCommand = GetMenuCommand(mousePosition, _footprint.Value);
 			if (_position.HasValue)
 			{
 				Show(_position.Value);

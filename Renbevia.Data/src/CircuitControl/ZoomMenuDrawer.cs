@@ -103,8 +103,7 @@ namespace Renbevia.Data.CircuitControl
 				var sizef = new SizeF(_CommandIconWidth, _CommandIconHeight);
 
 				// Draw key cap for this command.
-				var capWidth = _CommandIconWidth;
-				var cap = new RectangleF(commandLocation.X + i * _CommandIconWidth, commandLocation.Y, capWidth, _CommandIconHeight);
+				var cap = new RectangleF(commandLocation.X + i * _CommandIconWidth, commandLocation.Y, _CommandIconWidth, _CommandIconHeight);
 
 				if (_mouseOverCommand == i)
 				{
@@ -198,8 +197,7 @@ namespace Renbevia.Data.CircuitControl
 
 			if (!_Footprint.Contains(mousePosition))
 				return false;
-			var command = GetMenuCommand(mousePosition, _Footprint);
-			_mouseClickCommand = command;
+			_mouseClickCommand = GetMenuCommand(mousePosition, _Footprint);
 			UpdateZoomMenu(new PointF(_Footprint.Location.X + _Footprint.Size.Width * 0.5f, _Footprint.Location.Y + _Footprint.Size.Height * 0.5f));
 			return true;
 		}
@@ -240,8 +238,7 @@ namespace Renbevia.Data.CircuitControl
 			// Simple 1D mapping: which cell did the point fall into?
 			var relativeX = (Position.X - footprint.Left);
 			// For relativeX 65 and width 30, index is 2, the third button.
-			var index = (int)Math.Floor(relativeX / _CommandIconWidth);
-			return index;
+			return (int)Math.Floor(relativeX / _CommandIconWidth);
 		}
 
 

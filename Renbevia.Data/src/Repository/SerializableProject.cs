@@ -417,7 +417,7 @@ namespace Renbevia.Data.Repository
 			}
 
 			// Results is not serialized; it is rebuilt from ProjectResults on every load.
-			Results = [.. ProjectResults.Select(ProjectSavedResultFactory.Materialize).Cast<TransientAnalysisJob>()];
+			Results = [.. ProjectResults.Select(ProjectSavedResultFactory.Materialize)];
 
 			// Handlers are attached here because deserialized objects bypass the Add methods that
 			// normally subscribe.

@@ -134,13 +134,13 @@ namespace Renbevia.Data
             }
 
             /// <summary>Request wires from the first pin to each of the other pins.</summary>
-            public void AddConnection (IEnumerable<DevicePin> C)
+            public void AddConnection (IEnumerable<DevicePin> pins)
             {
                 // Every pin after the first gets its own wire to the first pin, forming a star. A
                 // collection with fewer than two pins adds nothing.
-                for (int i = 0; i < C.Count () - 1; i++)
+                for (int i = 0; i < pins.Count () - 1; i++)
                 {
-                    _nets.Add ((C.ElementAt (0), C.ElementAt (i + 1)));
+                    _nets.Add ((pins.ElementAt (0), pins.ElementAt (i + 1)));
                 }
             }
             
@@ -329,15 +329,15 @@ namespace Renbevia.Data
 
         Status Solve (Circuit circuit)
         {
-            int r = _devices.Count;
+            int deviceCount = _devices.Count;
             // With no devices, no model is built and Build throws.
-            if (r == 0)
+            if (deviceCount == 0)
             {
                 return Status.Error;
             }
 
             // --- Respect explicit orientation constraints before building the model.
-            for (int k = 0; k < r; k++)
+            for (int k = 0; k < deviceCount; k++)
             {
                 Device d = _devices[k];
 
@@ -353,9 +353,9 @@ namespace Renbevia.Data
                 }
             }
 
-            Dictionary<Device, int> deviceIndex = new (r); for (int k = 0; k < r; k++) deviceIndex[_devices[k]]    = k;
-            DeviceGeometryLut[] luts            = new DeviceGeometryLut[r];
-            for (int k = 0; k < r; k++) luts[k] = BuildDeviceGeometryLut (_devices[k]);
+            Dictionary<Device, int> deviceIndex = new (deviceCount); for (int k = 0; k < deviceCount; k++) deviceIndex[_devices[k]]    = k;
+            DeviceGeometryLut[] luts            = new DeviceGeometryLut[deviceCount];
+            for (int k = 0; k < deviceCount; k++) luts[k] = BuildDeviceGeometryLut (_devices[k]);
 
             int IndexOf (Device d)
             {
@@ -363,13 +363,13 @@ namespace Renbevia.Data
             }
 
             CpModel m = new ();
-            IntVar[] ux = new IntVar[r], uy = new IntVar[r];
-            IntVar[] x  = new IntVar[r], y  = new IntVar[r];
-            BoolVar[] hFlip = new BoolVar[r], vFlip = new BoolVar[r];
-            IntVar[] state = new IntVar[r], parX = new IntVar[r], parY = new IntVar[r];
-            IntVar[] shiftX = new IntVar[r], shiftY = new IntVar[r], w = new IntVar[r], h = new IntVar[r];
+            IntVar[] ux = new IntVar[deviceCount], uy = new IntVar[deviceCount];
+            IntVar[] x  = new IntVar[deviceCount], y  = new IntVar[deviceCount];
+            BoolVar[] hFlip = new BoolVar[deviceCount], vFlip = new BoolVar[deviceCount];
+            IntVar[] state = new IntVar[deviceCount], parX = new IntVar[deviceCount], parY = new IntVar[deviceCount];
+            IntVar[] shiftX = new IntVar[deviceCount], shiftY = new IntVar[deviceCount], w = new IntVar[deviceCount], h = new IntVar[deviceCount];
 
-            for (int k = 0; k < r; k++)
+            for (int k = 0; k < deviceCount; k++)
             {
                 ux[k]     = m.NewIntVar    (0, 1000,    $"ux{k}");
                 uy[k]     = m.NewIntVar    (0, 1000,    $"uy{k}");
@@ -411,7 +411,7 @@ namespace Renbevia.Data
             }
 
             // Devices with designated "Ground" or "Comparator" keyword in their library name are disallowed for flip.
-            for (int k = 0; k < r; k++)
+            for (int k = 0; k < deviceCount; k++)
             {
                 if (ShouldNotFlip (_devices[k]))
                 {
@@ -428,7 +428,7 @@ namespace Renbevia.Data
             // nets is bound to its device only once. It returns null when the device was not
             // added, the pin is not in its device's list, or no tuples were sampled. Callers skip
             // such pins.
-            PinVarBinding ub (DevicePin pin)
+            PinVarBinding GetPinBinding (DevicePin pin)
             {
                 if (pinVars.TryGetValue (pin, out PinVarBinding existing))
                 {
@@ -477,18 +477,18 @@ namespace Renbevia.Data
             // Register pin variables for all referenced pins up front.
             foreach ((DevicePin pa, DevicePin pb) in _nets)
             {
-                ub (pa);
-                ub (pb);
+                GetPinBinding (pa);
+                GetPinBinding (pb);
             }
             foreach (DevicePin pin in _pinSide.Keys)
             {
-                ub (pin);
+                GetPinBinding (pin);
             }
 
 			// --- No overlap between devices.
-            for (int i = 0; i < r; i++)
+            for (int i = 0; i < deviceCount; i++)
             {
-                for (int j = i + 1; j < r; j++)
+                for (int j = i + 1; j < deviceCount; j++)
                 {
                     // The pad is the number of clear cells kept between the footprints. Connector
                     // labels get less, down to 0 when both are labels.
@@ -639,7 +639,7 @@ namespace Renbevia.Data
         // --- Pin sides.
 			foreach ((DevicePin pin, Side side) in _pinSide)
 			{
-			    PinVarBinding binding = ub (pin);
+			    PinVarBinding binding = GetPinBinding (pin);
 			    if (binding != null)
 			    {
 			        // West/North put the pin on the footprint's left/top edge, and East/South put
@@ -649,14 +649,14 @@ namespace Renbevia.Data
 			}
 
 			// --- Manhattan wire length per net, with a bonus for straight wires.
-			List<IntVar> dxv = [ ];
-		    List<BoolVar> bnusv = [ ];
+			List<IntVar> wireLengths = [ ];
+		    List<BoolVar> straightBonuses = [ ];
 		    int nc = 0;
 
 			foreach ((DevicePin pa, DevicePin pb) in _nets)
 		    {
-		        PinVarBinding bba = ub (pa);
-		        PinVarBinding bbb = ub (pb);
+		        PinVarBinding bba = GetPinBinding (pa);
+		        PinVarBinding bbb = GetPinBinding (pb);
 
 		        if (bba != null && bbb != null)
 		        {
@@ -672,7 +672,7 @@ namespace Renbevia.Data
 
 		            IntVar L = m.NewIntVar (0, 2600, $"L_{nc}");
 		            m.Add (L == dx + dy);
-		            dxv.Add (L);
+		            wireLengths.Add (L);
 
 		            BoolVar alignedH = m.NewBoolVar ($"alignedH_{nc}");
 		            BoolVar alignedV = m.NewBoolVar ($"alignedV_{nc}");
@@ -688,7 +688,7 @@ namespace Renbevia.Data
 		            BoolVar bonus = m.NewBoolVar ($"bonus_{nc}");
 		            m.AddBoolOr  (new [] { alignedH, alignedV}).OnlyEnforceIf (bonus);
 		            m.AddBoolAnd (new [] { alignedH.Not (), alignedV.Not ()}).OnlyEnforceIf (bonus.Not ());
-		            bnusv.Add (bonus);
+		            straightBonuses.Add (bonus);
 		            nc++;
 		        }
 		    }
@@ -696,17 +696,17 @@ namespace Renbevia.Data
         // --- Overall layout extent.
             IntVar maxX = m.NewIntVar (0, 1400, "maxX");
             IntVar maxY = m.NewIntVar (0, 1400, "maxY");
-            for (int i = 0; i < r; i++)
+            for (int i = 0; i < deviceCount; i++)
             {
                 m.Add (maxX >= x[i] + w[i]);
                 m.Add (maxY >= y[i] + h[i]);
             }
 
             // --- Objective: small extent, short and straight wires, few flips.
-            IEnumerable<LinearExpr> rotExpr = Enumerable.Range (0, r).SelectMany (i => (new LinearExpr[] { hFlip[i] * 2, vFlip[i] * 2 }));
+            IEnumerable<LinearExpr> flipPenalties = Enumerable.Range (0, deviceCount).SelectMany (i => (new LinearExpr[] { hFlip[i] * 2, vFlip[i] * 2 }));
             // The weights are 1 per cell of extent and wire length, −5 for each straight net, and
             // +2 for each flip. A straight wire is worth five cells of length.
-            LinearExpr objective = LinearExpr.Sum (new LinearExpr [] { 1 * maxX, 1 * maxY, }.Concat (dxv).Concat (bnusv.Select (b => -5 * b)).Concat (rotExpr));
+            LinearExpr objective = LinearExpr.Sum (new LinearExpr [] { 1 * maxX, 1 * maxY, }.Concat (wireLengths).Concat (straightBonuses.Select (b => -5 * b)).Concat (flipPenalties));
             m.Minimize (objective);
 
             // The search stops after 10 seconds. A Feasible result is accepted even when it is not
@@ -719,7 +719,7 @@ namespace Renbevia.Data
             }
 
             // --- Apply solution
-            for (int i = 0; i < r; i++)
+            for (int i = 0; i < deviceCount; i++)
             {
                 Device d = _devices[i];
                 circuit.Devices.Add (d);
@@ -770,19 +770,19 @@ namespace Renbevia.Data
             // not a rotation. Each tuple is therefore (state, parX, parY, ...), matching the
             // variable order of the table constraint. Example: 4 states × 2 × 2 parities gives 16
             // samples before deduplication.
-            for (int rotation = 0; rotation < 4; rotation++)
+            for (int flipState = 0; flipState < 4; flipState++)
             {
                 for (int h = 0; h <= 1; h++)
                 {
                     for (int v = 0; v <= 1; v++)
                     {
-                        Device variant = CloneForLutSampling (device, rotation, h, v);
+                        Device variant = CloneForLutSampling (device, flipState, h, v);
                         // The shift is the footprint corner relative to the anchor. In the model,
                         // x = ux + shiftX relies on this definition.
                         int shiftX = variant.Footprint.Left - variant.PositionUnrotated.X;
                         int shiftY = variant.Footprint.Top  - variant.PositionUnrotated.Y;
 
-                        geomAll.Add ([ rotation, h, v, shiftX, shiftY,
+                        geomAll.Add ([ flipState, h, v, shiftX, shiftY,
                             variant.Footprint.Width,
                             variant.Footprint.Height ]);
 
@@ -794,7 +794,7 @@ namespace Renbevia.Data
                             int pinOffX = pin.Position.X - variant.Footprint.Left;
                             int pinOffY = pin.Position.Y - variant.Footprint.Top;
 
-                            pinsByIndex[pinIndex].Add ([ rotation, h, v, pinOffX, pinOffY ]);
+                            pinsByIndex[pinIndex].Add ([ flipState, h, v, pinOffX, pinOffY ]);
                         }
                     }
                 }

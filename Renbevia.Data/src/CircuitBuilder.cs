@@ -293,8 +293,7 @@ namespace Renbevia.Data
         public Circuit Build ()
         {
             Circuit circuit = _target ?? new Circuit ();
-            Status r_outcome = Solve (circuit);
-            if (r_outcome != Status.OK)
+            if (Solve (circuit) != Status.OK)
             {
                 throw new InvalidOperationException ("Circuit auto‑placer failed to find a valid layout.");
             }

@@ -201,19 +201,19 @@ namespace Renbevia.Data
         /// The caller supplies both footprints because the item may already hold the new one;
         /// either may be null to only add or only remove.
         /// </summary>
-        public void OnItemPositionChanged(IMovable device, RectangleI oldFootprint, RectangleI newFootprint)
+        public void OnItemPositionChanged(IMovable item, RectangleI oldFootprint, RectangleI newFootprint)
         {
             if (oldFootprint != null)
             {
                 for (int x = oldFootprint.Left; x <= oldFootprint.Right; x++)
                     for (int y = oldFootprint.Top; y <= oldFootprint.Bottom; y++)
-                        itemsLocation.Remove((x, y), device);
+                        itemsLocation.Remove((x, y), item);
             }
             if (newFootprint != null)
             {
                 for (int x = newFootprint.Left; x <= newFootprint.Right; x++)
                     for (int y = newFootprint.Top; y <= newFootprint.Bottom; y++)
-                        itemsLocation.Add((x, y), device);
+                        itemsLocation.Add((x, y), item);
             }
         }
 

@@ -65,7 +65,7 @@ namespace Renbevia.Data
                 // rotated direction.
                 if (Device.VerticallyFlipped)
                 {
-                    if((int)_direction==0 || _direction == Direction.North)
+                    if(_direction == Direction.South || _direction == Direction.North)
                     {
                         direction = (Direction)((((int)direction) + 180) % 360);
                     }
@@ -114,7 +114,7 @@ namespace Renbevia.Data
                     throw new ArgumentException("top should be greater than 0 and  lower than device.Footprint.Height");
                 }
             }
-            if (direction == Direction.North || direction == 0)
+            if (direction == Direction.North || direction == Direction.South)
             {
                 if (left < 0 || left > device.UnrotatedWidth)
                 {

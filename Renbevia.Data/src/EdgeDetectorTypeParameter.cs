@@ -30,7 +30,7 @@ namespace Renbevia.Data
             // Rising instead.
             if (!param.TryParseValue(out var result))
             {
-                return (int)0; // default
+                return 0; // default
             }
             return result;
         }

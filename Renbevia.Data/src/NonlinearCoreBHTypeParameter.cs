@@ -27,7 +27,7 @@ namespace Renbevia.Data
         {
             if (!param.TryParseValue(out var result))
             {
-                return (int)0; // default
+                return 0; // default
             }
             return result;
         }

@@ -29,7 +29,7 @@ namespace Renbevia.Data
             // instead.
             if (!param.TryParseValue(out var result))
             {
-                return (int)0; // default
+                return 0; // default
             }
             return result;
         }

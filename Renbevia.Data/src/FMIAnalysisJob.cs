@@ -138,10 +138,10 @@ public class FMIAnalysisJob : TransientAnalysisJob
             return msg;
         }
 
-        string tempMassage = msg + $", nb of errors and Warnings: {ErrorsAndWarnings.Count}" + "\n";
+        string message = msg + $", nb of errors and Warnings: {ErrorsAndWarnings.Count}" + "\n";
         foreach (ErrorOrWarning errorOrWarn in ErrorsAndWarnings)
         {
-            tempMassage += $"- Status: {errorOrWarn.Status}, "
+            message += $"- Status: {errorOrWarn.Status}, "
                 + (!string.IsNullOrEmpty(errorOrWarn.CompilationError) ? $"CompilationError: {errorOrWarn.CompilationError}, " : "")
                 + (errorOrWarn.Code != 0 ? $"Code: {errorOrWarn.Code}, " : "")
                 + (!string.IsNullOrEmpty(errorOrWarn.DeviceOrConnectorName) ? $"DeviceOrConnectorName: {errorOrWarn.DeviceOrConnectorName}, " : "")
@@ -149,6 +149,6 @@ public class FMIAnalysisJob : TransientAnalysisJob
                 + (!string.IsNullOrEmpty(errorOrWarn.ParameterExpression) ? $"ParameterExpression: {errorOrWarn.ParameterExpression}, " : "") +
                 "\n";
         }
-        return tempMassage;
+        return message;
     }
 }

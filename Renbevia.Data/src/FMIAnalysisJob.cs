@@ -143,7 +143,7 @@ public class FMIAnalysisJob : TransientAnalysisJob
         {
             message += $"- Status: {errorOrWarn.Status}, "
                 + (!string.IsNullOrEmpty(errorOrWarn.CompilationError) ? $"CompilationError: {errorOrWarn.CompilationError}, " : "")
-                + (errorOrWarn.Code != 0 ? $"Code: {errorOrWarn.Code}, " : "")
+                + (errorOrWarn.Code != ErrorOrWarningCode.NoErrorOrWarning ? $"Code: {errorOrWarn.Code}, " : "")
                 + (!string.IsNullOrEmpty(errorOrWarn.DeviceOrConnectorName) ? $"DeviceOrConnectorName: {errorOrWarn.DeviceOrConnectorName}, " : "")
                 + (!string.IsNullOrEmpty(errorOrWarn.ParameterName) ? $"ParameterName: {errorOrWarn.ParameterName}, " : "")
                 + (!string.IsNullOrEmpty(errorOrWarn.ParameterExpression) ? $"ParameterExpression: {errorOrWarn.ParameterExpression}, " : "") +

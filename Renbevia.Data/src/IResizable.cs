@@ -7,7 +7,7 @@ public interface IResizable : IMovable, ISelectable
 {
     ResizableType ResizeType();
 
-    AdornerDirection Resize( AdornerDirection direction, PointI Delta );
+    AdornerDirection Resize( AdornerDirection direction, PointI position );
 
     (PointI, PointI) Extremities();
 }

@@ -420,55 +420,54 @@ namespace Renbevia.Data
 
         /// <summary>
         /// Resizes in circuit space and then maps the result back into device-relative coordinates.
-        /// Despite their names, topLeft holds the top edge and bottomLeft holds the left edge.
         /// </summary>
         public AdornerDirection Resize(AdornerDirection direction, PointI resize_position)
         {
             var oldFootprint = Footprint;
             var width = oldFootprint.Width;
             var height = oldFootprint.Height;
-            var topLeft = oldFootprint.Top;
-            var bottomLeft = oldFootprint.Left;
+            var oldTop = oldFootprint.Top;
+            var oldLeft = oldFootprint.Left;
             var newWidth = width;
             var newHeight = height;
-            var newTopLeft = topLeft;
-            var newBottomLeft = bottomLeft;
+            var newTop = oldTop;
+            var newLeft = oldLeft;
 
             switch (direction)
             {
                 case AdornerDirection.TopLeft:
-                    newBottomLeft = resize_position.X;
-                    newTopLeft = resize_position.Y;
-                    newWidth = width + bottomLeft - resize_position.X;
-                    newHeight = height + topLeft - resize_position.Y;
+                    newLeft = resize_position.X;
+                    newTop = resize_position.Y;
+                    newWidth = width + oldLeft - resize_position.X;
+                    newHeight = height + oldTop - resize_position.Y;
                     break;
                 case AdornerDirection.TopCenter:
-                    newTopLeft = resize_position.Y;
-                    newHeight = height + topLeft - resize_position.Y;
+                    newTop = resize_position.Y;
+                    newHeight = height + oldTop - resize_position.Y;
                     break;
                 case AdornerDirection.TopRight:
-                    newTopLeft = resize_position.Y;
-                    newWidth = resize_position.X - bottomLeft;
-                    newHeight = height + topLeft - resize_position.Y;
+                    newTop = resize_position.Y;
+                    newWidth = resize_position.X - oldLeft;
+                    newHeight = height + oldTop - resize_position.Y;
                     break;
                 case AdornerDirection.CenterRight:
-                    newWidth = resize_position.X - bottomLeft;
+                    newWidth = resize_position.X - oldLeft;
                     break;
                 case AdornerDirection.BottomRight:
-                    newWidth = resize_position.X - bottomLeft;
-                    newHeight = resize_position.Y - topLeft;
+                    newWidth = resize_position.X - oldLeft;
+                    newHeight = resize_position.Y - oldTop;
                     break;
                 case AdornerDirection.BottomCenter:
-                    newHeight = resize_position.Y - topLeft;
+                    newHeight = resize_position.Y - oldTop;
                     break;
                 case AdornerDirection.BottomLeft:
-                    newBottomLeft = resize_position.X;
-                    newWidth = width + bottomLeft - resize_position.X;
-                    newHeight = resize_position.Y - topLeft;
+                    newLeft = resize_position.X;
+                    newWidth = width + oldLeft - resize_position.X;
+                    newHeight = resize_position.Y - oldTop;
                     break;
                 case AdornerDirection.CenterLeft:
-                    newBottomLeft = resize_position.X;
-                    newWidth = width + bottomLeft - resize_position.X;
+                    newLeft = resize_position.X;
+                    newWidth = width + oldLeft - resize_position.X;
                     break;
             }
 
@@ -486,21 +485,21 @@ namespace Renbevia.Data
             {
                 newWidth = -newWidth;
                 if (direction == AdornerDirection.TopRight || direction == AdornerDirection.CenterRight || direction == AdornerDirection.BottomRight)
-                    newBottomLeft = bottomLeft - newWidth;
+                    newLeft = oldLeft - newWidth;
                 else
-                    newBottomLeft = bottomLeft + width;
+                    newLeft = oldLeft + width;
             }
             if (newHeight < 0)
             {
                 newHeight = -newHeight;
                 if (direction == AdornerDirection.BottomLeft || direction == AdornerDirection.BottomCenter || direction == AdornerDirection.BottomRight)
-                    newTopLeft = topLeft - newHeight;
+                    newTop = oldTop - newHeight;
                 else
-                    newTopLeft = topLeft + height;
+                    newTop = oldTop + height;
             }
 
             var resizedDisplayFootprint = new RectangleI(
-                new PointI(newBottomLeft, newTopLeft),
+                new PointI(newLeft, newTop),
                 newWidth,
                 newHeight);
 

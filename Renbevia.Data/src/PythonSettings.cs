@@ -31,7 +31,6 @@ public partial class PythonSettings:EntityBase
             var bundleFolder = GetPythonBundleFolder();
             var pythonExe = GetPythonExecutableInBundle(bundleFolder);
             
-           var test=  File.Exists(pythonExe);
             return pythonExe;
         }
 		
@@ -266,7 +265,6 @@ public partial class PythonSettings:EntityBase
 	    {
 		    var bundleFolder = GetPythonBundleFolder();
 		    var pythonExe = GetPythonExecutableInBundle(bundleFolder);
-		    bool test=File.Exists(pythonExe);
 		    return pythonExe;
 	    }
         

@@ -75,25 +75,25 @@ namespace Renbevia.Data
         /// throws, so the definition may hold only control-in, control-out, electrical, thermal and
         /// rotational-mechanical pins.
         /// </summary>
-        private SignalType PinType(Device DevicePin)
+        private SignalType PinType(Device pinDevice)
         {
-            if (DevicePin is Renbevia.Data.Model.Pins.ControlInPin)
+            if (pinDevice is Renbevia.Data.Model.Pins.ControlInPin)
             {
                 return SignalType.ControlIn;
             }
-            if (DevicePin is Renbevia.Data.Model.Pins.ControlOutPin)
+            if (pinDevice is Renbevia.Data.Model.Pins.ControlOutPin)
             {
                 return SignalType.ControlOut;
             }
-            if (DevicePin is Renbevia.Data.Model.Pins.ElectricalPin)
+            if (pinDevice is Renbevia.Data.Model.Pins.ElectricalPin)
             {
                 return SignalType.Electrical;
             }
-            if (DevicePin is Renbevia.Data.Model.Pins.ThermalPin)
+            if (pinDevice is Renbevia.Data.Model.Pins.ThermalPin)
             {
                 return SignalType.Thermal;
             }
-            if (DevicePin is Renbevia.Data.Model.Pins.RotationalMechanicalPin)
+            if (pinDevice is Renbevia.Data.Model.Pins.RotationalMechanicalPin)
             {
                 return SignalType.RotationalMechanical;
             }
@@ -148,11 +148,11 @@ namespace Renbevia.Data
             int dynamicVerticalSize = minSize + maxVerticalPins + maxVerticalPins % 2;
 
             //square
-            int maxPins = Math.Max(dynamicHorizontalSize, dynamicVerticalSize);
+            int symbolSize = Math.Max(dynamicHorizontalSize, dynamicVerticalSize);
 
             // Width and height are the larger of the two sizes, so the symbol stays square.
-            UnrotatedHeight = maxPins;
-            UnrotatedWidth = maxPins;
+            UnrotatedHeight = symbolSize;
+            UnrotatedWidth = symbolSize;
 
             // Coordinates are fractions of the symbol, with the body inset 0.1 on each side for
             // the pin leads. The name lambdas read live values, so renames show without a rebuild.
@@ -165,7 +165,7 @@ namespace Renbevia.Data
             this.SetColors(SignalType.Auto);
 
             //East pins
-            var (start, distance) = PinDistribution(maxPins, eastPins.Count);
+            var (start, distance) = PinDistribution(symbolSize, eastPins.Count);
             int pos = start;
             int dist = distance;
             foreach (Device pin in eastPins)
@@ -193,7 +193,7 @@ namespace Renbevia.Data
             }
 
             //West pin
-            (start, distance) = PinDistribution(maxPins, westPins.Count);
+            (start, distance) = PinDistribution(symbolSize, westPins.Count);
             pos = start;
             dist = distance;
             foreach (Device pin in westPins)
@@ -216,7 +216,7 @@ namespace Renbevia.Data
             }
 
             //South Pin
-            (start, distance) = PinDistribution(maxPins, southPins.Count);
+            (start, distance) = PinDistribution(symbolSize, southPins.Count);
             pos = start;
             dist = distance;
             foreach (Device pin in southPins)
@@ -237,7 +237,7 @@ namespace Renbevia.Data
             }
 
             //North Pin
-            (start, distance) = PinDistribution(maxPins, northPins.Count);
+            (start, distance) = PinDistribution(symbolSize, northPins.Count);
             pos = start;
             dist = distance;
             foreach (Device pin in northPins)

@@ -167,7 +167,6 @@ namespace Renbevia.Data
             //East pins
             var (start, distance) = PinDistribution(symbolSize, eastPins.Count);
             int pos = start;
-            int dist = distance;
             foreach (Device pin in eastPins)
             {
                 // pos is in grid units. Dividing by the height gives the fraction used by the
@@ -189,13 +188,12 @@ namespace Renbevia.Data
                 Shapes.Add(new DeviceTextShape((0.2, y), 3, pin.Name, this, 0.45f));
                 Shapes.Last().SetColors(pinType);
 
-                pos += dist;
+                pos += distance;
             }
 
             //West pin
             (start, distance) = PinDistribution(symbolSize, westPins.Count);
             pos = start;
-            dist = distance;
             foreach (Device pin in westPins)
             {
                 float y = (float)pos / UnrotatedHeight;
@@ -212,13 +210,12 @@ namespace Renbevia.Data
                 Shapes.Last().SetColors(pinType);
                 Shapes.Add(new DeviceTextShape((0.8, y), 3, pin.Name, this, 0.45f));
                 Shapes.Last().SetColors(pinType);
-                pos += dist;
+                pos += distance;
             }
 
             //South Pin
             (start, distance) = PinDistribution(symbolSize, southPins.Count);
             pos = start;
-            dist = distance;
             foreach (Device pin in southPins)
             {
                 float x = (float)pos / UnrotatedWidth;
@@ -233,13 +230,12 @@ namespace Renbevia.Data
                 Shapes.Last().SetColors(pinType);
                 Shapes.Add(new DeviceTextShape((x, 0.2), 3, pin.Name, this, 0.45f));
                 Shapes.Last().SetColors(pinType);
-                pos += dist;
+                pos += distance;
             }
 
             //North Pin
             (start, distance) = PinDistribution(symbolSize, northPins.Count);
             pos = start;
-            dist = distance;
             foreach (Device pin in northPins)
             {
                 float x = (float)pos / UnrotatedWidth;
@@ -255,7 +251,7 @@ namespace Renbevia.Data
                 Shapes.Last().SetColors(pinType);
                 Shapes.Add(new DeviceTextShape((x, 0.8), 3, pin.Name, this, 0.45f));
                 Shapes.Last().SetColors(pinType);
-                pos += dist;
+                pos += distance;
             }
 
             // Points the inner devices at this definition, so they resolve their parent circuit

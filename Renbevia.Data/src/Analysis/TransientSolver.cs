@@ -89,8 +89,8 @@ namespace Renbevia.Data.Analysis
         public TransientSolver(Design d) : base(d)
         {
             Name = "Transient";
-            TimeStep = 1e-6;
-            EndTime = 50e-3;
+            TimeStep = Constants.TransientAnalysis_DefaultBaseTimeStep;
+            EndTime = Constants.TransientAnalysis_DefaultEndTime;
             FixedTimeStep = false;
             StopAtSteadyState = false;
         }

@@ -186,8 +186,8 @@ public class FmiModelDescriptionBuilder
 
         // These defaults are used when no design is given or when the design's value is missing,
         // unparsable, not positive, NaN or infinite.
-        var defaultStopTime = 0.05;
-        var defaultStepSize = 0.000001;
+        var defaultStopTime = Analysis.Constants.TransientAnalysis_DefaultEndTime;
+        var defaultStepSize = Analysis.Constants.TransientAnalysis_DefaultBaseTimeStep;
 
         var transientSolver = design?.TransientAnalysis;
         var endTimeParameter = transientSolver?.EndTime;

@@ -361,7 +361,7 @@ public class SolverNativeBridge: ISolverNativeBridge, IDisposable
 
         // This shares the ScopeMemory already registered under the fixed key; the indexer throws
         // KeyNotFoundException if that key is absent.
-        var memory = unique_time_scope ? ScopeData["7a9726dd-4390-403c-98c6-e1cb8f9d5f9d"] : new ScopeMemory(initialSize);
+        var memory = unique_time_scope ? ScopeData[Constants.TransientAnalysis_TimeScopeGuid] : new ScopeMemory(initialSize);
         ScopeData[scopeGuid] = memory;
 
         // Native code receives raw pointers to the data and to the item count, plus the resize

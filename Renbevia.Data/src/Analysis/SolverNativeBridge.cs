@@ -367,7 +367,7 @@ public class SolverNativeBridge: ISolverNativeBridge, IDisposable
         // Native code receives raw pointers to the data and to the item count, plus the resize
         // callback, and writes through them while solving.
         return CallSetScopeMemoryAdress(m_pNativeObject,
-            scopeGuid.ToString(),
+            scopeGuid,
             (double*)memory.data_ptr.ToPointer(),
             (Int32*)memory.size_ptr.ToPointer(),
             memory.allocated_size,
@@ -473,7 +473,7 @@ public class SolverNativeBridge: ISolverNativeBridge, IDisposable
 
             try
             {
-                outArray = (IntPtr)lDataHandle.AddrOfPinnedObject();
+                outArray = lDataHandle.AddrOfPinnedObject();
                 result = CallFFT(in_ptr, in_array.Length, outArray);
                 // Output is copied out even when the native result is an error, and that status is
                 // returned as is.

@@ -99,10 +99,10 @@ namespace Renbevia.Data.Analysis
 
             // Only the first label found among the neighbours names the node; other labels on the
             // same net are ignored here.
-            var directConnectedConnector = connectedPins.FirstOrDefault(p => IsConnectorLabel(p.Device));
-            if (directConnectedConnector != null)
+            var connectedLabelPin = connectedPins.FirstOrDefault(p => IsConnectorLabel(p.Device));
+            if (connectedLabelPin != null)
             {
-                string labelId = directConnectedConnector.Device.Name.UserValue.Trim();
+                string labelId = connectedLabelPin.Device.Name.UserValue.Trim();
                 if (IsLabelConnectedToGround(circuit, labelId))
                     return "0"; // treat as ground
                 return labelId;
@@ -219,7 +219,7 @@ namespace Renbevia.Data.Analysis
             // The leaf may be:
             //   • a normal device GUID  (e.g. "...:{1e3d4610-…}")
             //   • a connector  GUID     (e.g. "...:{a7b1c7a8-…}")
-            var leafGuid = TryParseLastGuid(segments.Last());
+            var leafGuid = ParseLastGuid(segments.Last());
 
             // Device and connector names get the subcircuit prefix; a thermal data name is
             // returned without it.
@@ -247,7 +247,7 @@ namespace Renbevia.Data.Analysis
             d is PiecewiseLinearDiode or PiecewiseLinearMosfet;
 
         /// <summary>Parses the GUID of the leaf segment; throws if the segment is malformed.</summary>
-        static Guid TryParseLastGuid(string raw)
+        static Guid ParseLastGuid(string raw)
         {
             // Strips "_CurrentScope" before parsing, so current-scope leaf segments resolve to the
             // GUID of their device.

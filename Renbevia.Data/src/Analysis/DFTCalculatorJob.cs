@@ -304,13 +304,13 @@ namespace Renbevia.Data.Analysis
 
 					Status status;
 					double realValue;
-					double imaginedValue;
+					double imaginaryValue;
 					// Pins both arrays so the native code can read them without the GC moving
 					// them; nbPoints ≥ 2 guarantees element 0 exists.
 					fixed (double* xptr = &xSignalData[0])
 					fixed (double* yptr = &ySignalData[0])
 					{
-						status = solverNative.NonUniformSampledDFT(xptr, yptr, nbPoints, frequency, minTime, maxTime, out realValue, out imaginedValue);
+						status = solverNative.NonUniformSampledDFT(xptr, yptr, nbPoints, frequency, minTime, maxTime, out realValue, out imaginaryValue);
 					}
 
 					if (status == Status.Error)
@@ -324,7 +324,7 @@ namespace Renbevia.Data.Analysis
 						return Status.Error;
 					}
 
-					var complexNumber = new Complex(realValue, imaginedValue);
+					var complexNumber = new Complex(realValue, imaginaryValue);
 					xSpectrumData[k] = frequency;
 					// Only the magnitude is kept; phase is dropped.
 					ySpectrumData[k] = complexNumber.Magnitude;

@@ -219,9 +219,9 @@ namespace Renbevia.Data.Analysis
         /// invoking.
         /// </summary>
         protected UpdateResultJobsDelegate _updateResultJobs;
-        public void SetUpdateResultJobsHandler(UpdateResultJobsDelegate j)
+        public void SetUpdateResultJobsHandler(UpdateResultJobsDelegate handler)
         {
-            _updateResultJobs = j;
+            _updateResultJobs = handler;
         }
     }
 

@@ -107,7 +107,7 @@ namespace Renbevia.Data.Analysis
                 // Each dictionary key becomes the variable name the formula uses for that signal.
                 foreach (KeyValuePair<string, Signal> entry in _signalCalculatorSettings.Signals)
                 {
-                    string outputName = entry.Key;
+                    string variableName = entry.Key;
                     Signal signal = entry.Value;
                     double[] x_data = null;
                     double[] y_data = null;
@@ -159,7 +159,7 @@ namespace Renbevia.Data.Analysis
                             fixed (double* desired_time_array_ptr = x_data)
                             fixed (double* y_data_ptr = y_data)
                             {
-                                if (SetSignalData(outputName, desired_time_array_ptr, y_data_ptr, size) == Status.Error)
+                                if (SetSignalData(variableName, desired_time_array_ptr, y_data_ptr, size) == Status.Error)
                                 {
                                     UpdateProgress(Status.Error, 1, new ErrorOrWarning { Status = Status.Error, Code = ErrorOrWarningCode.SignalCalculatorError, CompilationError = "error when sending time data to calculator." });
                                     return Status.Error;
@@ -174,12 +174,12 @@ namespace Renbevia.Data.Analysis
                     }
                 }
 
-                int size2 = 0;
+                int resultSize = 0;
 
                 unsafe
                 {
-                    int* size_ptr = &size2;
-                    // The native side writes the result length into size2, which sizes the output
+                    int* size_ptr = &resultSize;
+                    // The native side writes the result length into resultSize, which sizes the output
                     // arrays.
                     if (RunSignalCalculatorJob(_signalCalculatorSettings.Formula, size_ptr) == Status.Error)
                     {
@@ -187,17 +187,17 @@ namespace Renbevia.Data.Analysis
                         return Status.Error;
                     }
                 }
-                double[] time = new double[size2];
-                double[] y_data2 = new double[size2];
+                double[] time = new double[resultSize];
+                double[] resultYData = new double[resultSize];
 
                 unsafe
                 {
                     // Taking &time[0] throws on an empty result; the catch turns that into an
                     // Error.
-                    fixed (double* ptr1 = &time[0])
-                    fixed (double* ptr2 = &y_data2[0])
+                    fixed (double* timePtr = &time[0])
+                    fixed (double* yDataPtr = &resultYData[0])
                     {
-                        if (GetCalculatedSignal(ptr1, ptr2) == Status.Error)
+                        if (GetCalculatedSignal(timePtr, yDataPtr) == Status.Error)
                         {
                             UpdateProgress(Status.Error, 1, new ErrorOrWarning { Status = Status.Error, Code = ErrorOrWarningCode.SignalCalculatorError, CompilationError = "error when getting the calculated signal." });
                             return Status.Error;
@@ -206,7 +206,7 @@ namespace Renbevia.Data.Analysis
                 }
 
                 // Result signals accumulate in Signals across runs of the same job.
-                Signal outSignal = new Signal("Time", "s", _signalCalculatorSettings.Formula, "", ref time, ref y_data2);
+                Signal outSignal = new Signal("Time", "s", _signalCalculatorSettings.Formula, "", ref time, ref resultYData);
                 if (Signals == null)
                     Signals = new List<Signal>();
                 Signals.Add(outSignal);

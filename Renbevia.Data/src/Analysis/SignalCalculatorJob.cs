@@ -136,7 +136,7 @@ namespace Renbevia.Data.Analysis
                     {
                         x_data = new double[sizeY];
                         for (int i = 0; i < sizeY; i++)
-                            x_data[i] = (double)(signal.FirstSampleTime ?? 0) + (double)sampling_time * i;
+                            x_data[i] = (signal.FirstSampleTime ?? 0) + (double)sampling_time * i;
                         size = sizeY;
                     }
                     else
@@ -178,10 +178,9 @@ namespace Renbevia.Data.Analysis
 
                 unsafe
                 {
-                    int* size_ptr = &resultSize;
                     // The native side writes the result length into resultSize, which sizes the output
                     // arrays.
-                    if (RunSignalCalculatorJob(_signalCalculatorSettings.Formula, size_ptr) == Status.Error)
+                    if (RunSignalCalculatorJob(_signalCalculatorSettings.Formula, &resultSize) == Status.Error)
                     {
                         UpdateProgress(Status.Error, 1, new ErrorOrWarning { Status = Status.Error, Code = ErrorOrWarningCode.SignalCalculatorError, CompilationError = "Error when computing the expression. Please check the following:\n- all signals used in the expression are available as signal variables,\n- function syntax,\n- expression syntax (see help),\n- delay(...) and t_window(...) are restricted to a root-level call with a single signal variable as first argument.\n  Allowed: delay(AC1_Voltage,1e-3), t_window(AC1_Voltage,1e-3,2e-3)\n  Not allowed: delay(AC1_Voltage,1e-3)+AC2_Voltage, t_window(AC1_Voltage+AC2_Voltage,1e-3,2e-3)" });
                         return Status.Error;

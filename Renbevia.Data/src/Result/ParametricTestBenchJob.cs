@@ -62,9 +62,9 @@ namespace Renbevia.Data.Result
                     // the first job's suffix, which Run swaps for each job's own suffix.
                     foreach (Signal exampleSignal in jobs.First().Item2.Signals)
                     {
-                        double[] dataPoints = new double[jobs.Count];
-                        double[] timePoints = new double[jobs.Count];
-                        versusSignalsData[exampleSignal.Name] = (dataPoints, timePoints);
+                        double[] parameterValues = new double[jobs.Count];
+                        double[] lastValues = new double[jobs.Count];
+                        versusSignalsData[exampleSignal.Name] = (parameterValues, lastValues);
 
                         // The parameter name labels the x axis. The first array holds parameter
                         // values and the second holds the final signal values, as filled in by
@@ -72,8 +72,8 @@ namespace Renbevia.Data.Result
                         Signal sig = new Signal
                         (parameterName,
                         exampleSignal.Name,
-                        ref dataPoints,
-                        ref timePoints);
+                        ref parameterValues,
+                        ref lastValues);
                         Signals.Add(sig);
                     }
                 }

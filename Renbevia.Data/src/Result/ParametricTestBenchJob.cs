@@ -130,8 +130,7 @@ namespace Renbevia.Data.Result
             {
                 (double testVariable, TransientAnalysisJob job) = Jobs[testNumber];
 
-                var res = job.Run();
-                if (res != Status.OK)
+                if (job.Run() != Status.OK)
                 {
                     return Status.Error;
                 }

@@ -53,7 +53,7 @@ namespace Renbevia.Data.PsimImport
                     string inputXml = File.ReadAllText(xml_path);
                     // The cleaned copy keeps the source file name but lives in the temp folder, so
                     // two imports of files with the same name overwrite each other's temp copy.
-                    string temp_xml_path_without_parenthesis = Path.Join(Path.GetTempPath(), Path.GetFileName(xml_path));
+                    string temp_xml_path_without_c_namespace = Path.Join(Path.GetTempPath(), Path.GetFileName(xml_path));
 
      
                     // https://stackoverflow.com/questions/12240229/is-there-a-way-to-exclude-specific-namespaces-when-serializing-to-xml-in-c-shar
@@ -62,10 +62,10 @@ namespace Renbevia.Data.PsimImport
                     // longer fails on it; only the tags are removed, any text between an opening
                     // and closing tag stays in the output.
                     string outputXml = Regex.Replace(inputXml, pattern, "");
-                    File.WriteAllText(temp_xml_path_without_parenthesis, outputXml);
+                    File.WriteAllText(temp_xml_path_without_c_namespace, outputXml);
 
                     // Read back the cleaned file
-                    using (Stream reader = new FileStream(temp_xml_path_without_parenthesis, FileMode.Open))
+                    using (Stream reader = new FileStream(temp_xml_path_without_c_namespace, FileMode.Open))
                     {
                         // Call the Deserialize method to restore the object's state.
                         psim_schematic = (PsimSchematic)serializer.Deserialize(reader);
@@ -457,11 +457,11 @@ namespace Renbevia.Data.PsimImport
             }
             else if (renbevia_parameter.formula.StartsWith("[") && renbevia_parameter.formula.EndsWith("]")) // If it a list of parameter
             {
-                string formula_without_parenthesis = renbevia_parameter.formula.Replace("[", string.Empty);
-                formula_without_parenthesis = formula_without_parenthesis.Replace("]", string.Empty);
+                string formula_without_brackets = renbevia_parameter.formula.Replace("[", string.Empty);
+                formula_without_brackets = formula_without_brackets.Replace("]", string.Empty);
                 // List elements are separated by commas in the formula, but they are joined with
                 // spaces in the output. For example, "[1,2]" becomes "[1 2]".
-                string[] formula_list = formula_without_parenthesis.Split(",");
+                string[] formula_list = formula_without_brackets.Split(",");
 
                 List<string> parameter_value_list = new List<string>();
 
@@ -474,7 +474,7 @@ namespace Renbevia.Data.PsimImport
                     }
                     else
                     {
-                        string str_without_bracket = parameter_str;
+                        string substituted_formula = parameter_str;
                         using (Parser tmp_parser = new Parser())
                         {
                             foreach (Param param in component.Params)
@@ -482,10 +482,10 @@ namespace Renbevia.Data.PsimImport
                                 // This is a plain substring replacement done in the order of
                                 // Params, so a parameter name that appears inside another name or
                                 // value is replaced as well.
-                                str_without_bracket = str_without_bracket.Replace(param.Name, param.Value);
+                                substituted_formula = substituted_formula.Replace(param.Name, param.Value);
                             }
 
-                            if (ParseTheFormula(tmp_parser, str_without_bracket, out value))
+                            if (ParseTheFormula(tmp_parser, substituted_formula, out value))
                             {
                                 value = Math.Round(value, 15);
                                 parameter_value_list.Add(value.ToString(CultureInfo.InvariantCulture));
@@ -511,15 +511,15 @@ namespace Renbevia.Data.PsimImport
             }
             else
             {
-                string str_without_bracket = renbevia_parameter.formula;
+                string substituted_formula = renbevia_parameter.formula;
                 using (Parser tmp_parser = new Parser())
                 {
                     foreach (Param param in component.Params)
                     {
-                        str_without_bracket = str_without_bracket.Replace(param.Name, param.Value);
+                        substituted_formula = substituted_formula.Replace(param.Name, param.Value);
                     }
 
-                    if (ParseTheFormula(tmp_parser, str_without_bracket, out value))
+                    if (ParseTheFormula(tmp_parser, substituted_formula, out value))
                     {
                         value = Math.Round(value, 15);
                         parameter_value = value.ToString(CultureInfo.InvariantCulture);
@@ -942,14 +942,14 @@ namespace Renbevia.Data.PsimImport
                                                                  out DevicePin new_pin)
         {
             new_pin = null;
-            DevicePin weighted_pin = entry.Key;
+            DevicePin pin = entry.Key;
             PointI target = entry.Value.location;
 
             // Case 1
             //  - Control input, Electrical Output
-            if (weighted_pin.Type == SignalType.ControlIn && signal_type == SignalType.Electrical)
+            if (pin.Type == SignalType.ControlIn && signal_type == SignalType.Electrical)
             {
-                Device converter = AddConverterBefore(circuit, weighted_pin, "Voltage Probe");
+                Device converter = AddConverterBefore(circuit, pin, "Voltage Probe");
 
                 if (converter == null)
                 {
@@ -957,17 +957,17 @@ namespace Renbevia.Data.PsimImport
                 }
 
                 circuit.AddConnection(converter.Pins[0], target);
-                circuit.AddConnection(converter.Pins[1], weighted_pin);
+                circuit.AddConnection(converter.Pins[1], pin);
                 // new_pin is the converter pin that faces the original target, so the caller
                 // reconnects the net through it.
                 new_pin = converter.Pins[0];
             }
             // Case 2
             //  - Control output, Electrical Output
-            else if (weighted_pin.Type == SignalType.ControlOut && signal_type == SignalType.Electrical)
+            else if (pin.Type == SignalType.ControlOut && signal_type == SignalType.Electrical)
             {
 
-                Device converter = AddConverterAfter(circuit, weighted_pin, "Controlled Voltage Source (small)");
+                Device converter = AddConverterAfter(circuit, pin, "Controlled Voltage Source (small)");
 
                 if (converter == null)
                 {
@@ -975,15 +975,15 @@ namespace Renbevia.Data.PsimImport
                 }
 
                 circuit.AddConnection(converter.Pins[0], target);
-                circuit.AddConnection(converter.Pins[1], weighted_pin);
+                circuit.AddConnection(converter.Pins[1], pin);
                 new_pin = converter.Pins[0];
             }
             // Case 3
             //  - Electrical Output, Control input
-            else if (weighted_pin.Type == SignalType.Electrical && signal_type == SignalType.ControlIn)
+            else if (pin.Type == SignalType.Electrical && signal_type == SignalType.ControlIn)
             {
 
-                Device converter = AddConverterAfter(circuit, weighted_pin, "Voltage Probe"); // Which need to be placed after
+                Device converter = AddConverterAfter(circuit, pin, "Voltage Probe"); // Which need to be placed after
 
                 if (converter == null)
                 {
@@ -991,15 +991,15 @@ namespace Renbevia.Data.PsimImport
                 }
 
                 circuit.AddConnection(converter.Pins[1], target);
-                circuit.AddConnection(converter.Pins[0], weighted_pin);
+                circuit.AddConnection(converter.Pins[0], pin);
                 new_pin = converter.Pins[1];
             }
             // Case 4
             //  - Electrical Output, Control output
-            else if (weighted_pin.Type == SignalType.Electrical && signal_type == SignalType.ControlOut)
+            else if (pin.Type == SignalType.Electrical && signal_type == SignalType.ControlOut)
             {
 
-                Device converter = AddConverterBefore(circuit, weighted_pin, "Controlled Voltage Source (small)");
+                Device converter = AddConverterBefore(circuit, pin, "Controlled Voltage Source (small)");
 
                 if (converter == null)
                 {
@@ -1007,7 +1007,7 @@ namespace Renbevia.Data.PsimImport
                 }
 
                 circuit.AddConnection(converter.Pins[1], target);
-                circuit.AddConnection(converter.Pins[0], weighted_pin);
+                circuit.AddConnection(converter.Pins[0], pin);
                 new_pin = converter.Pins[1];
             }
 
@@ -1116,7 +1116,7 @@ namespace Renbevia.Data.PsimImport
         public static Device AddDeviceAndTryDifferentLocations(Circuit circuit, Device device, PointI location,
                                                                int rotationAngle, bool rename, bool horizontalFlip, bool verticalFlip)
         {
-            Device tmp_device = null;
+            Device placed_device = null;
 
             // Looks for connector segments under the device footprint before placement, so that
             // pins those wires joined can be reconnected after the device is added.
@@ -1125,50 +1125,50 @@ namespace Renbevia.Data.PsimImport
                                               .ToList<IMovable>();
 
             // look if conn are already there so we can combine pins
-            List<DevicePin> tmp_dpins = new List<DevicePin>();
+            List<DevicePin> pins_to_reconnect = new List<DevicePin>();
             foreach (ConnectorSegment conn in conn_list.OfType<ConnectorSegment>())
             {
                 if (conn.Connector != null)
                 {
                     // Each segment overwrites the list, so only the pins of the last segment that
                     // has a connector are kept.
-                    tmp_dpins = conn.Connector.GetConnectedDevicePins();
+                    pins_to_reconnect = conn.Connector.GetConnectedDevicePins();
                 }
             }
 
             // Try to add the device to the schematic
-            tmp_device = circuit.AddDevice(device, location, rotationAngle, rename, horizontalFlip, verticalFlip);
+            placed_device = circuit.AddDevice(device, location, rotationAngle, rename, horizontalFlip, verticalFlip);
 
             // Tries offsets of 0 to 8 grid units in the order +X, +Y, −X, −Y and stops at the
             // first placement that succeeds. Only axis-aligned shifts are tried, and null is
             // returned if every one fails.
-            for (int i = 0, maxDistance = 8; tmp_device == null && i <= maxDistance; i++)
+            for (int i = 0, maxDistance = 8; placed_device == null && i <= maxDistance; i++)
             {
-                tmp_device = circuit.AddDevice(device, new PointI(location.X + i, location.Y), rotationAngle, rename, horizontalFlip, verticalFlip);
-                if (tmp_device == null)
+                placed_device = circuit.AddDevice(device, new PointI(location.X + i, location.Y), rotationAngle, rename, horizontalFlip, verticalFlip);
+                if (placed_device == null)
                 {
-                    tmp_device = circuit.AddDevice(device, new PointI(location.X, location.Y + i), rotationAngle, rename, horizontalFlip, verticalFlip);
+                    placed_device = circuit.AddDevice(device, new PointI(location.X, location.Y + i), rotationAngle, rename, horizontalFlip, verticalFlip);
                 }
-                if (tmp_device == null)
+                if (placed_device == null)
                 {
-                    tmp_device = circuit.AddDevice(device, new PointI(location.X - i, location.Y), rotationAngle, rename, horizontalFlip, verticalFlip);
+                    placed_device = circuit.AddDevice(device, new PointI(location.X - i, location.Y), rotationAngle, rename, horizontalFlip, verticalFlip);
                 }
-                if (tmp_device == null)
+                if (placed_device == null)
                 {
-                    tmp_device = circuit.AddDevice(device, new PointI(location.X, location.Y - i), rotationAngle, rename, horizontalFlip, verticalFlip);
+                    placed_device = circuit.AddDevice(device, new PointI(location.X, location.Y - i), rotationAngle, rename, horizontalFlip, verticalFlip);
                 }
             }
 
             // Reconnects the first saved pin to each of the others, even when placement failed.
-            if (tmp_dpins.Count > 1)
+            if (pins_to_reconnect.Count > 1)
             {
-                for (int i = 1; i < tmp_dpins.Count; i++)
+                for (int i = 1; i < pins_to_reconnect.Count; i++)
                 {
-                    circuit.AddConnection(tmp_dpins[0], tmp_dpins[i]);
+                    circuit.AddConnection(pins_to_reconnect[0], pins_to_reconnect[i]);
                 }
             }
             
-            return tmp_device;
+            return placed_device;
         }
     }
 }

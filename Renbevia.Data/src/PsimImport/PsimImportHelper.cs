@@ -412,8 +412,8 @@ namespace Renbevia.Data.PsimImport
             // 360.
             int renbevia_direction = renbevia_component_rules.coord.renbevia_rotation_offset_clockwise_in_degree + Psim_direction;
 
-            bool horizontalFlip = Convert.ToBoolean(renbevia_component_rules.coord.renbevia_flip_offset.horizontal_offset);
-            bool verticalFlip = Convert.ToBoolean(renbevia_component_rules.coord.renbevia_flip_offset.vertical_offset);
+            bool horizontalFlip = renbevia_component_rules.coord.renbevia_flip_offset.horizontal_offset;
+            bool verticalFlip = renbevia_component_rules.coord.renbevia_flip_offset.vertical_offset;
 
             // A source "X" flip toggles the horizontal flip when the offset is a multiple of 180,
             // and the vertical flip when it is 90 more than a multiple of 180, because rotating by
@@ -726,7 +726,7 @@ namespace Renbevia.Data.PsimImport
                 // Uses the port index as the name when the node name is null or empty.
                 tempDevice.Name = string.IsNullOrEmpty(subcircuit_port.NodeName) ? subcircuit_port.Index : subcircuit_port.NodeName;
 
-                circuit.AddConnection(pin, ((Pin)tempDevice.Pins[0]));
+                circuit.AddConnection(pin, tempDevice.Pins[0]);
             }
 
             return errorsAndWarnings;
@@ -744,7 +744,7 @@ namespace Renbevia.Data.PsimImport
         /// </summary>
         public static int NewCoordinatesScale(int coordinates, int scale)
         {
-            return (int)(coordinates / scale);
+            return coordinates / scale;
         }
         public static string CleanConstantAndExpressionName(string str)
         {

@@ -138,17 +138,17 @@ public class FMIAnalysisJob : TransientAnalysisJob
             return msg;
         }
 
-        string tempMassage = msg + $", nb of errors and Warnings: {ErrorsAndWarnings.Count}" + "\n";
+        string message = msg + $", nb of errors and Warnings: {ErrorsAndWarnings.Count}" + "\n";
         foreach (ErrorOrWarning errorOrWarn in ErrorsAndWarnings)
         {
-            tempMassage += $"- Status: {errorOrWarn.Status}, "
+            message += $"- Status: {errorOrWarn.Status}, "
                 + (!string.IsNullOrEmpty(errorOrWarn.CompilationError) ? $"CompilationError: {errorOrWarn.CompilationError}, " : "")
-                + (errorOrWarn.Code != 0 ? $"Code: {errorOrWarn.Code}, " : "")
+                + (errorOrWarn.Code != ErrorOrWarningCode.NoErrorOrWarning ? $"Code: {errorOrWarn.Code}, " : "")
                 + (!string.IsNullOrEmpty(errorOrWarn.DeviceOrConnectorName) ? $"DeviceOrConnectorName: {errorOrWarn.DeviceOrConnectorName}, " : "")
                 + (!string.IsNullOrEmpty(errorOrWarn.ParameterName) ? $"ParameterName: {errorOrWarn.ParameterName}, " : "")
                 + (!string.IsNullOrEmpty(errorOrWarn.ParameterExpression) ? $"ParameterExpression: {errorOrWarn.ParameterExpression}, " : "") +
                 "\n";
         }
-        return tempMassage;
+        return message;
     }
 }

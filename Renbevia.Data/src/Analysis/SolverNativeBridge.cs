@@ -361,13 +361,13 @@ public class SolverNativeBridge: ISolverNativeBridge, IDisposable
 
         // This shares the ScopeMemory already registered under the fixed key; the indexer throws
         // KeyNotFoundException if that key is absent.
-        var memory = unique_time_scope ? ScopeData["7a9726dd-4390-403c-98c6-e1cb8f9d5f9d"] : new ScopeMemory(initialSize);
+        var memory = unique_time_scope ? ScopeData[Constants.TransientAnalysis_TimeScopeGuid] : new ScopeMemory(initialSize);
         ScopeData[scopeGuid] = memory;
 
         // Native code receives raw pointers to the data and to the item count, plus the resize
         // callback, and writes through them while solving.
         return CallSetScopeMemoryAdress(m_pNativeObject,
-            scopeGuid.ToString(),
+            scopeGuid,
             (double*)memory.data_ptr.ToPointer(),
             (Int32*)memory.size_ptr.ToPointer(),
             memory.allocated_size,
@@ -473,7 +473,7 @@ public class SolverNativeBridge: ISolverNativeBridge, IDisposable
 
             try
             {
-                outArray = (IntPtr)lDataHandle.AddrOfPinnedObject();
+                outArray = lDataHandle.AddrOfPinnedObject();
                 result = CallFFT(in_ptr, in_array.Length, outArray);
                 // Output is copied out even when the native result is an error, and that status is
                 // returned as is.

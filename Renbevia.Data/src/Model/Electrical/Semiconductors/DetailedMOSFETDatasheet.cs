@@ -219,19 +219,19 @@ public class DetailedMOSFETDatasheet : Device
         };
 
         // Corners of the body-diode arrow, drawn as a filled triangle pointing left along y = 0.5.
-        PointF diode_first = new()
+        PointF arrowTip = new()
         {
             X = 1.1f / UnrotatedWidth,
             Y = 3f / UnrotatedHeight
         };
 
-        PointF diode_second = new()
+        PointF arrowTop = new()
         {
             X = 1.4f / UnrotatedWidth,
             Y = 2.8f / UnrotatedHeight
         };
 
-        PointF diode_third = new()
+        PointF arrowBottom = new()
         {
             X = 1.4f / UnrotatedWidth,
             Y = 3.2f / UnrotatedHeight
@@ -250,12 +250,12 @@ public class DetailedMOSFETDatasheet : Device
         float pro = 0.22f;
         // pro = 0.22 places this line at Y = 0.78, and orange at Y = 0.22, symmetric about the
         // centre.
-        PointF wlpnciOne = new()
+        PointF lowerDiodeLeadStart = new()
         {
             Y = 1f - pro,
             X = PositionVerticalLength,
         };
-        PointF wlpnciTwo = new()
+        PointF lowerDiodeLeadEnd = new()
         {
             Y = 1f - pro,
             X = 0.5f,
@@ -360,7 +360,7 @@ public class DetailedMOSFETDatasheet : Device
                 this),
 
                 new DeviceSegmentShape(
-                wlpnciOne,
+                lowerDiodeLeadStart,
                 green,
                 this),
                 new DeviceSegmentShape(
@@ -384,8 +384,8 @@ public class DetailedMOSFETDatasheet : Device
                 orange,
                 this),
                 new DeviceSegmentShape(
-                wlpnciOne,
-                wlpnciTwo,
+                lowerDiodeLeadStart,
+                lowerDiodeLeadEnd,
                 this),
              new DeviceSegmentShape(
                 orange,
@@ -423,9 +423,9 @@ public class DetailedMOSFETDatasheet : Device
 
 
         DeviceTriangleShape arrow = new DeviceTriangleShape(
-            diode_first,
-            diode_second,
-            diode_third,
+            arrowTip,
+            arrowTop,
+            arrowBottom,
             this);
 
         Shapes.Add(arrow);

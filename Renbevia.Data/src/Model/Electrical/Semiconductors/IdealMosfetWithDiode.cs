@@ -141,10 +141,10 @@ public partial class IdealMosfetWithDiode : ThermalDevice
 
         // The triangle is added after the main shape list and is filled after SetColors runs. Its
         // FillColor copies the stroke colour that SetColors has just assigned.
-        var diode = new DeviceTriangleShape(triangle, triangleTop, triangleBottom, this);
-        Shapes.Add(diode);
+        var arrow = new DeviceTriangleShape(triangle, triangleTop, triangleBottom, this);
+        Shapes.Add(arrow);
         SetColors(SignalType.Electrical);
-        diode.FillColor = diode.StrokeColor;
+        arrow.FillColor = arrow.StrokeColor;
 
         Scopes = Scope.BranchDeviceScopes();
 

@@ -102,7 +102,7 @@ namespace Renbevia.Data.Model.Electrical.Semiconductors
             PointF ptr2 = new PointF() { X = 1.4f / UnrotatedWidth, Y = 3.2f / UnrotatedHeight };
 
             const float Y0 = 0.4f;
-            const float Y1 = 0.3f;
+            const float diodeBarWidth = 0.3f;
             const float Y2 = 0.6f;
             const float X0 = 0.75f;
 
@@ -113,13 +113,13 @@ namespace Renbevia.Data.Model.Electrical.Semiconductors
             PointF pp1p2 = new PointF() { Y = 1 - CH1, X = 0.5f };
 
             PointF pp2p1 = new PointF() { Y = Y2, X = X0 };
-            // The bar is Y1 wide and centred on X0, spanning 0.6 to 0.9 of the width.
-            PointF pp2p2 = new PointF() { Y = Y2, X = X0 + Y1 / 2 };
-            PointF pp2p3 = new PointF() { Y = Y2, X = X0 - Y1 / 2 };
+            // The bar is diodeBarWidth wide and centred on X0, spanning 0.6 to 0.9 of the width.
+            PointF pp2p2 = new PointF() { Y = Y2, X = X0 + diodeBarWidth / 2 };
+            PointF pp2p3 = new PointF() { Y = Y2, X = X0 - diodeBarWidth / 2 };
 
             PointF pp3p1 = new PointF() { Y = Y0, X = X0 };
-            PointF pp3p2 = new PointF() { Y = Y0, X = X0 + Y1 / 2 };
-            PointF pp3p3 = new PointF() { Y = Y0, X = X0 - Y1 / 2 };
+            PointF pp3p2 = new PointF() { Y = Y0, X = X0 + diodeBarWidth / 2 };
+            PointF pp3p3 = new PointF() { Y = Y0, X = X0 - diodeBarWidth / 2 };
 
             PointF pp4p1 = new PointF() { Y = CH1, X = X0 };
             PointF pp4p2 = new PointF() { Y = CH1, X = 0.5f };

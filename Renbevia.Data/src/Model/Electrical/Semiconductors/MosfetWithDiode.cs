@@ -166,7 +166,7 @@ namespace Renbevia.Data.Model.Electrical.Semiconductors
             // Unlike the points above, the diode constants are already fractions of the body and
             // are not divided by the width or height.
             const float diodeTop = 0.4f;
-            const float diodeBottom = 0.3f;
+            const float diodeBarWidth = 0.3f;
             const float diodeVerticalCenter = 0.6f;
             const float diodeHorizontalCenter = 0.75f;
             const float diodeLegLength = 0.22f;
@@ -175,13 +175,13 @@ namespace Renbevia.Data.Model.Electrical.Semiconductors
             PointF D1 = new() { Y = 1 - diodeLegLength, X = diodeHorizontalCenter };
             PointF D2 = new() { Y = 1 - diodeLegLength, X = 0.5f };
             PointF D3 = new() { Y = diodeVerticalCenter, X = diodeHorizontalCenter };
-            // The bar spans the centre plus or minus half of diodeBottom, so 0.75 ± 0.15 gives 0.6
+            // The bar spans the centre plus or minus half of diodeBarWidth, so 0.75 ± 0.15 gives 0.6
             // to 0.9.
-            PointF D4 = new() { Y = diodeVerticalCenter, X = diodeHorizontalCenter + diodeBottom / 2 };
-            PointF D5 = new() { Y = diodeVerticalCenter, X = diodeHorizontalCenter - diodeBottom / 2 };
+            PointF D4 = new() { Y = diodeVerticalCenter, X = diodeHorizontalCenter + diodeBarWidth / 2 };
+            PointF D5 = new() { Y = diodeVerticalCenter, X = diodeHorizontalCenter - diodeBarWidth / 2 };
             PointF D6 = new() { Y = diodeTop, X = diodeHorizontalCenter };
-            PointF D7 = new() { Y = diodeTop, X = diodeHorizontalCenter + diodeBottom / 2 };
-            PointF D8 = new() { Y = diodeTop, X = diodeHorizontalCenter - diodeBottom / 2 };
+            PointF D7 = new() { Y = diodeTop, X = diodeHorizontalCenter + diodeBarWidth / 2 };
+            PointF D8 = new() { Y = diodeTop, X = diodeHorizontalCenter - diodeBarWidth / 2 };
             PointF D9 = new() { Y = diodeLegLength, X = diodeHorizontalCenter };
             PointF D10 = new() { Y = diodeLegLength, X = 0.5f };
 

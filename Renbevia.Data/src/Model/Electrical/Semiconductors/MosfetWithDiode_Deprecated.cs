@@ -135,19 +135,19 @@ public class MosfetWithDiode_Deprecated : ThermalDevice
         PointF iv3 = new() { X = (float)1.4 / UnrotatedWidth, Y = (float)3.2 / UnrotatedHeight }; //  gate triangle III
 
         // The diode values below are already fractions of the size and are not divided again. Only
-        // Y = diodeXPosition holds the diode bar at a height of 0.6.
+        // Y = diodeBarYPosition holds the diode bar at a height of 0.6.
         float diodeTriangleYPosition = (float)0.4;
         float diodeSideSize = (float)0.3;
-        float diodeXPosition = (float)0.6;
+        float diodeBarYPosition = (float)0.6;
         float referenceArrowX = (float)0.75;
         float referenceArrowHeight = (float)0.22;
         // The diode sits on a vertical line at x 0.75. Horizontal stubs at heights 0.22 and 0.78
         // link it to the drain/source line at x 0.5.
         PointF referenceArrow1 = new PointF(){Y = 1 - referenceArrowHeight, X = referenceArrowX };
         PointF referenceArrow2 = new() { Y = 1 - referenceArrowHeight, X = 0.5f };
-        PointF diodeArrow1 = new() { Y = diodeXPosition, X = referenceArrowX };
-        PointF diodeArrow2 = new() { Y = diodeXPosition, X = referenceArrowX + diodeSideSize/2 };
-        PointF diodeArrow3 = new() { Y = diodeXPosition, X = referenceArrowX - diodeSideSize / 2 };
+        PointF diodeArrow1 = new() { Y = diodeBarYPosition, X = referenceArrowX };
+        PointF diodeArrow2 = new() { Y = diodeBarYPosition, X = referenceArrowX + diodeSideSize/2 };
+        PointF diodeArrow3 = new() { Y = diodeBarYPosition, X = referenceArrowX - diodeSideSize / 2 };
         PointF diodeTriangleP1 = new() { Y = diodeTriangleYPosition, X = referenceArrowX };
         PointF diodeTriangleP2 = new() { Y = diodeTriangleYPosition, X = referenceArrowX + diodeSideSize / 2 };
         PointF diodeTriangleP3 = new() { Y = diodeTriangleYPosition, X = referenceArrowX - diodeSideSize / 2 };

@@ -194,15 +194,15 @@ namespace Renbevia.Data.Model.Electrical.Semiconductors
             float triangleHeight = 0.4f;
             float triangleWidth = 0.3f;
 
-            float x = 0.6f;
+            float diodeBarY = 0.6f;
             float s = 0.75f;
             float H2 = 0.22f;
             PointF A2 = new PointF() { Y = (1f - H2), X = s };
             PointF B2 = new PointF() { Y = (1f - H2), X = 0.5f };
 
-            PointF C2 = new PointF() { Y = x, X = s };
-            PointF C3 = new PointF() { Y = x, X = s + triangleWidth / 2 };
-            PointF C4 = new PointF() { Y = x, X = s - triangleWidth / 2 };
+            PointF C2 = new PointF() { Y = diodeBarY, X = s };
+            PointF C3 = new PointF() { Y = diodeBarY, X = s + triangleWidth / 2 };
+            PointF C4 = new PointF() { Y = diodeBarY, X = s - triangleWidth / 2 };
 
             PointF D2 = new PointF() { Y = triangleHeight, X = s };
             PointF D3 = new PointF() { Y = triangleHeight, X = s + triangleWidth / 2 };

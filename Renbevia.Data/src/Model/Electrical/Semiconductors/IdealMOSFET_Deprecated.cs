@@ -93,60 +93,60 @@ public class IdealMOSFET_Deprecated : ThermalDevice
 
         // Points are fractions of the unrotated box, e.g. 0.75 / 4 = 0.1875 across and 1.5 / 6 =
         // 0.25 down.
-        PointF a = new()
+        PointF p0D = new()
             { X = .75f / UnrotatedWidth, Y = 1.5f / UnrotatedHeight };
-        PointF b = new()
+        PointF p0S = new()
             { X = .75f / UnrotatedWidth, Y = 4.5f / UnrotatedHeight };
-        PointF c = new() { X = 1f / UnrotatedWidth, Y = 1.5f / UnrotatedHeight };
-        PointF d = new()
+        PointF pc0_D = new() { X = 1f / UnrotatedWidth, Y = 1.5f / UnrotatedHeight };
+        PointF pc_DS1 = new()
             { X = 1f / UnrotatedWidth, Y = 2.25f / UnrotatedHeight };
-        PointF e = new()
+        PointF pc_DS2 = new()
             { X = 1f / UnrotatedWidth, Y = 2.625f / UnrotatedHeight };
-        PointF f = new()
+        PointF pc_GS1 = new()
             { X = 1f / UnrotatedWidth, Y = 3.375f / UnrotatedHeight };
-        PointF g = new()
+        PointF pc_GS2 = new()
             { X = 1f / UnrotatedWidth, Y = 3.75f / UnrotatedHeight };
-        PointF h = new()
+        PointF pc1_S = new()
             { X = 1f / UnrotatedWidth, Y = 4.5f / UnrotatedHeight };
-        PointF i = new()
+        PointF pgC1 = new()
             { X = .75f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
-        PointF j = new()
+        PointF pgD = new()
             { X = 1f / UnrotatedWidth, Y = 1.875f / UnrotatedHeight };
-        PointF k = new()
+        PointF pc1_D = new()
             { X = 2f / UnrotatedWidth, Y = 1.875f / UnrotatedHeight };
-        PointF l = new() { X = 1f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
-        PointF m = new() { X = 2f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
-        PointF n = new()
+        PointF pc1_C = new() { X = 1f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
+        PointF pc2_C = new() { X = 2f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
+        PointF pc2_S = new()
             { X = 2f / UnrotatedWidth, Y = 4.125f / UnrotatedHeight };
-        PointF o = new()
+        PointF pc3_S = new()
             { X = 1f / UnrotatedWidth, Y = 4.125f / UnrotatedHeight };
         // Gate lead starts at the left edge, level with the gate pin at half the height (3 / 6).
-        PointF p = new() { X = 0, Y = 3f / UnrotatedHeight };
+        PointF pgG = new() { X = 0, Y = 3f / UnrotatedHeight };
         // Drain and source leads reach the top and bottom edges at x = 2 / 4, matching the pin x
         // of width / 2.
-        PointF q = new() { X = 2f / UnrotatedWidth, Y = 0 };
-        PointF r = new() { X = 2f / UnrotatedWidth, Y = 6f / UnrotatedHeight };
-        PointF aa
+        PointF pD = new() { X = 2f / UnrotatedWidth, Y = 0 };
+        PointF pS = new() { X = 2f / UnrotatedWidth, Y = 6f / UnrotatedHeight };
+        PointF p3C
             = new() { X = 1.1f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
-        PointF bb = new()
+        PointF p3CR1 = new()
             { X = 1.4f / UnrotatedWidth, Y = 2.8f / UnrotatedHeight };
-        PointF cc = new()
+        PointF p3CR2 = new()
             { X = 1.4f / UnrotatedWidth, Y = 3.2f / UnrotatedHeight };
 
         // Shapes
         Shapes =
         [
-            new DeviceSegmentShape(p, i, this),
-            new DeviceSegmentShape(a, b, this),
-            new DeviceSegmentShape(c, d, this),
-            new DeviceSegmentShape(e, f, this),
-            new DeviceSegmentShape(g, h, this),
-            new DeviceSegmentShape(j, k, this),
-            new DeviceSegmentShape(k, q, this),
-            new DeviceSegmentShape(l, m, this),
-            new DeviceSegmentShape(m, n, this),
-            new DeviceSegmentShape(o, n, this),
-            new DeviceSegmentShape(r, n, this),
+            new DeviceSegmentShape(pgG, pgC1, this),
+            new DeviceSegmentShape(p0D, p0S, this),
+            new DeviceSegmentShape(pc0_D, pc_DS1, this),
+            new DeviceSegmentShape(pc_DS2, pc_GS1, this),
+            new DeviceSegmentShape(pc_GS2, pc1_S, this),
+            new DeviceSegmentShape(pgD, pc1_D, this),
+            new DeviceSegmentShape(pc1_D, pD, this),
+            new DeviceSegmentShape(pc1_C, pc2_C, this),
+            new DeviceSegmentShape(pc2_C, pc2_S, this),
+            new DeviceSegmentShape(pc3_S, pc2_S, this),
+            new DeviceSegmentShape(pS, pc2_S, this),
             new DeviceTextShape(new PointF { X = .8f, Y = 0.5f }, 3,
                 () => Name, this, 0.65f)
         ];
@@ -163,7 +163,7 @@ public class IdealMOSFET_Deprecated : ThermalDevice
         ];
 
         // Triangle
-        DeviceTriangleShape triangle = new(aa, bb, cc, this);
+        DeviceTriangleShape triangle = new(p3C, p3CR1, p3CR2, this);
         // The triangle is added after the list is built so it can be kept and filled once colors
         // are set.
         Shapes.Add(triangle);

@@ -95,10 +95,8 @@ namespace Renbevia.Data.Model.Electrical.Semiconductors
             PointF pgC = new() { X = 0.75f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
             PointF pgG = new() { X = 0f / UnrotatedWidth, Y = 3f / UnrotatedHeight };
 
-            // pE sits at the top (Y 0) and pC at the bottom (Y 6), the reverse of the Collector
-            // pin at Y 0 and the Emitter pin at Y 6.
-            PointF pE = new() { X = 2f / UnrotatedWidth, Y = 0f / UnrotatedHeight };
-            PointF pC = new() { X = 2f / UnrotatedWidth, Y = 6f / UnrotatedHeight };
+            PointF pCollector = new() { X = 2f / UnrotatedWidth, Y = 0f / UnrotatedHeight };
+            PointF pEmitter = new() { X = 2f / UnrotatedWidth, Y = 6f / UnrotatedHeight };
 
             //Symbol
             PointF p3C = new() { X = 1.35f / UnrotatedWidth, Y = 3.9f / UnrotatedHeight };
@@ -114,10 +112,10 @@ namespace Renbevia.Data.Model.Electrical.Semiconductors
                 new DeviceSegmentShape(pc0_C, pc1_C, this),
 
                 new DeviceSegmentShape(pc_CE, pc2_C, this),
-                new DeviceSegmentShape(pc2_C, pE, this),
+                new DeviceSegmentShape(pc2_C, pCollector, this),
 
                 new DeviceSegmentShape(pc_EE, pc1_E, this),
-                new DeviceSegmentShape(pc1_E, pC, this),
+                new DeviceSegmentShape(pc1_E, pEmitter, this),
 
                 new DeviceTriangleShape(p3C, p3CR1, p3CR2, this),
                 new DeviceTextShape(new PointF(){ X = 0.8f, Y =0.5f }, 3, () => { return Name; }, this, 0.65f)

@@ -94,9 +94,9 @@ public partial class DiodeWithReverseRecovery : Device
         };
         Pins = new List<DevicePin>
         {
-            new DevicePin(0, (int)(UnrotatedHeight / 2), SignalType.Electrical, "Anode", Direction.West, this),
+            new DevicePin(0, UnrotatedHeight / 2, SignalType.Electrical, "Anode", Direction.West, this),
 
-            new DevicePin((int)UnrotatedWidth, (int)(UnrotatedHeight / 2), SignalType.Electrical, "Cathode", Direction.East, this)
+            new DevicePin(UnrotatedWidth, UnrotatedHeight / 2, SignalType.Electrical, "Cathode", Direction.East, this)
         };
 
         // Name is the only attribute shown by default; the parameters get rows 2 to 8, one each,

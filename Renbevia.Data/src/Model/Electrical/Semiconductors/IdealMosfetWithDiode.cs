@@ -132,7 +132,7 @@ public partial class IdealMosfetWithDiode : ThermalDevice
         {
             new DevicePin((int)(UnrotatedWidth / 2.0), 0, SignalType.Electrical, "Drain", Direction.North, this),
 
-            new DevicePin((int)(UnrotatedWidth / 2.0), (int)(UnrotatedHeight), SignalType.Electrical, "Source", Direction.South, this),
+            new DevicePin((int)(UnrotatedWidth / 2.0), UnrotatedHeight, SignalType.Electrical, "Source", Direction.South, this),
 
             // controlPin
             new DevicePin(0, (int)(UnrotatedHeight / 2.0), SignalType.ControlIn, "Gate", Direction.West, this)

@@ -228,11 +228,11 @@ namespace Renbevia.Data.Model.Electrical.Motors
             }
 
             // Angle output lead uses control graphics.
-            if (Shapes[5] is DeviceSegmentShape speedSensor)
+            if (Shapes[5] is DeviceSegmentShape angleLead)
             {
                 // Index 5 is the vertical angle lead at x 0.5, so it follows the Angle pin's
                 // control colour rather than the electrical colour.
-                speedSensor.Color = DefaultColors.ControlDevice;
+                angleLead.Color = DefaultColors.ControlDevice;
             }
 
             // Angle label uses control graphics.

@@ -743,26 +743,26 @@ public class WFSM : Device
         SetColors(SignalType.Electrical);
 
         // Shape 4 is the right-hand lead at y = 0.5, the R pin (y 4 of 8).
-        if(Shapes[4] is DeviceSegmentShape shape5)
+        if(Shapes[4] is DeviceSegmentShape rotorLead)
         {
-            shape5.Color = DefaultColors.RotationalMechanicalDevice;
+            rotorLead.Color = DefaultColors.RotationalMechanicalDevice;
         }
 
         // Shape 5 is the right-hand lead at y = 0.75, the Angle control output (y 6 of 8).
-        if(Shapes[5] is DeviceSegmentShape shape6)
+        if(Shapes[5] is DeviceSegmentShape angleLead)
         {
-            shape6.Color = DefaultColors.ControlDevice;
+            angleLead.Color = DefaultColors.ControlDevice;
         }
 
-        if(Shapes[7] is DeviceEllipseShape shape8)
+        if(Shapes[7] is DeviceEllipseShape rotorCircle)
         {
-            shape8.FillColor = null;
-            shape8.StrokeColor = DefaultColors.RotationalMechanicalDevice;
+            rotorCircle.FillColor = null;
+            rotorCircle.StrokeColor = DefaultColors.RotationalMechanicalDevice;
         }
 
-        if(Shapes[8] is DeviceEllipseShape shape9)
+        if(Shapes[8] is DeviceEllipseShape outerCircle)
         {
-            shape9.FillColor = null;
+            outerCircle.FillColor = null;
         }
 
         // Shape 13 is the last list entry, the θ label beside the Angle output.

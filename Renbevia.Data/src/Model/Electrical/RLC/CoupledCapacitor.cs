@@ -194,9 +194,9 @@ namespace Renbevia.Data.Model.Electrical.RLC
         {
             // Only the count is copied, and only from another CoupledCapacitor. Each device keeps
             // its own parameter object, so a later edit through one does not reach the other.
-            if (obj is CoupledCapacitor reactor)
+            if (obj is CoupledCapacitor otherCapacitor)
             {
-                NumberOfCapacitors.UserValue = reactor.NumberOfCapacitors.UserValue;
+                NumberOfCapacitors.UserValue = otherCapacitor.NumberOfCapacitors.UserValue;
             }
         }
 

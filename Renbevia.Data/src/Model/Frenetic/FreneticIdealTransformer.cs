@@ -70,13 +70,13 @@ public class FreneticIdealTransformer : FreneticDevice
         };
 
         // IDeal transformer symbol lines
-        var iron_support_line_left = new DeviceSegmentShape(0.2, 0.2 + 0.6, 0.25 + 0.2, 0.25 + 0.2, this);
+        var upper_core_line = new DeviceSegmentShape(0.2, 0.2 + 0.6, 0.25 + 0.2, 0.25 + 0.2, this);
         // Both core lines span x 0.2 to 0.8 at y 0.45 and 0.55, sitting between the windings at y
         // 0.25 and 0.75.
-        var iron_support_line_right = new DeviceSegmentShape(0.2, 0.2 + 0.6, 0.25 + 0.3, 0.25 + 0.3, this);
-        iron_support_line_left.Width = 0.06f;
-        iron_support_line_right.Width = iron_support_line_left.Width;
-        Shapes.Add(iron_support_line_left); Shapes.Add(iron_support_line_right);
+        var lower_core_line = new DeviceSegmentShape(0.2, 0.2 + 0.6, 0.25 + 0.3, 0.25 + 0.3, this);
+        upper_core_line.Width = 0.06f;
+        lower_core_line.Width = upper_core_line.Width;
+        Shapes.Add(upper_core_line); Shapes.Add(lower_core_line);
 
         // Pins
         Pins = new List<DevicePin>()

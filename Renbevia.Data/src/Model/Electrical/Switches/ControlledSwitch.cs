@@ -68,9 +68,9 @@ namespace Renbevia.Data.Model.Electrical.Switches
 
             // The standard branch scopes are extended with the control input value, so the driving
             // signal can be measured too.
-            List<Scope> l = Scope.BranchDeviceScopes();
-            l.Add(new Scope("In", ScopeType.ControlInValue, false));
-            Scopes = l;
+            List<Scope> scopes = Scope.BranchDeviceScopes();
+            scopes.Add(new Scope("In", ScopeType.ControlInValue, false));
+            Scopes = scopes;
         }
     }
 }

@@ -66,13 +66,13 @@ public class VoltageControlledSwitch : Device
 		// land at 1.2 and 4.2 grid units.
 		float closedPartStart = 0.2f;
 		float closedPartEnd = 0.7f;
-		float halfHeight = 0.25f;
+		float armVerticalOffset = 0.25f;
 
 		PointF terminalStart = new PointF { X = 0.0f, Y = 0.5f };
 		PointF terminalEnd = new PointF { X = closedPartStart, Y = 0.5f };
 		// The middle segment starts a quarter-height above the centre line and ends back on it,
 		// drawing the switch blade as a slanted line.
-		PointF closedPartStartPoint = new PointF { X = closedPartStart, Y = 0.5f - halfHeight };
+		PointF closedPartStartPoint = new PointF { X = closedPartStart, Y = 0.5f - armVerticalOffset };
 		PointF closedPartEndPoint = new PointF { X = closedPartEnd, Y = 0.5f };
 		PointF terminalStart2 = new PointF { X = 1.0f, Y = 0.5f };
 

@@ -125,13 +125,12 @@ public partial class CurrentControlledCurrentSource : Device
 
         // The source voltage and current scopes use pinIndex 1, and the controlling current scope
         // takes no pin index.
-        var scopes = new List<Scope>()
+        Scopes = new List<Scope>()
         {
             new ("Controlling Current", ScopeType.BranchCurrent),
             new ("Source Voltage", ScopeType.BranchVoltage, pin_index: 1),
             new ("Source Current", ScopeType.BranchCurrent, pin_index: 1)
         };
-        Scopes = scopes;
     }
 
     /// <summary>

@@ -98,13 +98,12 @@ public partial class CurrentControlledVoltageSource : Device
         SetColors(SignalType.Electrical);
 
         // The controlling current scope has no pin index, and the source scopes use pin index 1.
-        var scopes = new List<Scope>()
+        Scopes = new List<Scope>()
         {
             new ("Controlling Current", ScopeType.BranchCurrent),
             new ("Source Voltage", ScopeType.BranchVoltage, pin_index: 1),
             new ("Source Current", ScopeType.BranchCurrent, pin_index: 1)
         };
-        Scopes = scopes;
     }
 
     public DevicePin CP => Pins[1];

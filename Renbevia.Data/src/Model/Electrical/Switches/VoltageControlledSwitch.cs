@@ -23,15 +23,13 @@ public class VoltageControlledSwitch : Device
 	protected override List<ParameterBase> GetParameters()
 	{
 		// The order here is the order the parameters are handed to the base Device.
-		List<ParameterBase> result = new List<ParameterBase>
+		return new List<ParameterBase>
 		{
 			OnResistance,
 			OffResistance,
 			Vt,
 			Vh
 		};
-
-		return result;
 	}
 
 	public DevicePin P => Pins[0];
@@ -103,8 +101,7 @@ public class VoltageControlledSwitch : Device
 
 		AddPositivePinFlag(new PointF(0.05f, 0.375f), SignalType.Electrical);
 
-		List<Scope> scopes = Scope.BranchDeviceScopes();
-		Scopes = scopes;
+		Scopes = Scope.BranchDeviceScopes();
 
 		// The onResistance and offResistance parameters share column 2 of the display layout with
 		// Vt and Name in rows 0 to 3, while Vh alone goes to column 4.

@@ -18,12 +18,12 @@ namespace Renbevia.Data.Model.Electrical.Probes
 
             // The ellipse's Y radius is scaled by width over height, 0.125 * 4 / 2 = 0.25, so on
             // the 4 by 2 box both radii come to 0.5 units and it draws as a circle.
-            double a = 0.125 * UnrotatedWidth / UnrotatedHeight;
+            double radiusY = 0.125 * UnrotatedWidth / UnrotatedHeight;
             Shapes = new List<IDeviceShape>()
             {
                 new DeviceSegmentShape(0,0.375, 0.5,0.5, this),
                 new DeviceSegmentShape(0.625,1, 0.5,0.5, this),
-                new DeviceEllipseShape(0.5,0.5, 0.125, a, this),
+                new DeviceEllipseShape(0.5,0.5, 0.125, radiusY, this),
 
                 new DeviceTextShape((0.5, 0.5), 2, "A", this),
                 new DeviceTextShape(new PointF(){ X = 0.5f, Y = -0.1f }, 3, () => { return Name; }, this),

@@ -68,10 +68,10 @@ namespace Renbevia.Data.Model.Electrical.Probes
 
 				// The standard branch scopes come first, and the "Out" control value is appended
 				// after them.
-				List<Scope> l = Data.Scope.BranchDeviceScopes();
-				l.Add(new Data.Scope("Out", ScopeType.ControlOutValue, false, 0));
+				List<Scope> scopes = Data.Scope.BranchDeviceScopes();
+				scopes.Add(new Data.Scope("Out", ScopeType.ControlOutValue, false, 0));
 
-				Scopes = l;
+				Scopes = scopes;
 			}
 	}
 }

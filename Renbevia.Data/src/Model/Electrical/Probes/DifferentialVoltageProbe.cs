@@ -67,9 +67,9 @@ namespace Renbevia.Data.Model.Electrical.Probes
 				AddPositivePinFlag(new PointF(0.05f, 0.25f), Data.SignalType.Electrical);
 
 				// The branch scopes come first, then the "Out" control value is appended.
-				List<Scope> l = Data.Scope.BranchDeviceScopes();
-				l.Add(new Data.Scope("Out", ScopeType.ControlOutValue, false));
-				Scopes = l;
+				List<Scope> scopes = Data.Scope.BranchDeviceScopes();
+				scopes.Add(new Data.Scope("Out", ScopeType.ControlOutValue, false));
+				Scopes = scopes;
 			}
 		}
 	}

@@ -68,10 +68,10 @@ namespace Renbevia.Data.Model.Electrical.Probes
                         // color.
                         Shapes[1].SetColors(Data.SignalType.ControlOut);
 
-                        List<Scope> l = Data.Scope.BranchDeviceScopes();
-                        l.Add(new Data.Scope("Out", ScopeType.ControlOutValue, false));
+                        List<Scope> scopes = Data.Scope.BranchDeviceScopes();
+                        scopes.Add(new Data.Scope("Out", ScopeType.ControlOutValue, false));
 
-                        Scopes = l;
+                        Scopes = scopes;
                 }
         }
 }

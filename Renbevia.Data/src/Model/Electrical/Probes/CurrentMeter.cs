@@ -32,7 +32,7 @@ namespace Renbevia.Data.Model.Electrical.Probes
             Pins = new List<DevicePin>()
             {
                 new DevicePin(0, 1, SignalType.Electrical, "P", Direction.West, this),
-                new DevicePin(4, 1, SignalType.Electrical, "N", Direction.East, this)
+                new DevicePin(UnrotatedWidth, 1, SignalType.Electrical, "N", Direction.East, this)
             };
             SetColors(SignalType.Electrical);
             // Marks the P side as positive; a current reading's sign follows this pin.

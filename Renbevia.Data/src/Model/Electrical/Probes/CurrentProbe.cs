@@ -56,7 +56,7 @@ namespace Renbevia.Data.Model.Electrical.Probes
 				{
 						new DevicePin ( 0 				 ,    1 ,SignalType.Electrical , "P"  , Direction.West , this),
 						new DevicePin ( UnrotatedWidth   ,    1 ,SignalType.Electrical , "N"  , Direction.East , this),
-						new DevicePin ( 2                ,    2 ,SignalType.ControlOut, "Out", Direction.South, this),
+						new DevicePin ( 2                ,    UnrotatedHeight ,SignalType.ControlOut, "Out", Direction.South, this),
 				};
 
 				SetColors(Data.SignalType.Electrical);

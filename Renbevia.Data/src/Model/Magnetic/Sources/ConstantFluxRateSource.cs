@@ -38,19 +38,19 @@ namespace Renbevia.Data.Model.Magnetic.Sources
             UnrotatedHeight = 8;
             UnrotatedWidth = 4;
 
-            // Arrow points in the same relative coordinates as the shapes: a shaft from someA down
-            // to someD, with the head triangle someA-someB-someC at the top.
-            PointF someA = new PointF(0.5f, 0.37f);
-            PointF someB = new PointF(0.45f, 0.42f);
-            PointF someC = new PointF(0.55f, 0.42f);
-            PointF someD = new PointF(0.5f, 0.63f);
+            // Arrow points in the same relative coordinates as the shapes: a shaft from arrowTip down
+            // to arrowTail, with the head triangle arrowTip-headLeft-headRight at the top.
+            PointF arrowTip = new PointF(0.5f, 0.37f);
+            PointF headLeft = new PointF(0.45f, 0.42f);
+            PointF headRight = new PointF(0.55f, 0.42f);
+            PointF arrowTail = new PointF(0.5f, 0.63f);
 
             Shapes = new List<IDeviceShape>()
             {
                 new DeviceSegmentShape(0.5, 0.5, 0, 0.3, this),
                 new DeviceSegmentShape(0.5, 0.5, 0.7, 1, this),
                 new DeviceEllipseShape(0.5, 0.5, 0.4, 0.2, this), 
-                new DeviceSegmentShape(someA, someD, this)
+                new DeviceSegmentShape(arrowTip, arrowTail, this)
             };
             // Pins sit at the top and bottom centre of the 4 by 8 body, for example at (2, 0) and
             // (2, 8).
@@ -65,7 +65,7 @@ namespace Renbevia.Data.Model.Magnetic.Sources
             // The arrowhead is added after SetColors and carries its own fill and stroke colours,
             // so it is not recoloured with the other shapes.
             SetColors(SignalType.Magnetic);
-            Shapes.Add(new DeviceTriangleShape(someA, someB, someC, this)
+            Shapes.Add(new DeviceTriangleShape(arrowTip, headLeft, headRight, this)
             {
                 FillColor = Drawing.DefaultColors.MagneticDevice,
                 StrokeColor = Drawing.DefaultColors.MagneticDevice

@@ -150,16 +150,16 @@ namespace Renbevia.Data.Model.Thermal.Sources
 
             // Widths of the three bars, from widest to narrowest, each centred at x = 0.5; 0.8
             // spans 0.1 to 0.9.
-            double abig = 0.8;
-            double bbig = 0.5;
-            double cbig = 0.2;
+            double topBarWidth = 0.8;
+            double middleBarWidth = 0.5;
+            double bottomBarWidth = 0.2;
 
             Shapes = new List<IDeviceShape>()
             {
                 new DeviceSegmentShape( 0.5, 0.5, 0.0, 0.5, this),
-                new DeviceSegmentShape( 0.5-abig/2 , 0.5 + abig/2,  0.5, 0.5, this),
-                new DeviceSegmentShape( 0.5 - bbig/2, 0.5 + bbig/2, 0.66, 0.66, this),
-                new DeviceSegmentShape( 0.5 - cbig/2, 0.5 + cbig/2, 0.84, 0.84, this)
+                new DeviceSegmentShape( 0.5-topBarWidth/2 , 0.5 + topBarWidth/2,  0.5, 0.5, this),
+                new DeviceSegmentShape( 0.5 - middleBarWidth/2, 0.5 + middleBarWidth/2, 0.66, 0.66, this),
+                new DeviceSegmentShape( 0.5 - bottomBarWidth/2, 0.5 + bottomBarWidth/2, 0.84, 0.84, this)
             };
 
             Pins = new List<DevicePin>()

@@ -254,10 +254,10 @@ namespace Renbevia.Data.Model.Control.Code
             // comes before every output index. UpdateScopes relies on this.
             this.Pins.Clear();
 
-            int minPinDistance = System.Math.Max(numberOfInputs, numberOfOutputs);
+            int maxPins = System.Math.Max(numberOfInputs, numberOfOutputs);
             // Square size grows with the larger pin count, rounded up to even. For example, 3 pins
             // gives 8 + 3 + 1 = 12, and 2 pins gives 10.
-            int minLengthForPins = 8 + minPinDistance + minPinDistance % 2;
+            int minLengthForPins = 8 + maxPins + maxPins % 2;
             int minLengthForText = 8;
             int size = System.Math.Max(minLengthForPins, minLengthForText);
 

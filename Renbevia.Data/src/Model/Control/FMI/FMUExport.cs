@@ -138,10 +138,10 @@ namespace Renbevia.Data.Model.Control.FMI
             // scratch, so a count change never leaves stale pins.
             Pins.Clear();
 
-            int instanceSize = System.Math.Max(numberOfFMUInputs, numberOfFMUOutputs);
+            int maxPins = System.Math.Max(numberOfFMUInputs, numberOfFMUOutputs);
             // The odd-count term keeps the height even, so 1 pin gives 10 and 3 pins give 12. The
             // block is never smaller than 8 grids.
-            int height = 8 + instanceSize + instanceSize % 2;
+            int height = 8 + maxPins + maxPins % 2;
             int width = 8;
             int size = System.Math.Max(height, width);
 

@@ -166,8 +166,8 @@ namespace Renbevia.Data.Model.Control.Math
             int heightOfPins = 2 * System.Math.Max(NumberOfInputs.Get(), 1);
             int heightOfBlock = 4;
 
-            int upperPartMultiplicativeHeight = System.Math.Max(heightOfPins, heightOfBlock);
-            UnrotatedHeight = upperPartMultiplicativeHeight;
+            int height = System.Math.Max(heightOfPins, heightOfBlock);
+            UnrotatedHeight = height;
             UnrotatedWidth = 4;
 
             
@@ -178,9 +178,9 @@ namespace Renbevia.Data.Model.Control.Math
                 new DeviceTextShape((0.5, 0.5), 5, "∏", this, 2),
             };
 
-            (int, int) pinAndPinNameBeginning = PinDistribution(upperPartMultiplicativeHeight, numberOfInputs);
-            int depthlessPinPosition = pinAndPinNameBeginning.Item1;
-            int distanceBetweenPins = pinAndPinNameBeginning.Item2;
+            (int, int) pinDistribution = PinDistribution(height, numberOfInputs);
+            int depthlessPinPosition = pinDistribution.Item1;
+            int distanceBetweenPins = pinDistribution.Item2;
 
             for (int i  = 0; i < numberOfInputs;i++)
             {
@@ -209,7 +209,7 @@ namespace Renbevia.Data.Model.Control.Math
 
             // The output is centred vertically regardless of the input count. For height 16 it
             // sits at 8.
-            depthlessPinPosition = PinDistribution(upperPartMultiplicativeHeight, 1).Item1;
+            depthlessPinPosition = PinDistribution(height, 1).Item1;
 
             float outputPercentage = (float)depthlessPinPosition / UnrotatedHeight;
             PointF beginOutput = new PointF(0.9f, outputPercentage);

@@ -27,13 +27,13 @@ namespace Renbevia.Data.Model.Thermal.Probes
 
             // Evens out the ellipse on the non-square box: 0.125 * 4 / 2 = 0.25, twice the 0.125
             // radius on the other axis, so it draws round.
-            double xzoom = 0.125 * UnrotatedWidth / UnrotatedHeight;
+            double radiusY = 0.125 * UnrotatedWidth / UnrotatedHeight;
 
             Shapes = new List<IDeviceShape>()
             {
                 new DeviceSegmentShape( 0, 0.375, 0.5, 0.5, this),
                 new DeviceSegmentShape( 0.625, 1, 0.5, 0.5, this),
-                new DeviceEllipseShape( 0.5, 0.5, 0.125, xzoom, this),
+                new DeviceEllipseShape( 0.5, 0.5, 0.125, radiusY, this),
                 new DeviceTextShape((0.5, 0.5), textHeight:2, "W", this, 0.65f),
                 new DeviceTextShape(new PointF(){X = 0.5f, Y = -0.10f}, textHeight:3f, ()=>{return Name;}, this, 0.65f )
             };

@@ -32,14 +32,14 @@ namespace Renbevia.Data.Model.Thermal.Probes
             UnrotatedHeight = 2;
             UnrotatedWidth = 4;
 
-            double xzoom = 0.125*UnrotatedWidth/UnrotatedHeight;
+            double radiusY = 0.125*UnrotatedWidth/UnrotatedHeight;
 
             Shapes = new List<IDeviceShape>()
             {
                 new DeviceSegmentShape( 0, 0.375, 0.5, 0.5, this),
                 new DeviceSegmentShape( 0.625, 1, 0.5, 0.5, this),
-                new DeviceSegmentShape( 0.5, 0.5, 1-xzoom, 1, this),
-                new DeviceEllipseShape( 0.5, 0.5, 0.125, xzoom, this),
+                new DeviceSegmentShape( 0.5, 0.5, 1-radiusY, 1, this),
+                new DeviceEllipseShape( 0.5, 0.5, 0.125, radiusY, this),
                 new DeviceTextShape((0.5, 0.5), textHeight:2, "W", this, 0.65f),
                 new DeviceTextShape(new PointF(){X = 0.5f, Y = -0.10f}, textHeight:3f, ()=>{return Name;}, this, 0.65f )
             };

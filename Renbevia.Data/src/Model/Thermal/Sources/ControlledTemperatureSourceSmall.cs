@@ -29,12 +29,12 @@ public class ControlledTemperatureSourceSmall : Device
         UnrotatedHeight = 2;
         UnrotatedWidth = 4;
         // Scales the circle to the 4 by 2 grid: 0.125*4/2 = 0.25.
-        var radiusX = 0.125 * UnrotatedWidth / UnrotatedHeight;
+        var radiusY = 0.125 * UnrotatedWidth / UnrotatedHeight;
         Shapes =
         [
             new DeviceSegmentShape(0, 0.375, 0.5, 0.5, this),
             new DeviceSegmentShape(0.625, 1, 0.5, 0.5, this),
-            new DeviceEllipseShape(0.5, 0.5, 0.125, radiusX, this),
+            new DeviceEllipseShape(0.5, 0.5, 0.125, radiusY, this),
             new DeviceArcShape(0.41, 0.5, 0.5, 0.5, 0.045, 0.045 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.ClockWise, ArcSegmentShape.Size.Large, this),
             new DeviceArcShape(0.5, 0.5, 0.59, 0.5, 0.045, 0.045 * UnrotatedWidth / UnrotatedHeight, 0, ArcSegmentShape.Direction.CounterClockWise, ArcSegmentShape.Size.Large, this)
         ];

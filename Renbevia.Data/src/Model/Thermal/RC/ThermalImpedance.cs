@@ -98,9 +98,9 @@ public partial class ThermalImpedance : Device
             new(UnrotatedWidth, UnrotatedHeight / 2, SignalType.Thermal, "N", Direction.East, this)
         ];
         // Width/4 gives 2 on this 8-wide symbol; the labels sit one row apart at 3 and 4.
-        Name.set_display_attributes(true, (int)(UnrotatedWidth / 4), -1, 2, 1, "");
-        InitialTemperature.set_display_attributes(false, (int)(UnrotatedWidth / 4), 3, 2, 1, "°");
-        Impedance.set_display_attributes(false, (int)(UnrotatedWidth / 4), 4, 2, 1, "");
+        Name.set_display_attributes(true, UnrotatedWidth / 4, -1, 2, 1, "");
+        InitialTemperature.set_display_attributes(false, UnrotatedWidth / 4, 3, 2, 1, "°");
+        Impedance.set_display_attributes(false, UnrotatedWidth / 4, 4, 2, 1, "");
         // Fixed at two columns so each row stays an R, C pair that matches the labels.
         Impedance.FixedColumnCount = 2;
         Impedance.ColumnLabels = ["R [K/W]", "C [J/K]"];

@@ -279,7 +279,6 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 		{
 			if (e.PropertyName == nameof(ParameterBase.UserValue))
 			{
-				var value = area;
 				this.OnPropertyChanged("Area");
 			}
 		}
@@ -329,7 +328,6 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 		{
 			if (e.PropertyName == nameof(ParameterBase.UserValue))
 			{
-				var value = bHCurve;
 				this.OnPropertyChanged("BHCurve");
 			}
 		}
@@ -457,7 +455,6 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 		{
 			if (e.PropertyName == nameof(ParameterBase.UserValue))
 			{
-				var value = b_sat;
 				this.OnPropertyChanged("B_sat");
 			}
 		}
@@ -506,7 +503,6 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 		{
 			if (e.PropertyName == nameof(ParameterBase.UserValue))
 			{
-				var value = functionType;
 				this.OnPropertyChanged("FunctionType");
 			}
 		}
@@ -555,7 +551,6 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 		{
 			if (e.PropertyName == nameof(ParameterBase.UserValue))
 			{
-				var value = length;
 				this.OnPropertyChanged("Length");
 			}
 		}
@@ -604,7 +599,6 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 		{
 			if (e.PropertyName == nameof(ParameterBase.UserValue))
 			{
-				var value = mu_sat;
 				this.OnPropertyChanged("Mu_sat");
 			}
 		}
@@ -653,7 +647,6 @@ namespace Renbevia.Data.Model.Magnetic.Branches
 		{
 			if (e.PropertyName == nameof(ParameterBase.UserValue))
 			{
-				var value = mu_unsat;
 				this.OnPropertyChanged("Mu_unsat");
 			}
 		}

@@ -52,7 +52,7 @@ namespace Renbevia.Data.Model.RotationalMechanical.Probes
             Pins = new List<DevicePin>
             {
                 new DevicePin(0, 1, SignalType.RotationalMechanical, "P", Direction.West, this, 1),
-                new DevicePin(4, 1, SignalType.RotationalMechanical, "N", Direction.East, this, 1),
+                new DevicePin(UnrotatedWidth, 1, SignalType.RotationalMechanical, "N", Direction.East, this, 1),
                 new DevicePin(2, 2, SignalType.ControlOut, "Out", Direction.South, this, 1),
             };
 

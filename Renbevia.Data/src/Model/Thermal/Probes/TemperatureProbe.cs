@@ -51,7 +51,7 @@ namespace Renbevia.Data.Model.Thermal.Probes
             Pins = new List<DevicePin>
             {
                 new DevicePin(0, 1, SignalType.Thermal, "P", Direction.West, this, 1),
-                new DevicePin(4, 1, SignalType.ControlOut, "Out", Direction.East, this, 1)
+                new DevicePin(UnrotatedWidth, 1, SignalType.ControlOut, "Out", Direction.East, this, 1)
             };
 
             SetColors(SignalType.Thermal);

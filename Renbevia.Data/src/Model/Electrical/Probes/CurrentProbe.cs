@@ -56,7 +56,7 @@ namespace Renbevia.Data.Model.Electrical.Probes
 				{
 						new DevicePin ( 0 				 ,    1 ,SignalType.Electrical , "P"  , Direction.West , this),
 						new DevicePin ( UnrotatedWidth   ,    1 ,SignalType.Electrical , "N"  , Direction.East , this),
-						new DevicePin ( 2                ,    2 ,SignalType.ControlOut, "Out", Direction.South, this),
+						new DevicePin ( 2                ,    UnrotatedHeight ,SignalType.ControlOut, "Out", Direction.South, this),
 				};
 
 				SetColors(Data.SignalType.Electrical);
@@ -68,10 +68,10 @@ namespace Renbevia.Data.Model.Electrical.Probes
 
 				// The standard branch scopes come first, and the "Out" control value is appended
 				// after them.
-				List<Scope> l = Data.Scope.BranchDeviceScopes();
-				l.Add(new Data.Scope("Out", ScopeType.ControlOutValue, false, 0));
+				List<Scope> scopes = Data.Scope.BranchDeviceScopes();
+				scopes.Add(new Data.Scope("Out", ScopeType.ControlOutValue, false, 0));
 
-				Scopes = l;
+				Scopes = scopes;
 			}
 	}
 }

@@ -132,7 +132,7 @@ public partial class IdealMosfetWithDiode : ThermalDevice
         {
             new DevicePin((int)(UnrotatedWidth / 2.0), 0, SignalType.Electrical, "Drain", Direction.North, this),
 
-            new DevicePin((int)(UnrotatedWidth / 2.0), (int)(UnrotatedHeight), SignalType.Electrical, "Source", Direction.South, this),
+            new DevicePin((int)(UnrotatedWidth / 2.0), UnrotatedHeight, SignalType.Electrical, "Source", Direction.South, this),
 
             // controlPin
             new DevicePin(0, (int)(UnrotatedHeight / 2.0), SignalType.ControlIn, "Gate", Direction.West, this)
@@ -141,10 +141,10 @@ public partial class IdealMosfetWithDiode : ThermalDevice
 
         // The triangle is added after the main shape list and is filled after SetColors runs. Its
         // FillColor copies the stroke colour that SetColors has just assigned.
-        var diode = new DeviceTriangleShape(triangle, triangleTop, triangleBottom, this);
-        Shapes.Add(diode);
+        var arrow = new DeviceTriangleShape(triangle, triangleTop, triangleBottom, this);
+        Shapes.Add(arrow);
         SetColors(SignalType.Electrical);
-        diode.FillColor = diode.StrokeColor;
+        arrow.FillColor = arrow.StrokeColor;
 
         Scopes = Scope.BranchDeviceScopes();
 

@@ -23,15 +23,13 @@ public class VoltageControlledSwitch : Device
 	protected override List<ParameterBase> GetParameters()
 	{
 		// The order here is the order the parameters are handed to the base Device.
-		List<ParameterBase> result = new List<ParameterBase>
+		return new List<ParameterBase>
 		{
 			OnResistance,
 			OffResistance,
 			Vt,
 			Vh
 		};
-
-		return result;
 	}
 
 	public DevicePin P => Pins[0];
@@ -66,13 +64,13 @@ public class VoltageControlledSwitch : Device
 		// land at 1.2 and 4.2 grid units.
 		float closedPartStart = 0.2f;
 		float closedPartEnd = 0.7f;
-		float halfHeight = 0.25f;
+		float armVerticalOffset = 0.25f;
 
 		PointF terminalStart = new PointF { X = 0.0f, Y = 0.5f };
 		PointF terminalEnd = new PointF { X = closedPartStart, Y = 0.5f };
 		// The middle segment starts a quarter-height above the centre line and ends back on it,
 		// drawing the switch blade as a slanted line.
-		PointF closedPartStartPoint = new PointF { X = closedPartStart, Y = 0.5f - halfHeight };
+		PointF closedPartStartPoint = new PointF { X = closedPartStart, Y = 0.5f - armVerticalOffset };
 		PointF closedPartEndPoint = new PointF { X = closedPartEnd, Y = 0.5f };
 		PointF terminalStart2 = new PointF { X = 1.0f, Y = 0.5f };
 
@@ -103,8 +101,7 @@ public class VoltageControlledSwitch : Device
 
 		AddPositivePinFlag(new PointF(0.05f, 0.375f), SignalType.Electrical);
 
-		List<Scope> scopes = Scope.BranchDeviceScopes();
-		Scopes = scopes;
+		Scopes = Scope.BranchDeviceScopes();
 
 		// The onResistance and offResistance parameters share column 2 of the display layout with
 		// Vt and Name in rows 0 to 3, while Vh alone goes to column 4.

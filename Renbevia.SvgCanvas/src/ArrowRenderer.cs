@@ -28,12 +28,12 @@ namespace Renbevia.SvgCanvas
             // The head length is a fraction of the shaft. Example: a Ratio of 0.2 on a 100px arrow
             // gives a 20px head.
             float headLength = a.Ratio * length;
-            float baseX = x2 - headLength * MathF.Cos(a.Angle) * ux;
-            float baseY = y2 - headLength * MathF.Cos(a.Angle) * uy;
 
             // Rotate ±angle around tip
             float cos = MathF.Cos(a.Angle);
             float sin = MathF.Sin(a.Angle);
+            float baseX = x2 - headLength * cos * ux;
+            float baseY = y2 - headLength * cos * uy;
 
             // Rotate direction vector
             var leftX = ux * cos - uy * sin;

@@ -413,8 +413,8 @@ namespace Renbevia.SvgCanvas
                         // (10,0) and Ratio 0.2, headLength = 2, so the shaft stops at the head base, headLength * cos(Angle)
                         // back from the tip.
                         float headLength = a.Ratio * L;
-                        float hbx = ex - headLength * MathF.Cos(a.Angle) * ux, hby = ey - headLength * MathF.Cos(a.Angle) * uy;
                         float c = MathF.Cos(a.Angle), sn = MathF.Sin(a.Angle);
+                        float hbx = ex - headLength * c * ux, hby = ey - headLength * c * uy;
                         float wx = c * ux + sn * uy, wy = -sn * ux + c * uy;
                         float v2x = ex - headLength * wx, v2y = ey - headLength * wy;
                         // v1 and v2 are the head length stepped back from the tip along the shaft

@@ -101,15 +101,7 @@ namespace Renbevia.Data.Result
             {
                 // The stored array is kept pinned, so the pointer stays valid after return
                 // until the stored array is replaced or this signal is collected.
-                if (!_YHandle.IsAllocated || _YHandle.Target != _Y)
-                {
-                    if (_YHandle.IsAllocated)
-                    {
-                        _YHandle.Free();
-                    }
-                    _YHandle = GCHandle.Alloc(_Y, GCHandleType.Pinned);
-                }
-                data = (double*)_YHandle.AddrOfPinnedObject();
+                data = Analysis.TransientAnalysisJob.Pin(ref _YHandle, _Y);
                 size = _Y.Length;
                 return Analysis.Status.OK;
             }
@@ -133,15 +125,7 @@ namespace Renbevia.Data.Result
             else if(_X != null)
             {
                 // Pinned like the stored y array.
-                if (!_XHandle.IsAllocated || _XHandle.Target != _X)
-                {
-                    if (_XHandle.IsAllocated)
-                    {
-                        _XHandle.Free();
-                    }
-                    _XHandle = GCHandle.Alloc(_X, GCHandleType.Pinned);
-                }
-                data = (double*)_XHandle.AddrOfPinnedObject();
+                data = Analysis.TransientAnalysisJob.Pin(ref _XHandle, _X);
                 size = _X.Length;
                 return Analysis.Status.OK;
             }

@@ -56,9 +56,9 @@ namespace Renbevia.SvgCanvas
 
             // Matrix3x2 uses row vectors, so the leftmost factor is applied to a point first.
             // Reordering these factors changes the result.
-            _matrix = Matrix3x2.CreateScale(scale) *
-                Matrix3x2.CreateTranslation(offsetX, offsetY) *
-                Matrix3x2.CreateTranslation(-minX, -minY);
+            _matrix = Matrix3x2.CreateTranslation(-minX, -minY) *
+                Matrix3x2.CreateScale(scale) *
+                Matrix3x2.CreateTranslation(offsetX, offsetY);
             Recalculate();
         }
 

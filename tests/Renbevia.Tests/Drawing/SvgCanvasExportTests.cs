@@ -135,6 +135,16 @@ namespace Renbevia.Tests.Drawing
         }
 
         [Fact]
+        public void FitCentresBoundsAwayFromTheOrigin()
+        {
+            var canvas = new SvgCanvasClass();
+            canvas.AddShape(new LineShape(10, 10, 20, 20, Color.Black));
+            canvas.Fit(10, 10, 20, 20, 100, 100);
+            var line = XDocument.Parse(canvas.ToSvgString(0, 0, 100, 100)).Root!.Element(Svg + "line")!;
+            Assert.Equal(new[] { "12.5", "12.5", "87.5", "87.5" }, new[] { "x1", "y1", "x2", "y2" }.Select(a => (string)line.Attribute(a)));
+        }
+
+        [Fact]
         public void ShapeBoundsSpanEveryShapeAndAreRefusedWhenEmpty()
         {
             var canvas = new SvgCanvasClass();

@@ -367,8 +367,8 @@ namespace Renbevia.Data.Analysis
             _updateArraySizeDelegate = new UpdateArraySizeDelegate(UpdateArraySize);
             _updateArraySizeDelegatePtr = Marshal.GetFunctionPointerForDelegate(_updateArraySizeDelegate);
 
-            this.NativeObject = Construct(solverType, _reportStatusDelegatePtr);
             this.ErrorsAndWarnings = new List<ErrorOrWarning>();
+            this.NativeObject = Construct(solverType, _reportStatusDelegatePtr);
         }
 
         /// <summary>

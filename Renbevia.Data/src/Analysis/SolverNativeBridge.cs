@@ -83,9 +83,8 @@ public class SolverNativeBridge: ISolverNativeBridge, IDisposable
         _updateArraySizeDelegate = UpdateArraySize;
         _updateArraySizeDelegatePtr = Marshal.GetFunctionPointerForDelegate(_updateArraySizeDelegate);
         
-        m_pNativeObject = Construct(solverType, _reportStatusDelegatePtr);
-
         ErrorsAndWarnings = new List<ErrorOrWarning>();
+        m_pNativeObject = Construct(solverType, _reportStatusDelegatePtr);
     }
 
     /// <summary>

@@ -207,8 +207,8 @@ namespace Renbevia.Data.Analysis
             _updateArraySizeDelegate = UpdateArraySize;
             _updateArraySizeDelegatePtr = Marshal.GetFunctionPointerForDelegate(_updateArraySizeDelegate);
 
-            m_pNativeObject = Construct(solverType, _reportStatusDelegatePtr);
             ErrorsAndWarnings = new List<ErrorOrWarning>();
+            m_pNativeObject = Construct(solverType, _reportStatusDelegatePtr);
         }
 
         /// <summary>

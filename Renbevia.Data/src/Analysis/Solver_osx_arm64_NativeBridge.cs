@@ -225,8 +225,8 @@ namespace Renbevia.Data.Analysis
             _reportStatusDelegateRelay = updateProgressDelegate;
             _updateArraySizeDelegate = UpdateArraySize;
             _updateArraySizeDelegatePtr = Marshal.GetFunctionPointerForDelegate(_updateArraySizeDelegate);
-            m_pNativeObject = Construct(solverType, _reportStatusDelegatePtr);
             ErrorsAndWarnings = new System.Collections.Generic.List<ErrorOrWarning>();
+            m_pNativeObject = Construct(solverType, _reportStatusDelegatePtr);
         }
 
         /// <summary>

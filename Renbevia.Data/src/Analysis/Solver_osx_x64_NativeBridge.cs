@@ -222,8 +222,8 @@ namespace Renbevia.Data.Analysis
 
             // From this call on, the native solver may call ReportStatus through
             // _reportStatusDelegatePtr.
-            m_pNativeObject = Construct(solverType, _reportStatusDelegatePtr);
             ErrorsAndWarnings = new List<ErrorOrWarning>();
+            m_pNativeObject = Construct(solverType, _reportStatusDelegatePtr);
         }
 
         /// <summary>

@@ -39,10 +39,10 @@ namespace Renbevia.Drawing
                 if (value != _start)
                 {
                     _start = value;
-                    // The renderer is notified before Footprint is recomputed, so during the
-                    // callback Footprint still holds the old bounds.
-                    RenderingData?.UpdateRenderingData(this);
+                    // Footprint is recomputed before the renderer is notified, so during the
+                    // callback Footprint already holds the new bounds.
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -57,8 +57,8 @@ namespace Renbevia.Drawing
                 if (value != _end)
                 {
                     _end = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -73,8 +73,8 @@ namespace Renbevia.Drawing
                 if (value != _radiusX)
                 {
                     _radiusX = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -89,8 +89,8 @@ namespace Renbevia.Drawing
                 if (value != _radiusY)
                 {
                     _radiusY = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -105,8 +105,8 @@ namespace Renbevia.Drawing
                 if (value != _rotationAngle)
                 {
                     _rotationAngle = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -121,8 +121,8 @@ namespace Renbevia.Drawing
                 if (value != _sweepDirection)
                 {
                     _sweepDirection = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -137,8 +137,8 @@ namespace Renbevia.Drawing
                 if (value != _arcSize)
                 {
                     _arcSize = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }

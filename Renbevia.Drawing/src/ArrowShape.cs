@@ -44,10 +44,10 @@ namespace Renbevia.Drawing
                 if (value != start)
                 {
                     start = value;
-                    MarkRenderDirty();
                     // Only the end points move the footprint; width, angle and ratio change the
                     // drawing but not the footprint.
                     CalculateFootprint();
+                    MarkRenderDirty();
                 }
             }
         }
@@ -59,8 +59,8 @@ namespace Renbevia.Drawing
                 if (value != end)
                 {
                     end = value;
-                    MarkRenderDirty();
                     CalculateFootprint();
+                    MarkRenderDirty();
                 }
             }
         }

@@ -19,8 +19,8 @@ namespace Renbevia.Drawing
                 if (value != _center)
                 {
                     _center = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -35,8 +35,8 @@ namespace Renbevia.Drawing
                 if (value != _radiusX)
                 {
                     _radiusX = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -51,8 +51,8 @@ namespace Renbevia.Drawing
                 if (value != _radiusY)
                 {
                     _radiusY = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }

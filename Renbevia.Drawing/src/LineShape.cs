@@ -35,8 +35,8 @@ namespace Renbevia.Drawing
 	            if (value != _point0)
 	            {
 	                _point0 = value;
-	                RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+	                RenderingData?.UpdateRenderingData(this);
 	            }
 	        }
 	    }
@@ -51,8 +51,8 @@ namespace Renbevia.Drawing
 	            if (value != _point1)
 	            {
 	                _point1 = value;
-	                RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+	                RenderingData?.UpdateRenderingData(this);
                 }
 	        }
 	    }

@@ -21,8 +21,8 @@ namespace Renbevia.Drawing
                 if (value != _point0)
                 {
                     _point0 = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -37,8 +37,8 @@ namespace Renbevia.Drawing
                 if (value != _point1)
                 {
                     _point1 = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -103,8 +103,8 @@ namespace Renbevia.Drawing
 	            if (value != _radius)
 	            {
 	                _radius = value;
-	                RenderingData?.UpdateRenderingData(this);
 	                CalculateFootprint();
+	                RenderingData?.UpdateRenderingData(this);
                 }
 	        }
 	    }

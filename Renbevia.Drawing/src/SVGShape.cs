@@ -27,8 +27,8 @@ namespace Renbevia.Drawing
                 if (value != _point0)
                 {
                     _point0 = value;
-                    MarkRenderDirty();
                     CalculateFootprint();
+                    MarkRenderDirty();
                 }
             }
         }
@@ -41,8 +41,8 @@ namespace Renbevia.Drawing
                 if (value != _point1)
                 {
                     _point1 = value;
-                    MarkRenderDirty();
                     CalculateFootprint();
+                    MarkRenderDirty();
                 }
             }
         }
@@ -55,10 +55,10 @@ namespace Renbevia.Drawing
                 if (value != _svg_width)
                 {
                     _svg_width = value;
-                    MarkRenderDirty();
                     // The footprint comes from Point0 and Point1 alone, so this and the other
                     // non-point setters recompute it to the same box.
                     CalculateFootprint();
+                    MarkRenderDirty();
                 }
             }
         }
@@ -71,8 +71,8 @@ namespace Renbevia.Drawing
                 if (value != _svg_height)
                 {
                     _svg_height = value;
-                    MarkRenderDirty();
                     CalculateFootprint();
+                    MarkRenderDirty();
                 }
             }
         }
@@ -87,8 +87,8 @@ namespace Renbevia.Drawing
                 if (value != _svg_d)
                 {
                     _svg_d = value;
-                    MarkRenderDirty();
                     CalculateFootprint();
+                    MarkRenderDirty();
                 }
             }
         }
@@ -102,8 +102,8 @@ namespace Renbevia.Drawing
                 if (value != _svg_markup)
                 {
                     _svg_markup = value;
-                    MarkRenderDirty();
                     CalculateFootprint();
+                    MarkRenderDirty();
                 }
             }
         }

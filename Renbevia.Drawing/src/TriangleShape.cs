@@ -20,8 +20,8 @@ namespace Renbevia.Drawing
                 if (value != _point0)
                 {
                     _point0 = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -36,8 +36,8 @@ namespace Renbevia.Drawing
                 if (value != _point1)
                 {
                     _point1 = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }
@@ -52,8 +52,8 @@ namespace Renbevia.Drawing
                 if (value != _point2)
                 {
                     _point2 = value;
-                    RenderingData?.UpdateRenderingData(this);
                     CalculateFootprint();
+                    RenderingData?.UpdateRenderingData(this);
                 }
             }
         }

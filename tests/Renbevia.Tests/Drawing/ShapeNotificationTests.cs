@@ -9,7 +9,21 @@ namespace Renbevia.Tests.Drawing
         sealed class Recorder : IRenderingData
         {
             public readonly List<Shape> Updates = new();
-            public void UpdateRenderingData(Shape shape) => Updates.Add(shape);
+            public readonly List<RectangleF> Footprints = new();
+            public void UpdateRenderingData(Shape shape)
+            {
+                Updates.Add(shape);
+                Footprints.Add(shape.Footprint);
+            }
+        }
+
+        [Fact]
+        public void TheRendererSeesTheNewFootprint()
+        {
+            var recorder = new Recorder();
+            var triangle = new TriangleShape(0, 0, 1, 0, 0, 1, Color.Black) { RenderingData = recorder };
+            triangle.Point2 = new PointF(0, 5);
+            Assert.Equal(new RectangleF(0, 0, 1, 5), recorder.Footprints.Single());
         }
 
         [Fact]

@@ -73,6 +73,8 @@ namespace Renbevia.Data.Repository
             {
                 // just make sure the file does exist.
                 ProjectPath = System.IO.Path.GetTempFileName();
+                if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+                    new System.IO.FileInfo(ProjectPath).Attributes = System.IO.FileAttributes.Temporary;
             }
 
             Project.OnProjectLoaded(false);
